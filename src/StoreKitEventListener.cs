@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds references to the booster and episode buttons for purchase callbacks.
+/// </summary>
+public class StoreKitEventListener : MonoBehaviour {
+
+	public BoosterBtn PremBooster;
+	public BoosterBtn ProBooster;
+	public StoreBtn NextEp, RemainingEps;
+
+}
