@@ -516,7 +516,7 @@ public class ConfirmBtn : MonoBehaviour
                         TokenManager.Instance.ResetOrigins(false);
                         // Confirming a move clears the token's square and sets bMoveConfirmed, so
                         // a later cancel moves it back without refunding the moves.
-                        GridManager.Instance.setGridSquare(tCurr.Row, tCurr.Col, (int)GridSquare.gridTypes.DEFAULT);
+                        GridManager.Instance.setGridSquare(tCurr.Row, tCurr.Col, (int)GridManager.gridType.EMPTY);
                         GridManager.Instance.refreshSquares();
                         bMoveConfirmed = true;
                         AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Pulley Clang") as AudioClip, Vector3.one, (float)PlayerManager.Instance.SFXVolume / 10);
@@ -616,7 +616,7 @@ public class ConfirmBtn : MonoBehaviour
 
                 if (tCurr)
                 {
-                    GridManager.Instance.setGridSquare(tCurr.Row, tCurr.Col, (int)GridSquare.gridTypes.DEFAULT);
+                    GridManager.Instance.setGridSquare(tCurr.Row, tCurr.Col, (int)GridManager.gridType.EMPTY);
 
                     // Origin -1 marks that no move is pending for a cancel to undo.
                     tCurr.OriginCol = tCurr.OriginRow = -1;
@@ -684,14 +684,14 @@ public class ConfirmBtn : MonoBehaviour
                     tTarget.selectTarget(false);
                 }
 
-                if (tCurr.IsAbilityActive((int)Ability.abilityType.PLUSMOVE))
+                if (tCurr.IsAbilityActive((int)Ability.enAbility.LIVEN_UP))
                 {
                     //find it and undo it
                     for (int i = 0; i < tCurr.Abilities.Count; i++)
                     {
                         Ability a = (Ability)tCurr.Abilities[i];
 
-                        if (a.nType == (int)Ability.abilityType.PLUSMOVE)
+                        if (a.nType == (int)Ability.enAbility.LIVEN_UP)
                         {
                             bool bResult = tCurr.deactivateAbility(a, true);
 

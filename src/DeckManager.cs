@@ -10,6 +10,7 @@ public class DeckManager : MonoBehaviour
 	public HandCard SelectedHandCard2 {get; set;}
 	private GameObject SpawnPointFlasher1;
 	private GameObject SpawnPointFlasher2;
+	enum GridType { STANDARD, CLASH_RIVER, VILLAGE, ASCENSION, FORTUNES }
 
 	public ArrayList arrCards1 ; 
 	public ArrayList arrCards2 ; 
@@ -1417,7 +1418,7 @@ public class DeckManager : MonoBehaviour
 							Token tokInitial = (Token)TokenManager.Instance.EnemyTokens[0] ; 
 							// Picks the enemy token with the most neighbours found by
 							// FriendFinder(42, ...), which suits area skills that reduce health.
-							int Surrounded = TokenManager.Instance.FriendFinder(42,tokInitial.Row,tokInitial.Col) ; 	
+							int Surrounded = TokenManager.Instance.FriendFinder(42,tokInitial.Row,tokInitial.Col,false) ; 	
 							
 							// compair to rest 
 							int next = 1 ; 
@@ -1425,7 +1426,7 @@ public class DeckManager : MonoBehaviour
 							while(next < TokenManager.Instance.EnemyTokens.Count)
 							{
 								Token tokNext = (Token)TokenManager.Instance.EnemyTokens[next] ; 
-								int nextSurrounded = TokenManager.Instance.FriendFinder(42,tokNext.Row,tokNext.Col) ; 
+								int nextSurrounded = TokenManager.Instance.FriendFinder(42,tokNext.Row,tokNext.Col,false) ; 
 								if(nextSurrounded > Surrounded)
 								{
 									tokInitial = tokNext ; 
@@ -1574,7 +1575,7 @@ public class DeckManager : MonoBehaviour
 
 								foreach(Token currToken in TokenManager.Instance.EnemyTokens)
 								{
-									if(currToken.Kissed || currToken.Clamped || currToken.IsAbilityActive(EquipAbility.HYPNOSIS)
+									if(currToken.Kissed || currToken.Clamped || currToken.IsAbilityActive((int)Ability.enAbility.COGNITION)
 									   || currToken.sMovDebuff > 0 || currToken.sAttackDebuff > 0)
 									{
 										pHand2.cardSelected(i) ; 

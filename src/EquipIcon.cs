@@ -24,7 +24,7 @@ public class EquipIcon : MonoBehaviour
 	/// nIcon 1 to 4 shows attack, armour, HP or accuracy; any other value hides all four. PFX is
 	/// never touched.
 	/// </summary>
-	public void setIcon(int nIcon)
+	public void setIcon(int nIcon = 0)
 	{
 		// All icons are hidden first so that at most one is ever shown.
 		ATK.SetActive(false);

@@ -7,6 +7,7 @@ using System;
 /// commander, so ResetBrain must run before each new battle.
 /// </summary>
 public class ReptileBrain : MonoBehaviour {
+	enum eDirection { UP, DOWN, LEFT, RIGHT, UPLEFT, UPRIGHT, DOWNLEFT, DOWNRIGHT }
 	
 	/// <summary>
 	/// Incremented once per Awake. Nothing shown here reads it back.
@@ -678,7 +679,7 @@ public class ReptileBrain : MonoBehaviour {
 						
 						// Liven Up is only used when it costs a move to spare and FriendFinder
 						// reports at least one ally in reach.
-						if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)eCardImpact.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
+						if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)TokenManager.aoeType.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
 							false, 0) > 0 && tokEnemy.BaseCard.bLivenUp == true)
 						{
 							tokEnemy.selectAbility("*Liven Up*");
@@ -768,7 +769,7 @@ public class ReptileBrain : MonoBehaviour {
 							{
 								tokPrey = tokTarget;
 
-								if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)eCardImpact.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
+								if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)TokenManager.aoeType.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
 									false, 0) > 0 && tokEnemy.BaseCard.bLivenUp == true)
 								{
 									tokEnemy.selectAbility("*Liven Up*");
@@ -850,7 +851,7 @@ public class ReptileBrain : MonoBehaviour {
 						// plays the wind-down sound.
 						if (tokEnemy.getMovement(true) == tokEnemy.MovesLeft)
 						{
-							if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)eCardImpact.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
+							if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)TokenManager.aoeType.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
 								false, 0) > 0 && tokEnemy.BaseCard.bLivenUp == true)
 							{
 								tokEnemy.selectAbility("*Liven Up*");
@@ -1058,7 +1059,7 @@ public class ReptileBrain : MonoBehaviour {
 					// Commanders standing on a corrupt square take priority. If one is in reach it
 					// is attacked now. Otherwise it is put at the front of the list and the scan
 					// stops.
-					if (GridManager.Instance.getGridSquare(tokTarget.Row, tokTarget.Col) == (int)eGridState.CORRUPT)
+					if (GridManager.Instance.getGridSquare(tokTarget.Row, tokTarget.Col) == (int)GridManager.gridType.T_ATTACK)
 					{
 						if (tokTarget.BaseCard.bCommander == true && tokTarget.Turncloak == false)
 						{
@@ -1476,7 +1477,7 @@ public class ReptileBrain : MonoBehaviour {
 				{
 					for (int iCol = 0; iCol < 9; iCol ++)
 					{
-						if (tokCommander != null && GridManager.Instance.getGridSquare(iRow, iCol) == (int)eGridState.EMPTY)
+						if (tokCommander != null && GridManager.Instance.getGridSquare(iRow, iCol) == (int)GridManager.gridType.EMPTY)
 						{
 							if (iRow - tokCommander.Row > 0)
 							{
@@ -1698,7 +1699,7 @@ public class ReptileBrain : MonoBehaviour {
 					break;
 				}
 
-				if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)eCardImpact.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
+				if (tokEnemy.MovesLeft > 1 && TokenManager.Instance.FriendFinder((int)TokenManager.aoeType.LIVEN_UP, tokEnemy.Row, tokEnemy.Col,
 					false, 0) > 0 && tokEnemy.BaseCard.bLivenUp == true)
 				{
 					tokEnemy.selectAbility("*Liven Up*");

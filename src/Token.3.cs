@@ -334,7 +334,7 @@ public partial class Token : MonoBehaviour
     }
 
     // bool param for max movement option (false returns the moves left)
-    public short getMovement(bool bMax)
+    public short getMovement(bool bMax = true)
     {
         // only do this conditional if we're taking away movement / doing a movement action
         // don't want to keep incrementing our movement every time we get new movement

@@ -391,7 +391,7 @@ public partial class Token : MonoBehaviour
             // A piece with Fervor, from an ability, its base card or either weapon, must attack
             // twice before it is marked as attacked. The count is compared for equality, so it
             // must be reset elsewhere for a second turn.
-            if (IsAbilityActive(AbilityType.FERVOR) || BaseCard.bFervor || 
+            if (IsAbilityActive((int)Ability.enAbility.FERVOR) || BaseCard.bFervor || 
                 (Weapon1 != null && Weapon1.EquippedCard.bFervor) ||
                 (Weapon2 != null && Weapon2.EquippedCard.bFervor)
                 )

@@ -355,20 +355,20 @@ public class TokenManager : MonoBehaviour
 				if(bShield)
 				{
 					Weapon2.GetComponent<tk2dSprite>().SetSprite("equipment_shield");
-					Weapon2.GetComponent<ItemButton>().Type = ItemButton.EquipType.Shield;
+					Weapon2.GetComponent<ItemButton>().Type = (int)Equipment.equipType.SHIELD;
 				}
 				// offhand piece is a sword
 				else
 				{
 					Weapon2.GetComponent<tk2dSprite>().SetSprite("equipment_sword");
-					Weapon2.GetComponent<ItemButton>().Type = ItemButton.EquipType.OffHand;
+					Weapon2.GetComponent<ItemButton>().Type = (int)Equipment.equipType.WEAPON2;
 				}
 			}
 			// default is to have a shield in the offhand
 			else
 			{
 				Weapon2.GetComponent<tk2dSprite>().SetSprite("equipment_shield");
-				Weapon2.GetComponent<ItemButton>().Type = ItemButton.EquipType.Shield;
+				Weapon2.GetComponent<ItemButton>().Type = (int)Equipment.equipType.SHIELD;
 			}
 			
 			Weapon2.GetComponent<tk2dAnimationAdapter>().color = new Color(0.8f,0.6f,0.2f);
@@ -817,7 +817,7 @@ public class TokenManager : MonoBehaviour
 
 	// Returns the number of people who can boost a token
 	// and boosts the token if set
-	public int FriendFinder(Token.Abilities Type, int nRow, int nCol, bool bPlayerOwned, short sAttackBoost = 0)
+	public int FriendFinder(int Type, int nRow, int nCol, bool bPlayerOwned, short sAttackBoost = 0)
 	{
 		int nNum = 0;
 			
@@ -833,14 +833,14 @@ public class TokenManager : MonoBehaviour
 				if(AdjacentCheck(nRow,nCol,true,item.Row,item.Col))
 				{
 					// Spring Load type, spring-loaded token
-					if(Type == Token.Abilities.SpringLoad && item.BaseCard.bSpringLoad)
+					if(Type == (int)aoeType.SPRING_LOAD && item.BaseCard.bSpringLoad)
 						nNum++;
 					// Precision type, precision token
-					else if(Type == Token.Abilities.Precision && item.BaseCard.bPrecision)
+					else if(Type == (int)aoeType.PRECISION && item.BaseCard.bPrecision)
 						nNum++;
-					else if(Type == Token.Abilities.LivenUp && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
+					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
 						nNum++;
-					else if(Type == Token.Abilities.None)
+					else if(Type == 42)
 						nNum++;
 					if(sAttackBoost > 0)
 					{
@@ -858,16 +858,16 @@ public class TokenManager : MonoBehaviour
 				// we're in an adjacent square
 				if(AdjacentCheck(nRow,nCol,true,item.Row,item.Col))
 				{
-					if(Type == Token.Abilities.SpringLoad &&
+					if(Type == (int)aoeType.SPRING_LOAD &&
 					   (item.BaseCard.bSpringLoad || (item.Shield != null && item.Shield.EquippedCard.bSpringLoad)))
 						nNum++;
-					else if(Type == Token.Abilities.Precision &&
+					else if(Type == (int)aoeType.PRECISION &&
 					        (item.BaseCard.bPrecision || ((item.Shield != null && item.Shield.EquippedCard.bSpringLoad))))
 						nNum++;
 					// if we're the type we want and don't enable that skill then we don't get a boost
-					else if(Type == Token.Abilities.LivenUp && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
+					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
 						nNum++;
-					else if(Type == Token.Abilities.None)
+					else if(Type == 42)
 						nNum++;
 					
 					if(sAttackBoost > 0)
