@@ -263,6 +263,7 @@ namespace UnityEngine
 		/// <summary>Unity's Instantiate: deep-copies the hierarchy, remaps references inside it, runs Awake.</summary>
 		internal static Object Instantiate( Object original )
 		{
+			if ( original == null ) throw new ArgumentException( "The Object you want to instantiate is null." );
 			GameObject src = original is GameObject ? (GameObject)original : ( (Component)original ).gameObject;
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject clone = CloneTree( src, map );
@@ -316,7 +317,7 @@ namespace UnityEngine
 			for ( Type t = src.GetType(); t != typeof( Component ) && t != typeof( Behaviour ) && t != typeof( MonoBehaviour ); t = t.BaseType )
 				foreach ( FieldInfo f in t.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
 				{
-					if ( f.IsNotSerialized || f.IsInitOnly ) continue;
+					if ( ( f.Attributes & FieldAttributes.NotSerialized ) != 0 || f.IsInitOnly ) continue;
 					if ( !IsEngineType( t ) && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null ) continue;
 					if ( !IsEngineType( t ) && !IsSerialisable( f.FieldType ) ) continue;
 					f.SetValue( dst, CopyValue( f.GetValue( src ), map ) );
@@ -373,7 +374,11 @@ namespace UnityEngine
 			Engine.Errors.Add( "" + o );
 			Log( "Error: " + o );
 		}
-		public static void LogException( Exception e ) { LogError( e.ToString() ); }
+		public static void LogException( Exception e )
+		{
+			string[] arLines = e.ToString().Split( '\n' );
+			LogError( string.Join( "\n", arLines, 0, Math.Min( 3, arLines.Length ) ) );
+		}
 	}
 
 	public static class Application
