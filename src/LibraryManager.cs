@@ -1400,7 +1400,7 @@ public class LibraryManager : MonoBehaviour {
 			checkThis = "Gwyllgi";
 			card = new CardCreator.Card( Instance.RetrieveCard( checkThis ) );
 		}
-		else if ( ( Card1.Equals( "Gwyllgi" ) && Card2.Equals( "Spring" ) && Card3.Equals( "War Balloon" ) && Card4.Equals( "Pitchfork" ) ) 
+		else if ( ( Card1.Equals( "Gwyllgi" ) && Card2.Equals( "Spring Boot" ) && Card3.Equals( "War Balloon" ) && Card4.Equals( "Pitchfork" ) ) 
 			     )
 		{
 			checkThis = "Adar Llwch Gwin";
