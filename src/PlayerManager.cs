@@ -226,7 +226,7 @@ public class PlayerManager : MonoBehaviour
 		bw.Write( Password );
 		bw.Write( Email );
 		bw.Write( PIN );
-		bw.Write( ClientManager.Instance.ClientComm.bRegister );
+		bw.Write( Registered );
 		bw.Write( TotalGold );
 		bw.Write( HardDifficulty );
 		bw.Write( LastEpisodePlayed );
@@ -265,7 +265,6 @@ public class PlayerManager : MonoBehaviour
 		bw.Write( BGMVolume );
 		bw.Write( SFXVolume );
 		bw.Flush();
-		bw.Close();
 		sw.Flush();
 		sw.Close();
 	}
@@ -407,10 +406,7 @@ public class PlayerManager : MonoBehaviour
 			Password = br.ReadString();
 			Email = br.ReadString();
 			PIN = br.ReadString();
-			// The stored registration flag is read only to move past it. Registered is always
-			// false after loading this format.
-			br.ReadBoolean();
-			Registered = false;
+			Registered = br.ReadBoolean();
 			TotalGold = br.ReadInt32();
 			HardDifficulty = br.ReadBoolean();
 			LastEpisodePlayed = br.ReadString();
