@@ -37,7 +37,7 @@ public static class Host
 		GameObject cam = new GameObject( "Main Camera" );
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
-		Object.DontDestroyOnLoad( cam );
+		UnityEngine.Object.DontDestroyOnLoad( cam );
 		GameObject[] arManagers = { new GameObject( "LibraryManager" ), new GameObject( "PlayerManager" ), new GameObject( "InputManager" ), new GameObject( "SoundManager" ) };
 		foreach ( GameObject go in arManagers ) go.SetActive( false );
 		arManagers[ 0 ].AddComponent<LibraryManager>();

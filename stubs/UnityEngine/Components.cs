@@ -123,7 +123,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Named clips played over simulated time; a clip's end message stands for its animation event.</summary>
-	public class Animation : Behaviour
+	public class Animation : MonoBehaviour
 	{
 		public AnimationClip clip;
 		public Dictionary<string, AnimationClip> mapClips = new Dictionary<string, AnimationClip>();

@@ -121,8 +121,7 @@ namespace UnityEngine
 		public static void LoadScene( string szFile )
 		{
 			if ( !System.IO.File.Exists( szFile ) ) return;
-			foreach ( GameObject asset in ObjectReader.Read( System.IO.File.ReadAllText( szFile ), szFile ) )
-				Instantiate( asset ).name = asset.name;
+			Clone( ObjectReader.Read( System.IO.File.ReadAllText( szFile ), szFile ), "" );
 		}
 
 		internal static void LoadLevel( string szLevel ) { szPendingLevel = szLevel; }
@@ -265,17 +264,25 @@ namespace UnityEngine
 		{
 			if ( original == null ) throw new ArgumentException( "The Object you want to instantiate is null." );
 			GameObject src = original is GameObject ? (GameObject)original : ( (Component)original ).gameObject;
+			return (Object)Clone( new List<GameObject> { src }, "(Clone)" )[ original ];
+		}
+
+		/// <summary>Copies the trees as one (references between them go to the copies), then runs their Awake.</summary>
+		static Dictionary<object, object> Clone( List<GameObject> arSrc, string szSuffix )
+		{
 			Dictionary<object, object> map = new Dictionary<object, object>();
-			GameObject clone = CloneTree( src, map );
+			foreach ( GameObject src in arSrc )
+				arRoots.Add( CloneTree( src, map ) );
 			foreach ( KeyValuePair<object, object> p in map )
 				if ( p.Key is Component && !( p.Key is Transform ) )
 					CopyFields( p.Key, p.Value, map );
-			clone.name = src.name + "(Clone)";
 			foreach ( object o in map.Values )
 				if ( o is GameObject ) ( (GameObject)o ).bAsset = false;
-			arRoots.Add( clone );
-			AwakeTree( clone );
-			return (Object)map[ original ];
+			foreach ( GameObject src in arSrc )
+				( (GameObject)map[ src ] ).name = src.name + szSuffix;
+			foreach ( GameObject src in arSrc )
+				AwakeTree( (GameObject)map[ src ] );
+			return map;
 		}
 
 		static GameObject CloneTree( GameObject src, Dictionary<object, object> map )
@@ -322,7 +329,7 @@ namespace UnityEngine
 					if ( !IsEngineType( t ) && !IsSerialisable( f.FieldType ) ) continue;
 					f.SetValue( dst, CopyValue( f.GetValue( src ), map ) );
 				}
-			( (Behaviour)dst ).enabled = ( (Behaviour)src ).enabled;
+			if ( dst is Behaviour ) ( (Behaviour)dst ).enabled = ( (Behaviour)src ).enabled;
 		}
 
 		static bool IsSerialisable( Type t )

@@ -121,7 +121,7 @@ public class tk2dUITextInput : MonoBehaviour
 {
 	public GameObject SendMessageTarget;
 	public string SendMessageOnTextChangeMethodName = "", emptyDisplayText = "";
-	public tk2dTextMesh emptyDisplayLabel;
+	public tk2dTextMesh emptyDisplayLabel, inputLabel;
 	string szText = "";
 	public string Text
 	{
@@ -130,6 +130,7 @@ public class tk2dUITextInput : MonoBehaviour
 		{
 			if ( szText == value ) return;
 			szText = value;
+			if ( inputLabel != null ) inputLabel.text = value;
 			if ( SendMessageTarget != null && SendMessageOnTextChangeMethodName != "" )
 				SendMessageTarget.SendMessage( SendMessageOnTextChangeMethodName, this, SendMessageOptions.RequireReceiver );
 		}
