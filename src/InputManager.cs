@@ -813,10 +813,10 @@ public class InputManager : MonoBehaviour
 		if (Application.loadedLevelName.Equals("Card Leveling") && !TutBoxSmith && !PlayerManager.Instance.SmithTutorial && !PlayerManager.Instance.SmithComplete)
 		{
 			PlayerManager.Instance.SmithTutorial = true;
-			// Three extra copies of library card (1,0) are added so the player has material cards
-			// for the three slots the tutorial asks them to fill. RetrieveLibCard is not checked
-			// for null here, unlike the creation tutorial below.
-			LibraryManager.Instance.RetrieveLibCard(1,0).Copies += 3;
+			// Four extra copies of library card (1,0) are added so the player has material cards
+			// for the three slots the tutorial asks them to fill and still the 20 cards Level asks
+			// for. RetrieveLibCard is not checked for null here, unlike the creation tutorial below.
+			LibraryManager.Instance.RetrieveLibCard(1,0).Copies += 4;
 			TutBoxSmith = GameObject.Find("TutTxt");
 			GameObject.Find("TutBG").renderer.enabled = true;
 			GameObject.Find("TutTxt").renderer.enabled = true; 

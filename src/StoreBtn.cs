@@ -150,7 +150,7 @@ public class StoreBtn : MonoBehaviour {
 				return;
 			}
 		}
-
+		if( Type == 2 || Type == 3 ) Billing.Purchase( Type );
 	}
 
 	// Called after purchase is completed
