@@ -228,7 +228,7 @@ public class DeckManager : MonoBehaviour
 		// In the tutorial, only when TutorialNum equals DECK (20) does closing an info card move
 		// the tutorial on by one line.
 		if(InputManager.Instance.LevelName.Equals("Tutorial") && 
-		   InputManager.Instance.TutorialNum == DeckManager.DECK)
+		   InputManager.Instance.TutorialNum == DeckManager.DECK && GameObject.Find ("InfoCard Base"))
 		{
 			GridManager.Instance.goTutorial.transform.position = new Vector3(GridManager.Instance.goTutorial.transform.position.x,
 			                                                                  0f,GridManager.Instance.goTutorial.transform.position.z) ; 
@@ -851,7 +851,7 @@ public class DeckManager : MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.001f) ; 		
 			}
-			if(msgPieces[0].Equals("CC") && msgPieces.Length >= 5) // card creator code
+			if(msgPieces[0].Equals("CC") && msgPieces.Length >= 6) // card creator code
 			{
 				// unselecting the token (incase user has a token to place)
 				TokenManager.Instance.deselectToken(true) ; 
@@ -868,7 +868,8 @@ public class DeckManager : MonoBehaviour
 				}
 
 				// create card populating TokenToPlace 
-				CardCreator.Card currCard = LibraryManager.Instance.RetrieveCard(ID,Mut) ; 
+				CardCreator.Card currCard = new CardCreator.Card(LibraryManager.Instance.RetrieveCard(ID,Mut)) ; 
+				currCard.bCommander = msgPieces[5].Equals("True") ; 
 
 				// set up place token 
 				TokenManager.Instance.TokenToPlace = true ; 

@@ -3648,7 +3648,7 @@ public class GridManager : MonoBehaviour
 			tok.Col = j.Col;
 
 			//Get the square and move the token to it
-			go.transform.position = getSquare(tok.Row, tok.Col).transform.position;
+			go.transform.position = getSquare(tok.Row, tok.Col).transform.position + new Vector3(0, 0, -4);
 			OccupySquare(tok.Row, tok.Col);
 			tok.Init();
 
@@ -3800,7 +3800,7 @@ public class GridManager : MonoBehaviour
 			tok.Col = j.Col;
 
 			//Get the square and move the token to it
-			go.transform.position = getSquare(tok.Row, tok.Col).transform.position;
+			go.transform.position = getSquare(tok.Row, tok.Col).transform.position + new Vector3(0, 0, -4);
 			OccupySquare(tok.Row, tok.Col);
 			tok.Init();
 			

@@ -71,11 +71,11 @@ public class SpawnBehavior : MonoBehaviour
             square.Token.GetComponent<Token>().Row = (short) square.Row;
             square.Token.GetComponent<Token>().Col = (short) square.Col;
 
-            // The placement is queued for the opponent as "CC;card;mutation;row;col/" only when
+            // The placement is queued for the opponent as "CC;card;mutation;row;col;commander/" only when
             // Player One makes the move.
             if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent)
             {
-                string Send = "CC;"+square.Token.GetComponent<Token>().BaseCard.sCardNumber + ";"+ square.Token.GetComponent<Token>().BaseCard.sMutationNumber + ";" + square.Row + ";" + square.Col + "/";
+                string Send = "CC;"+square.Token.GetComponent<Token>().BaseCard.sCardNumber + ";"+ square.Token.GetComponent<Token>().BaseCard.sMutationNumber + ";" + square.Row + ";" + square.Col + ";" + square.Token.GetComponent<Token>().BaseCard.bCommander + "/";
                 ClientManager.Instance.PendingMessage += Send;
             }
             square.Token.GetComponent<Token>().Init();

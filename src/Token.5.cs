@@ -262,9 +262,8 @@ public partial class Token : MonoBehaviour
                         int target = TokenManager.Instance.PlayerTokens.IndexOf(TokenManager.Instance.GetCurrToken());
                         int source = TokenManager.Instance.PlayerTokens.IndexOf(this);
                         // The first index is the healer and the second the healed token, both
-                        // taken from PlayerTokens, matching the "TA" layout with a move name and
-                        // no hit or miss field.
-                        string cmd = "TA" + ";" + target  + ";" + source  + ";*Heal*" + "/";
+                        // taken from PlayerTokens, in the "TA" layout.
+                        string cmd = "TA" + ";" + target  + ";" + source  + ";*Heal*;H" + "/";
                         ClientManager.Instance.PendingMessage += cmd;
                     }
                 }

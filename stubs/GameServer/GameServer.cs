@@ -8,6 +8,7 @@
 //   4 user pass friend          -> 1 challenge stored
 //   3|5 user pass opponent turn -> 1 first / later turn stored
 //   M user pass                 -> 1, then id, from, kind, text of every message to user, oldest first
+//                                  (each is sent once, but a friend request until it is answered)
 // Any request but R answers 0 for a wrong user or password, and D, G, 4, 3, 5 answer 0 for an unknown addressee.
 using System;
 using System.Collections.Generic;
@@ -76,6 +77,7 @@ class GameServer
 			foreach(string[] m in arMessages)
 				if(m[1] == ar[1])
 					s += "\t" + m[0] + "\t" + m[2] + "\t" + m[3] + "\t" + m[4];
+			arMessages.RemoveAll(m => m[1] == ar[1] && m[3] != "D");
 			return s;
 		}
 		if(!dUsers.ContainsKey(ar[3]))

@@ -1,0 +1,431 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Runs the game server stand-in as its own process on a free loopback port for the online tests.</summary>
+public class GameServerProcess : IDisposable
+{
+	public string szPort;
+	Process server;
+
+	public GameServerProcess()
+	{
+		TcpListener l = new TcpListener( IPAddress.Loopback, 0 );
+		l.Start();
+		szPort = ( (IPEndPoint)l.LocalEndpoint ).Port.ToString();
+		l.Stop();
+		server = Process.Start( new ProcessStartInfo( "dotnet", "\"" + Path.Combine( AppContext.BaseDirectory, "GameServer.dll" ) + "\" " + szPort ) { RedirectStandardOutput = true } );
+		server.StandardOutput.ReadLine();
+	}
+
+	public void Dispose() { server.Kill(); server.WaitForExit(); }
+}
+
+public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
+{
+	GameServerProcess Server;
+	static int nNames;
+
+	public OnlineTests( GameServerProcess server ) { Server = server; }
+
+	/// <summary>A fresh player name of 6-20 characters, unique on the running server.</summary>
+	static string NewName() { return "p" + Environment.ProcessId + "x" + Interlocked.Increment( ref nNames ); }
+
+	void BootOnline( string szPort = null )
+	{
+		Environment.SetEnvironmentVariable( "GAME_SERVER_PORT", szPort ?? Server.szPort );
+		Boot( "Online" );
+	}
+
+	/// <summary>A request from the other player, straight to the server stand-in: its reply line.</summary>
+	string Other( params string[] arFields )
+	{
+		using ( TcpClient c = new TcpClient( "127.0.0.1", int.Parse( Server.szPort ) ) )
+		{
+			StreamWriter sw = new StreamWriter( c.GetStream() );
+			sw.WriteLine( string.Join( "\t", arFields ) );
+			sw.Flush();
+			return new StreamReader( c.GetStream() ).ReadLine();
+		}
+	}
+
+	/// <summary>Runs frames until the server's reply has been applied (real time passes for the socket).</summary>
+	void Until( Func<bool> f )
+	{
+		for ( int i = 0; i < 300 && !f(); i++ )
+		{
+			Thread.Sleep( 10 );
+			Do( "wait 0.1" );
+		}
+		Assert.True( f() );
+	}
+
+	static string Text( string szPath ) { return Find( szPath ).GetComponent<tk2dTextMesh>().text; }
+
+	/// <summary>Clicks row nRow of the lobby list (or one of its buttons); rows share one name, so the row is named first.</summary>
+	void ClickRow( int nRow, string szButton = "" )
+	{
+		Find( "ScrollableArea_Library/Content" ).transform.GetChild( nRow ).name = "Row";
+		Do( "click ScrollableArea_Library/Content/Row" + szButton, "wait 0.1" );
+	}
+
+	string Register( string szName = null )
+	{
+		szName = szName ?? NewName();
+		PlayerManager.Instance.Username = szName;
+		PlayerManager.Instance.Password = "secret1";
+		ClientManager.Instance.LoginClient();
+		Assert.Equal( 2, ClientManager.Instance.ClientComm.nResult );
+		PlayerManager.Instance.Registered = true;
+		return szName;
+	}
+
+	/// <summary>Leaves and re-enters the lobby: a new fetch of the messages.</summary>
+	void EnterLobby()
+	{
+		if ( Application.loadedLevelName == "PVPLobby" ) Do( "click Back", "wait 0.1" );
+		ClientManager.Instance.LastMessage = -1;
+		Do( "click PVP", "wait 0.1" );
+		Until( () => Text( "ConnectingScreenGet(Clone)/Text" ) == "\nConnected." );
+		Do( "click ConnectingScreenGet(Clone)/OkBtn" );
+	}
+
+	[Fact]
+	public void RegisterValidatesSucceedsOnceAndLogsIn()
+	{
+		BootOnline();
+		string szName = NewName();
+		int nGold = PlayerManager.Instance.TotalGold;
+		Do( "click Settings", "wait 0.1", "type User " + szName, "type Pass secret1", "click LoginBtn", "wait 0.1" );
+		Do( "type Email nomail", "click RegisterBtn" );
+		Assert.Equal( "Your email needs to contain a @.", Text( "3MsgBox(Clone)/Text" ) );
+		Do( "click 3MsgBox(Clone)/OkBtn", "type Email a@b.example", "type PIN 12", "click RegisterBtn" );
+		Assert.Equal( "Your PIN needs to be exactly four characters.", Text( "3MsgBox(Clone)/Text" ) );
+		Do( "click 3MsgBox(Clone)/OkBtn", "type PIN 1234", "click RegisterBtn", "wait 1.1" );
+		Assert.Equal( 2, ClientManager.Instance.ClientComm.nResult );
+		Assert.StartsWith( "You have successfully registered", Text( "ConnectingScreen(Clone)/Text" ) );
+		Assert.Equal( nGold + 150, PlayerManager.Instance.TotalGold );
+		Assert.Null( Find( "RegisterMsgBox(Clone)" ) );
+		// Logged in as a registered player: the messages are fetched.
+		Do( "click ConnectingScreen(Clone)/OkBtn", "click LoginBtn" );
+		Until( () => Text( "ConnectingScreenGet(Clone)/Text" ) == "\nConnected." );
+		// Registered survives a restart, and logging in again fetches instead of registering.
+		PlayerManager.Instance.SaveProfile();
+		Restart();
+		Assert.True( PlayerManager.Instance.Registered );
+		Do( "click Settings", "click LoginBtn" );
+		Assert.Null( Find( "RegisterMsgBox(Clone)" ) );
+		Until( () => Text( "ConnectingScreenGet(Clone)/Text" ) == "\nConnected." );
+		Assert.Empty( Engine.Errors );
+
+		// Another player (own data folder) registering the same name is refused.
+		string szDataA = szData;
+		szData = Path.Combine( szDataA, "b" );
+		BootOnline();
+		PlayerManager.Instance.SaveProfile();
+		Restart();
+		Assert.False( PlayerManager.Instance.Registered );
+		Do( "click Settings", "wait 0.1", "type User " + szName, "type Pass secret1", "click LoginBtn", "wait 0.1", "click RegisterBtn", "wait 1.1" );
+		Assert.Equal( 0, ClientManager.Instance.ClientComm.nResult );
+		Assert.Equal( "Connecting...", Text( "ConnectingScreen(Clone)/Text" ) );
+		Assert.False( PlayerManager.Instance.Registered );
+		szData = szDataA;
+	}
+
+	[Fact]
+	public void RegisterWithoutServerSaysUnavailable()
+	{
+		BootOnline( "1" );
+		Do( "click Settings", "wait 0.1", "type User " + NewName(), "type Pass secret1", "click LoginBtn", "wait 0.1", "click RegisterBtn" );
+		Do( "wait 1.1" );
+		Assert.Equal( -5, ClientManager.Instance.ClientComm.nResult );
+		Assert.Equal( "The server is not available. Please try again later.", Text( "ConnectingScreen(Clone)/Text" ) );
+		Assert.False( PlayerManager.Instance.Registered );
+	}
+
+	[Fact]
+	public void LobbyFriendRequestsSentReceivedAcceptedDeclined()
+	{
+		BootOnline();
+		string szMe = Register(), szBob = NewName(), szCarol = NewName();
+		Other( "R", szBob, "pw", "", "" );
+		Other( "R", szCarol, "pw", "", "" );
+		Assert.Equal( "1", Other( "D", szBob, "pw", szMe ) );
+		Assert.Equal( "1", Other( "D", szCarol, "pw", szMe ) );
+		EnterLobby();
+		Assert.Equal( new object[] { szBob, szCarol }, ClientManager.Instance.arPendingFriends.ToArray() );
+		Do( "click FriendsTab" );
+		// Accept Bob (first row), decline Carol.
+		ClickRow( 0, "/Add" );
+		Assert.Equal( szBob, ( (Friend)PlayerManager.Instance.arFriends[ 0 ] ).Name );
+		Assert.True( ( (Friend)PlayerManager.Instance.arFriends[ 0 ] ).Accepted );
+		Assert.EndsWith( "\tG\t1", Other( "M", szBob, "pw" ) );
+		ClickRow( 1, "/Subtract" );
+		Assert.Empty( ClientManager.Instance.arPendingFriends );
+		Assert.EndsWith( "\tG\t0", Other( "M", szCarol, "pw" ) );
+		Assert.Single( Find( "ScrollableArea_Library/Content" ).GetComponentsInChildren<FriendListObject>() );
+
+		// Send requests: a short name, an unknown name, then Carol, who declines.
+		Do( "click AddFriend", "type Input short", "click AddBtn" );
+		Assert.StartsWith( "A username needs", Text( "MediumMsgBox(Clone)/Text" ) );
+		Do( "click MediumMsgBox(Clone)/OkBtn", "type Input nobody" + szMe, "click AddBtn" );
+		Assert.StartsWith( "That username does not exist", Text( "MediumMsgBox(Clone)/Text" ) );
+		Do( "click MediumMsgBox(Clone)/OkBtn", "type Input " + szCarol, "click AddBtn", "wait 0.1" );
+		Assert.Null( Find( "AddFriendBox" ) );
+		Assert.False( ( (Friend)PlayerManager.Instance.arFriends[ 1 ] ).Accepted );
+		Assert.EndsWith( szMe + "\tD\t", Other( "M", szCarol, "pw" ) );
+		Assert.Equal( "1", Other( "G", szCarol, "pw", szMe, "0" ) );
+		EnterLobby();
+		Assert.Single( PlayerManager.Instance.arFriends );
+		Assert.Empty( Engine.Errors );
+	}
+
+	[Fact]
+	public void LobbyChallengesSentReceivedAcceptedDeclined()
+	{
+		BootOnline();
+		string szMe = Register(), szBob = NewName(), szCarol = NewName();
+		Other( "R", szBob, "pw", "", "" );
+		Other( "R", szCarol, "pw", "", "" );
+		PlayerManager.Instance.arFriends.Add( new Friend( szBob, 0, 0, true ) );
+		EnterLobby();
+		ClickRow( 0 );
+		Do( "click Challenge" );
+		Assert.Equal( "Your challenge to battle " + szBob + " has been sent.", Text( "MediumMsgBox(Clone)/Text" ) );
+		Assert.EndsWith( szMe + "\t4\t", Other( "M", szBob, "pw" ) );
+
+		Assert.Equal( "1", Other( "4", szBob, "pw", szMe ) );
+		Assert.Equal( "1", Other( "4", szCarol, "pw", szMe ) );
+		EnterLobby();
+		Do( "click MatchesTab" );
+		Assert.Equal( 2, PlayerManager.Instance.arMatches.Count );
+		// Bob's challenge (first row) is declined, Carol's accepted.
+		ClickRow( 0, "/Subtract" );
+		Assert.Single( PlayerManager.Instance.arMatches );
+		ClickRow( 0, "/Add" );
+		Match m = (Match)PlayerManager.Instance.arMatches[ 0 ];
+		Assert.True( m.Name == szCarol && m.Accepted && m.MyTurn && m.PlayerOne );
+		Assert.Equal( "              Your Turn", Text( "ScrollableArea_Library/Content/MatchObject(Clone)/AddMsg" ) );
+		// Fetched again, nothing comes back twice.
+		EnterLobby();
+		Assert.Single( PlayerManager.Instance.arMatches );
+		Assert.Empty( Engine.Errors );
+	}
+
+	[Fact]
+	public void MessagesAreAppliedOnceHoweverOftenFetched()
+	{
+		BootOnline();
+		string szMe = Register(), szBob = NewName();
+		Other( "R", szBob, "pw", "", "" );
+		Other( "D", szBob, "pw", szMe );
+		Other( "3", szBob, "pw", szMe, "CC;1;0;0;8;True/" );
+		for ( int i = 0; i < 3; i++ )
+		{
+			ClientManager.Instance.LastMessage = -1;
+			ClientManager.Instance.StartCoroutine( ClientManager.Instance.ClientComm.GetAllMessages() );
+			Until( () => ClientManager.Instance.LastMessage != -1 );
+		}
+		Assert.Single( ClientManager.Instance.arPendingFriends );
+		Match m = (Match)Assert.Single( PlayerManager.Instance.arMatches );
+		Assert.True( m.Accepted && m.MyTurn && m.Turn == 1 && !m.PlayerOne );
+		Assert.Equal( "CC;1;0;0;8;True/", m.OppMessage );
+		// After a restart the unanswered friend request is still pending; the turn is not applied again.
+		PlayerManager.Instance.SaveProfile();
+		Restart();
+		EnterLobby();
+		Assert.Single( ClientManager.Instance.arPendingFriends );
+		Assert.Empty( PlayerManager.Instance.arMatches );
+		Assert.Empty( Engine.Errors );
+	}
+
+	/// <summary>Boots a player on the current data folder, logged in, and opens the lobby; that player's matches and
+	/// saved games, when given, are carried over, as when the player's own program keeps running.</summary>
+	void SwitchTo( string szName, string szPass, ArrayList arMatches = null, ArrayList arGames = null )
+	{
+		BootOnline();
+		PlayerManager.Instance.Username = szName;
+		PlayerManager.Instance.Password = szPass;
+		PlayerManager.Instance.Registered = true;
+		if ( arMatches != null )
+		{
+			PlayerManager.Instance.arMatches = arMatches;
+			PlayerManager.Instance.arGames = arGames;
+		}
+		EnterLobby();
+	}
+
+	static int HandIndex( string szType )
+	{
+		int n = 0;
+		while ( !DeckManager.Instance.getHand( 1 ).getCard( n ).csType.Equals( szType ) ) n++;
+		return n;
+	}
+
+	/// <summary>Opens the match with the first row of the lobby's match list (Play): Comm Select and the first commander, or straight to the grid.</summary>
+	void PlayMatch()
+	{
+		Do( "click MatchesTab" );
+		ClickRow( 0 );
+		UnityEngine.Random.seed = 4;
+		Do( "click Play", "wait 0.1" );
+		if ( Find( "Comm Select(Clone)" ) != null )
+		{
+			Transform t = Find( "Comm Select(Clone)/Area/Content" ).transform;
+			Input.Click( t.GetChild( 0 ).position, 0 );
+			Do( "wait 0.1", "click Comm Select(Clone)/StartBtn" );
+		}
+		Do( "wait 6" );
+		Assert.Equal( "GameGrid", Application.loadedLevelName );
+	}
+
+	[Fact]
+	public void PvpMatchTurnsLeaveComeBackAndWin()
+	{
+		BootOnline();
+		string szMe = Register(), szBob = NewName();
+		Other( "R", szBob, "pw", "", "" );
+		Other( "4", szBob, "pw", szMe );
+		EnterLobby();
+		Do( "click MatchesTab" );
+		ClickRow( 0, "/Add" );
+		PlayMatch();
+		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
+		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
+		Token t = (Token)Assert.Single( TokenManager.Instance.PlayerTokens );
+		string szTurn = ClientManager.Instance.PendingMessage;
+		Assert.Equal( "CC;" + t.BaseCard.sCardNumber + ";" + t.BaseCard.sMutationNumber + ";3;0;True/", szTurn );
+		Do( "click EndTurnBtn", "wait 1" );
+		Assert.Equal( "", ClientManager.Instance.PendingMessage );
+		Assert.EndsWith( szMe + "\t3\t" + szTurn, Other( "M", szBob, "pw" ) );
+		Assert.False( InputManager.Instance.CurrMatch.MyTurn );
+
+		// Bob places his commander; the poll while waiting fetches it and it is replayed.
+		Other( "5", szBob, "pw", szMe, "CC;1;0;3;8;True/" );
+		Do( "wait 29" );
+		Until( () => TokenManager.Instance.EnemyTokens.Count == 1 );
+		Do( "wait 3" );
+		Token e = (Token)TokenManager.Instance.EnemyTokens[ 0 ];
+		Assert.Equal( 3, e.Row );
+		Assert.Equal( 8, e.Col );
+		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
+
+		// Leaving mid-match saves the game; coming back through the lobby loads it.
+		Do( "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
+		Assert.Equal( "MainMenu", Application.loadedLevelName );
+		EnterLobby();
+		PlayMatch();
+		t = (Token)Assert.Single( TokenManager.Instance.PlayerTokens );
+		e = (Token)Assert.Single( TokenManager.Instance.EnemyTokens );
+		Assert.True( t.Row == 3 && t.Col == 0 && e.Row == 3 && e.Col == 8 );
+
+		// Bob's commander steps next to it (as his move would); the win is sent and the match removed.
+		GridManager.Instance.setGridSquare( 3, 8, 0 );
+		GridManager.Instance.OccupySquare( 3, 8, false );
+		e.Col = 1;
+		e.transform.position = new Vector3( 21.6f, 16.9f, -4 );
+		GridManager.Instance.setGridSquare( 3, 1, e.PlayerType );
+		GridManager.Instance.OccupySquare( 3, 1, true );
+		e.name = "Bob";
+		// Bob attacks from there on his turn; the attack is replayed here.
+		int nHP = t.sCurrHP;
+		Do( "click EndTurnBtn", "wait 1" );
+		Other( "5", szBob, "pw", szMe, "A;0;0;H/" );
+		Do( "wait 29" );
+		Until( () => t.sCurrHP < nHP );
+		Do( "wait 3" );
+		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
+		t.sAccuracy = 100;
+		e.sCurrHP = 1;
+		Do( "click Bob", "wait 1", "click AttackBtn", "wait 5" );
+		Assert.True( PlayerManager.Instance.Won );
+		Assert.EndsWith( "\t5\tA;0;0;H/", Other( "M", szBob, "pw" ) );
+		Assert.Empty( PlayerManager.Instance.arMatches );
+		Assert.Empty( Engine.Errors );
+	}
+
+	[Fact]
+	public void TurnRecordsWrittenOnOneSideReplayOnTheOther()
+	{
+		BootOnline();
+		string szMe = Register(), szBob = NewName();
+		Other( "R", szBob, "pw", "", "" );
+		Other( "4", szBob, "pw", szMe );
+		EnterLobby();
+		Do( "click MatchesTab" );
+		ClickRow( 0, "/Add" );
+		PlayMatch();
+		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
+		Do( "click Sir Patric", "wait 1", "click s31", "wait 1", "click MoveBtn", "wait 1" );
+		Do( "click Card" + HandIndex( "Character" ) + "/Card", "wait 1", "click s30", "wait 1" );
+		Token u = (Token)TokenManager.Instance.PlayerTokens[ 1 ];
+		u.name = "U";
+		Do( "click U", "wait 1" );
+		u.selectAbility( "*Heal*" );
+		Do( "wait 1", "click Sir Patric", "wait 1" );
+		Token c = (Token)TokenManager.Instance.PlayerTokens[ 0 ];
+		Assert.Equal( "CC;1;0;3;0;True/M;0;3;1/CC;" + u.BaseCard.sCardNumber + ";0;3;0;False/TA;1;0;*Heal*;H/", ClientManager.Instance.PendingMessage );
+		int nHP = c.sCurrHP, nMoves = u.MovesLeft;
+		Do( "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
+		ArrayList arMatches = PlayerManager.Instance.arMatches, arGames = PlayerManager.Instance.arGames;
+
+		// Bob, on his own data folder, fetches the first turn and replays it entering the match.
+		string szDataA = szData;
+		szData = Path.Combine( szDataA, "b" );
+		SwitchTo( szBob, "pw" );
+		PlayMatch();
+		Assert.Equal( 2, TokenManager.Instance.EnemyTokens.Count );
+		Token c2 = (Token)TokenManager.Instance.EnemyTokens[ 0 ], u2 = (Token)TokenManager.Instance.EnemyTokens[ 1 ];
+		Assert.True( c2.Row == 3 && c2.Col == 1 && u2.Row == 3 && u2.Col == 0 );
+		Assert.Equal( u.BaseCard.csName, u2.BaseCard.csName );
+		Assert.Equal( nHP, c2.sCurrHP );
+		Assert.Equal( nMoves, u2.MovesLeft );
+		Assert.Empty( Engine.Errors );
+
+		// Bob places his commander and defends; his turn is replayed on the first player's side.
+		Do( "wait 3", "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s38", "wait 1" );
+		Token b = (Token)Assert.Single( TokenManager.Instance.PlayerTokens );
+		b.name = "B";
+		Do( "click B", "wait 1", "click Defend", "wait 1", "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
+		ArrayList arMatchesB = PlayerManager.Instance.arMatches, arGamesB = PlayerManager.Instance.arGames;
+		szData = szDataA;
+		SwitchTo( szMe, "secret1", arMatches, arGames );
+		PlayMatch();
+		Token b2 = (Token)Assert.Single( TokenManager.Instance.EnemyTokens );
+		Assert.True( b2.Row == 3 && b2.Col == 8 && b2.IsDefending && b2.BaseCard.bCommander );
+		Assert.Equal( b.BaseCard.csName, b2.BaseCard.csName );
+		Do( "wait 3" );
+
+		// A skill card and an item on the commander (selected at the turn's start), Fortify on the second unit,
+		// replayed on Bob's side.
+		int nSkill = HandIndex( "Skill" );
+		string szSkill = DeckManager.Instance.getHand( 1 ).getCard( nSkill ).sCardNumber + ";0/";
+		Do( "click Card" + nSkill + "/Card", "wait 1", "click Sir Patric", "wait 1", "click Sir Patric", "wait 1" );
+		Do( "click Card" + HandIndex( "Equipment" ) + "/Card", "wait 1", "click Sir Patric", "wait 1" );
+		c = (Token)TokenManager.Instance.PlayerTokens[ 0 ];
+		u = (Token)TokenManager.Instance.PlayerTokens[ 1 ];
+		u.selectAbility( "*Fortify*" );
+		nMoves = u.MovesLeft;
+		Equipment q = c.Headpiece ?? c.Chestpiece ?? c.Boots ?? c.Weapon1;
+		Assert.Equal( "TC;S;E;0;" + szSkill + "TC;E;E;0;" + q.EquippedCard.sCardNumber + ";0/BA;1;*Fortify*/", ClientManager.Instance.PendingMessage );
+		nHP = c.sCurrHP;
+		Do( "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
+		szData = Path.Combine( szDataA, "b" );
+		SwitchTo( szBob, "pw", arMatchesB, arGamesB );
+		PlayMatch();
+		c2 = (Token)TokenManager.Instance.EnemyTokens[ 0 ];
+		Assert.Equal( nHP, c2.sCurrHP );
+		Assert.Equal( q.EquippedCard.csName, ( c2.Headpiece ?? c2.Chestpiece ?? c2.Boots ?? c2.Weapon1 ).EquippedCard.csName );
+		u2 = (Token)TokenManager.Instance.EnemyTokens[ 1 ];
+		Assert.True( u2.IsAbilityActive( 0 ) );
+		Assert.Equal( nMoves, u2.MovesLeft );
+		Assert.Empty( Engine.Errors );
+		szData = szDataA;
+	}
+}
