@@ -9,7 +9,15 @@ public class StoreKitEventListener : MonoBehaviour {
 	public BoosterBtn ProBooster;
 	public StoreBtn NextEp, RemainingEps;
 
-	void Awake() { Billing.Purchased += Purchased; }
-	void OnDestroy() { Billing.Purchased -= Purchased; }
-	void Purchased( int nType ) { ( nType == 2 ? NextEp : RemainingEps ).UnlockEpisode(); }
+	void Awake() {
+		Billing.Purchased += Purchased;
+	}
+
+	void OnDestroy() {
+		Billing.Purchased -= Purchased;
+	}
+
+	void Purchased( int nType ) {
+		( nType == 2 ? NextEp : RemainingEps ).UnlockEpisode();
+	}
 }
