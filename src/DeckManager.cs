@@ -1783,6 +1783,7 @@ public class DeckManager : MonoBehaviour
 					pSelectedCard2 = currCard ; 
 					
 					// PLACE TOKEN AS CHILD 
+					TokenManager.Instance.deselectToken(true) ;
 					summonPnt.SendMessage("objectSelected") ; 
 					
 					// check rest only if not beginning tokens 

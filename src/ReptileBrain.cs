@@ -1477,7 +1477,7 @@ public class ReptileBrain : MonoBehaviour {
 				{
 					for (int iCol = 0; iCol < 9; iCol ++)
 					{
-						if (tokCommander != null && GridManager.Instance.getGridSquare(iRow, iCol) == (int)GridManager.gridType.EMPTY)
+						if (tokCommander != null && (GridManager.Instance.getGridSquare(iRow, iCol) == (int)GridManager.gridType.EMPTY || GridManager.Instance.getGridSquare(iRow, iCol) == (int)GridManager.gridType.ATTACK))
 						{
 							if (iRow - tokCommander.Row > 0)
 							{

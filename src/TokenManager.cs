@@ -49,7 +49,7 @@ public class TokenManager : MonoBehaviour
 	public int nEnemyEngineers;
 	
 	// Variable for ability that is active
-	public int nActiveAbility;
+	public int nActiveAbility = -1;
 	
 	// boolean for if an Ability is Active
 	public bool AbilityActive {get; set;}

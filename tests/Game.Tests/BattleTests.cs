@@ -5,14 +5,14 @@ using Xunit;
 public class BattleTests : GameTest
 {
 	/// <summary>Starts a level as the commander choice does: level, commander, then GameGrid.</summary>
-	void StartBattle( string szLevel = "1-1", int nLevel = 0 )
+	void StartBattle( string szLevel = "1-1", int nLevel = 0, string szCommander = "Sir Patric" )
 	{
 		Boot( "Battle" );
 		Random.seed = 7;
 		InputManager.Instance.LevelName = szLevel;
 		InputManager.Instance.LevelNum = nLevel;
 		foreach ( CardCreator.Card c in PlayerManager.Instance.GetCurrentDeck() )
-			if ( c.csType.Equals( "Character" ) ) { PlayerManager.Instance.Commander = c; break; }
+			if ( c.csName.Equals( szCommander ) ) { PlayerManager.Instance.Commander = c; break; }
 		Application.LoadLevel( "GameGrid" );
 		Do( "wait 6" );
 	}
@@ -206,11 +206,11 @@ public class BattleTests : GameTest
 	[Fact]
 	public void MovementAndRangeStopAtObstacles()
 	{
-		StartBattle( "1-2", 1 );
+		StartBattle( "1-2", 1, "Sir Gawain" );
 		Token t = PlaceCommander(), e = Enemy();
 		Put( t, 3, 3 );
 		Put( e, 3, 5 );
-		Click( "Sir Patric" );
+		Click( "Sir Gawain" );
 		Assert.Equal( (int)GridManager.gridType.OBSTACLE, Square( 3, 4 ) );
 		Assert.Equal( (int)GridManager.gridType.MOVEMENT, Square( 1, 3 ) );
 		Assert.Equal( (int)GridManager.gridType.MOVEMENT, Square( 3, 1 ) );
