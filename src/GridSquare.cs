@@ -60,7 +60,7 @@ public class GridSquare : MonoBehaviour
                     InputManager.Instance.NextLine();
                 }
                 else if((((num == 7) || (num == 21) || (num == 29)) && ((TokenManager.Instance.goCurrToken.name.Equals("Sow")) && 
-                        (((this.Row == 2) && (this.Col == 3)) || ((this.Row == 3) && (this.Col == 3)))))||
+                        (((this.Row == 4) && (this.Col == 3)) || ((this.Row == 3) && (this.Col == 3)))))||
                 (num == 9) && (TokenManager.Instance.goCurrToken.name.Equals("Sir Gawain") && ((this.Row == 3) && (this.Col == 2))) ||
                         (num == 34) && (TokenManager.Instance.goCurrToken.name.Equals("Sir Patric") && ((this.Row == 3) && (this.Col == 3))))
                 {

@@ -38,7 +38,7 @@ public class BattleTests : GameTest
 		t.Row = (short)nRow;
 		t.Col = (short)nCol;
 		t.OriginRow = -1;
-		t.transform.position = new Vector3( 18.1f + 3.5f * nCol, 27.4f - 3.5f * nRow, -4 );
+		t.transform.position = new Vector3( 18.1f + 3.5f * nCol, 6.4f + 3.5f * nRow, -4 );
 		GridManager.Instance.setGridSquare( nRow, nCol, t.PlayerType );
 		GridManager.Instance.OccupySquare( nRow, nCol, true );
 	}
