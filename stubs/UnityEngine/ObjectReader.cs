@@ -223,7 +223,11 @@ namespace UnityEngine
 		{
 			Type t;
 			if ( mapTypes.TryGetValue( szName, out t ) ) return t;
-			foreach ( Assembly a in AppDomain.CurrentDomain.GetAssemblies() )
+			List<Assembly> arAssemblies = new List<Assembly>( AppDomain.CurrentDomain.GetAssemblies() );
+			foreach ( Assembly a in arAssemblies.ToArray() )
+				foreach ( AssemblyName n in a.GetReferencedAssemblies() )
+					if ( !arAssemblies.Exists( x => x.FullName == n.FullName ) ) arAssemblies.Add( Assembly.Load( n ) );
+			foreach ( Assembly a in arAssemblies )
 				foreach ( Type tt in a.GetTypes() )
 					if ( ( tt.Name == szName && ( tt.Namespace == null || tt.Namespace == "UnityEngine" ) ) && typeof( Component ).IsAssignableFrom( tt ) )
 						t = tt;
