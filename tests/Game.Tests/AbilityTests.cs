@@ -5,12 +5,14 @@ using Xunit;
 public class AbilityTests : GameTest
 {
 	string szLevel = "1-1", szSpawn = "s30";
+	int nLevelNum;
 
 	/// <summary>Starts the level with the commander and the other cards in turn (seeded draw), and places the commander on the spawn square.</summary>
 	void StartBattle( int nCommander, params int[] arCards )
 	{
 		Boot( "Battle" );
 		InputManager.Instance.LevelName = szLevel;
+		InputManager.Instance.LevelNum = nLevelNum;
 		ArrayList arDeck = PlayerManager.Instance.GetCurrentDeck();
 		arDeck.Clear();
 		for ( int i = 0; i < 20; i++ ) arDeck.Add( new CardCreator.Card( LibraryManager.Instance.RetrieveCard( i == 0 ? nCommander : arCards[ i % arCards.Length ], 0 ) ) );
@@ -305,6 +307,7 @@ public class AbilityTests : GameTest
 	{
 		szLevel = "6-7";
 		szSpawn = "s10";
+		nLevelNum = 41;
 		StartBattle( 1, 58 );
 		Token t = Unit( "Sir Patric" ), e = Enemy;
 		Put( e, 1, 1 );
@@ -314,7 +317,9 @@ public class AbilityTests : GameTest
 		Do( "wait 3" );
 		Assert.Contains( "We stopped Morgana", Find( "JournalEnd(Clone)/Entry" ).GetComponent<tk2dTextMesh>().text );
 		Click( "JournalEnd(Clone)/OkBtn" );
-		Assert.Equal( "MainMenu", Application.loadedLevelName );
+		Assert.Equal( "Win Screen", Application.loadedLevelName );
+		Do( "wait 20" );
+		Assert.True( PlayerManager.Instance.LevelDefeated[ 41 ] );
 		NoErrors();
 	}
 }
