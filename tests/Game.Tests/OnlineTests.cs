@@ -75,6 +75,14 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Do( "click ScrollableArea_Library/Content/Row" + szButton, "wait 0.1" );
 	}
 
+	/// <summary>Another player, registered straight on the server stand-in with the password "pw".</summary>
+	string OtherPlayer()
+	{
+		string szName = NewName();
+		Other( "R", szName, "pw", "", "" );
+		return szName;
+	}
+
 	string Register( string szName = null )
 	{
 		szName = szName ?? NewName();
@@ -153,9 +161,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	public void LobbyFriendRequestsSentReceivedAcceptedDeclined()
 	{
 		BootOnline();
-		string szMe = Register(), szBob = NewName(), szCarol = NewName();
-		Other( "R", szBob, "pw", "", "" );
-		Other( "R", szCarol, "pw", "", "" );
+		string szMe = Register(), szBob = OtherPlayer(), szCarol = OtherPlayer();
 		Assert.Equal( "1", Other( "D", szBob, "pw", szMe ) );
 		Assert.Equal( "1", Other( "D", szCarol, "pw", szMe ) );
 		EnterLobby();
@@ -190,9 +196,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	public void LobbyChallengesSentReceivedAcceptedDeclined()
 	{
 		BootOnline();
-		string szMe = Register(), szBob = NewName(), szCarol = NewName();
-		Other( "R", szBob, "pw", "", "" );
-		Other( "R", szCarol, "pw", "", "" );
+		string szMe = Register(), szBob = OtherPlayer(), szCarol = OtherPlayer();
 		PlayerManager.Instance.arFriends.Add( new Friend( szBob, 0, 0, true ) );
 		EnterLobby();
 		ClickRow( 0 );
@@ -222,8 +226,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	public void MessagesAreAppliedOnceHoweverOftenFetched()
 	{
 		BootOnline();
-		string szMe = Register(), szBob = NewName();
-		Other( "R", szBob, "pw", "", "" );
+		string szMe = Register(), szBob = OtherPlayer();
 		Other( "D", szBob, "pw", szMe );
 		Other( "3", szBob, "pw", szMe, "CC;1;0;0;8;True/" );
 		for ( int i = 0; i < 3; i++ )
@@ -289,8 +292,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	public void PvpMatchTurnsLeaveComeBackAndWin()
 	{
 		BootOnline();
-		string szMe = Register(), szBob = NewName();
-		Other( "R", szBob, "pw", "", "" );
+		string szMe = Register(), szBob = OtherPlayer();
 		Other( "4", szBob, "pw", szMe );
 		EnterLobby();
 		Do( "click MatchesTab" );
@@ -354,8 +356,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	public void TurnRecordsWrittenOnOneSideReplayOnTheOther()
 	{
 		BootOnline();
-		string szMe = Register(), szBob = NewName();
-		Other( "R", szBob, "pw", "", "" );
+		string szMe = Register(), szBob = OtherPlayer();
 		Other( "4", szBob, "pw", szMe );
 		EnterLobby();
 		Do( "click MatchesTab" );
