@@ -186,7 +186,6 @@ namespace UnityEngine
 		public void PlayDelayed( float fDelay ) { bPlaying = true; }
 		public void Stop() { bPlaying = false; }
 		public static void PlayClipAtPoint( AudioClip c, Vector3 v, float fVolume ) { }
-		public static void PlayClipAtPoint( AudioClip c, Vector3 v ) { }
 	}
 
 	public class ParticleSystem : Component

@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string szMethod;
 		internal object waitFor;
 		internal float fResume;
 		internal int nFrame;
@@ -58,7 +57,7 @@ namespace UnityEngine
 			Application.loadedLevelName = szLevel;
 		}
 
-		/// <summary>Runs one frame: Start, FixedUpdate and Update, coroutines, LateUpdate, destroys, level load.</summary>
+		/// <summary>Runs one frame: Start, FixedUpdate and Update, coroutines, destroys, level load.</summary>
 		public static void Step()
 		{
 			Frame++;
@@ -88,9 +87,6 @@ namespace UnityEngine
 				Advance( co );
 			}
 			arCoroutines.RemoveAll( co => co.bDone );
-			foreach ( MonoBehaviour m in arList )
-				if ( m.bStarted && m.enabled && m && m.gameObject.activeInHierarchy )
-					Call( m, "LateUpdate" );
 			foreach ( KeyValuePair<Object, float> p in arDestroy.ToArray() )
 				if ( p.Value <= Time.time )
 				{
@@ -199,12 +195,6 @@ namespace UnityEngine
 			co.nFrame = Frame;
 			if ( co.waitFor is WaitForSeconds )
 				co.fResume = Time.time + ( (WaitForSeconds)co.waitFor ).fSeconds;
-		}
-
-		internal static void StopCoroutines( MonoBehaviour owner, string szMethod )
-		{
-			foreach ( Coroutine co in arCoroutines )
-				if ( co.owner == owner && ( szMethod == null || co.szMethod == szMethod ) ) co.bDone = true;
 		}
 
 		internal static void StopCoroutinesIn( GameObject go )
@@ -318,14 +308,14 @@ namespace UnityEngine
 			return t.Assembly == typeof( Engine ).Assembly || t.Assembly.GetName().Name == "tk2d";
 		}
 
-		/// <summary>Copies what Unity serialises: public (or SerializeField) fields of serialisable types.</summary>
+		/// <summary>Copies what Unity serialises: public fields of serialisable types.</summary>
 		static void CopyFields( object src, object dst, Dictionary<object, object> map )
 		{
 			for ( Type t = src.GetType(); t != typeof( Component ) && t != typeof( Behaviour ) && t != typeof( MonoBehaviour ); t = t.BaseType )
 				foreach ( FieldInfo f in t.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
 				{
 					if ( ( f.Attributes & FieldAttributes.NotSerialized ) != 0 || f.IsInitOnly ) continue;
-					if ( !IsEngineType( t ) && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null ) continue;
+					if ( !IsEngineType( t ) && !f.IsPublic ) continue;
 					if ( !IsEngineType( t ) && !IsSerialisable( f.FieldType ) ) continue;
 					f.SetValue( dst, CopyValue( f.GetValue( src ), map ) );
 				}
@@ -363,19 +353,14 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage( AttributeTargets.Field )]
-	public class SerializeField : Attribute { }
-
 	public static class Time
 	{
 		public static float time;
-		public static float deltaTime { get { return Engine.FrameTime; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log( object o ) { if ( Engine.OnLog != null ) Engine.OnLog( "" + o ); }
-		public static void LogWarning( object o ) { Log( o ); }
 		public static void LogError( object o )
 		{
 			Engine.Errors.Add( "" + o );

@@ -7,23 +7,17 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3( float fX, float fY, float fZ ) { x = fX; y = fY; z = fZ; }
-		public Vector3( float fX, float fY ) : this( fX, fY, 0f ) { }
 		public static Vector3 zero { get { return new Vector3( 0, 0, 0 ); } }
 		public static Vector3 one { get { return new Vector3( 1, 1, 1 ); } }
-		public static Vector3 up { get { return new Vector3( 0, 1, 0 ); } }
 		public static Vector3 forward { get { return new Vector3( 0, 0, 1 ); } }
 		public float magnitude { get { return (float)Math.Sqrt( x * x + y * y + z * z ); } }
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
 		public static Vector3 operator -( Vector3 a, Vector3 b ) { return new Vector3( a.x - b.x, a.y - b.y, a.z - b.z ); }
-		public static Vector3 operator -( Vector3 a ) { return new Vector3( -a.x, -a.y, -a.z ); }
 		public static Vector3 operator *( Vector3 a, float f ) { return new Vector3( a.x * f, a.y * f, a.z * f ); }
-		public static Vector3 operator *( float f, Vector3 a ) { return a * f; }
-		public static Vector3 operator /( Vector3 a, float f ) { return new Vector3( a.x / f, a.y / f, a.z / f ); }
 		public static bool operator ==( Vector3 a, Vector3 b ) { return ( a - b ).magnitude < 1e-5f; }
 		public static bool operator !=( Vector3 a, Vector3 b ) { return !( a == b ); }
 		public static implicit operator Vector3( Vector2 v ) { return new Vector3( v.x, v.y, 0f ); }
 		public static Vector3 Scale( Vector3 a, Vector3 b ) { return new Vector3( a.x * b.x, a.y * b.y, a.z * b.z ); }
-		public static float Distance( Vector3 a, Vector3 b ) { return ( a - b ).magnitude; }
 		public override bool Equals( object o ) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
 		public override string ToString() { return "(" + x.ToString( "0.0" ) + ", " + y.ToString( "0.0" ) + ", " + z.ToString( "0.0" ) + ")"; }
@@ -43,7 +37,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return vEuler; } set { vEuler = value; } }
 		public float z { get { return (float)Math.Sin( vEuler.z * Math.PI / 360 ); } }
 		public static Quaternion Euler( Vector3 v ) { return new Quaternion { vEuler = new Vector3( v.x % 360f, v.y % 360f, v.z % 360f ) }; }
-		public static Quaternion Euler( float x, float y, float z ) { return Euler( new Vector3( x, y, z ) ); }
 	}
 
 	public struct Color
@@ -70,12 +63,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float Infinity = float.PositiveInfinity;
-		public static float Abs( float f ) { return Math.Abs( f ); }
-		public static int Abs( int n ) { return Math.Abs( n ); }
-		public static float Min( float a, float b ) { return Math.Min( a, b ); }
-		public static float Max( float a, float b ) { return Math.Max( a, b ); }
-		public static int Min( int a, int b ) { return Math.Min( a, b ); }
-		public static int Max( int a, int b ) { return Math.Max( a, b ); }
 		public static float Clamp( float f, float fMin, float fMax ) { return Math.Max( fMin, Math.Min( fMax, f ) ); }
 		public static float Clamp01( float f ) { return Clamp( f, 0f, 1f ); }
 	}
@@ -86,6 +73,5 @@ namespace UnityEngine
 		public static int seed { set { rand = new System.Random( value ); } }
 		public static int Range( int nMin, int nMax ) { return nMax <= nMin ? nMin : rand.Next( nMin, nMax ); }
 		public static float Range( float fMin, float fMax ) { return fMin + (float)rand.NextDouble() * ( fMax - fMin ); }
-		public static float value { get { return (float)rand.NextDouble(); } }
 	}
 }

@@ -113,13 +113,6 @@ namespace UnityEngine
 					return c;
 			return null;
 		}
-		public Component GetComponent( string szType )
-		{
-			foreach ( Component c in arComponents )
-				if ( !c.bDestroyed && c.GetType().Name == szType )
-					return c;
-			return null;
-		}
 		public T GetComponentInChildren<T>() where T : class
 		{
 			if ( !activeInHierarchy ) return null;
@@ -205,13 +198,6 @@ namespace UnityEngine
 				if ( go.tag == szTag ) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag( string szTag )
-		{
-			List<GameObject> arList = new List<GameObject>();
-			foreach ( GameObject go in Engine.AllObjects( true ) )
-				if ( go.tag == szTag ) arList.Add( go );
-			return arList.ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -232,7 +218,6 @@ namespace UnityEngine
 		public bool CompareTag( string szTag ) { return go.tag == szTag; }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
 		public Component GetComponent( Type t ) { return go.GetComponent( t ); }
-		public Component GetComponent( string szType ) { return go.GetComponent( szType ); }
 		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>( bool bIncludeInactive ) where T : class { return go.GetComponentsInChildren<T>( bIncludeInactive ); }
@@ -255,13 +240,8 @@ namespace UnityEngine
 		{
 			MethodInfo m = Engine.FindMethod( GetType(), szMethod );
 			IEnumerator e = (IEnumerator)m.Invoke( this, m.GetParameters().Length == 0 ? null : new object[] { value } );
-			Coroutine co = Engine.StartCoroutine( this, e );
-			co.szMethod = szMethod;
-			return co;
+			return Engine.StartCoroutine( this, e );
 		}
-		public void StopCoroutine( string szMethod ) { Engine.StopCoroutines( this, szMethod ); }
-		public void StopAllCoroutines() { Engine.StopCoroutines( this, null ); }
-		public static void print( object o ) { Debug.Log( o ); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -303,7 +283,6 @@ namespace UnityEngine
 			return null;
 		}
 		public IEnumerator GetEnumerator() { return arChildren.ToArray().GetEnumerator(); }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler( value ); } }
 
 		public void Translate( Vector3 v ) { position += v; }
 		public void Translate( float x, float y, float z ) { Translate( new Vector3( x, y, z ) ); }

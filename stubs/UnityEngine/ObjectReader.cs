@@ -29,7 +29,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static string Root = Environment.GetEnvironmentVariable( "GAME_RESOURCES" ) ?? Path.Combine( AppContext.BaseDirectory, "Resources" );
+		public static string Root = Path.Combine( AppContext.BaseDirectory, "Resources" );
 		static Dictionary<string, Object> mapCache = new Dictionary<string, Object>();
 
 		/// <summary>A prefab (.prefab), a TextAsset (.bytes, .txt), a blank AudioClip (.ogg) or AnimationClip (.anim); null when no file.</summary>

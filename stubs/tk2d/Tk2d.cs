@@ -28,7 +28,6 @@ public class tk2dBaseSprite : MonoBehaviour
 	[NonSerialized] int nId = -1;
 
 	public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = sprite }; } }
-	public int spriteId { get { return nId; } set { nId = value; } }
 	public int GetSpriteIdByName( string szName ) { return Collection == null ? Math.Abs( szName.GetHashCode() % 10000 ) : Collection.IdOf( szName ); }
 	public bool SetSprite( string szName ) { return SetSprite( Collection, szName ); }
 	public bool SetSprite( tk2dSpriteCollectionData coll, string szName )
@@ -55,7 +54,6 @@ public class tk2dTextMesh : MonoBehaviour
 	public string text = "";
 	public Color color = Color.white, color2 = Color.white;
 	public int textureGradient;
-	public int maxChars = 16;
 	public Vector3 scale = Vector3.one;
 	public void Commit() { }
 }
@@ -79,7 +77,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public tk2dSpriteDefinition CurrentSprite { get { return Sprite.CurrentSprite; } }
 	public bool Playing { get { return current != null && ( current.loop || Time.time < fEnd ); } }
 	public bool IsPlaying( string szClip ) { return Playing && current.name == szClip; }
-	public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
 	public void Play( string szClip )
 	{
 		current = clips.Find( c => c.name == szClip );
@@ -111,7 +108,7 @@ public class tk2dAnimationAdapter : MonoBehaviour
 
 public class tk2dUIScrollableArea : MonoBehaviour
 {
-	public float ContentLength, VisibleAreaLength, Value;
+	public float ContentLength, Value;
 	public GameObject contentContainer;
 	public float MeasureContentLength() { return 0f; }
 }

@@ -42,15 +42,9 @@ public class AbilityTests : GameTest
 		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
 	}
 
-	void Click( params string[] arNames )
-	{
-		foreach ( string s in arNames ) Do( "click " + s, "wait 1" );
-	}
-
 	static void ClickAt( GameObject go )
 	{
-		Input.Click( go.transform.position, 0 );
-		Engine.Step();
+		Click( go );
 		Engine.RunFor( 2 );
 	}
 
@@ -63,20 +57,8 @@ public class AbilityTests : GameTest
 		Click( "Ability Select(Clone)/SelectBtn" );
 	}
 
-	/// <summary>Moves a token to a square as a move leaves it (test arrangement).</summary>
-	static void Put( Token t, int nRow, int nCol )
-	{
-		GridManager.Instance.OccupySquare( t.Row, t.Col, false );
-		GridManager.Instance.setGridSquare( t.Row, t.Col, 0 );
-		t.Row = (short)nRow; t.Col = (short)nCol;
-		t.transform.position = GridManager.Instance.getSquare( nRow, nCol ).transform.position + new Vector3( 0, 0, -4 );
-		GridManager.Instance.OccupySquare( nRow, nCol, true );
-		GridManager.Instance.refreshSquares();
-	}
-
 	static Token Unit( string szName ) { return Find( szName ).GetComponent<Token>(); }
 	static Token Enemy { get { return (Token)TokenManager.Instance.EnemyTokens[ 0 ]; } }
-	static void NoErrors() { Assert.True( Engine.Errors.Count == 0, string.Join( "\n", Engine.Errors ) ); }
 
 	/// <summary>The attack abilities from the window: the flashed target is hit (Front Flip lands behind it).</summary>
 	[Theory]
@@ -301,7 +283,7 @@ public class AbilityTests : GameTest
 		NoErrors();
 	}
 
-	/// <summary>Winning the last level shows the closing journal, whose button leads to the main menu.</summary>
+	/// <summary>Winning the last level shows the closing journal, whose button leads on to the Win Screen, which gives the level's rewards.</summary>
 	[Fact]
 	public void LastLevelWinShowsTheClosingJournal()
 	{

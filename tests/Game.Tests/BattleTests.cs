@@ -17,12 +17,6 @@ public class BattleTests : GameTest
 		Do( "wait 6" );
 	}
 
-	/// <summary>Clicks each object in turn, giving the sheet and moves a second to finish as a player would.</summary>
-	void Click( params string[] arNames )
-	{
-		foreach ( string s in arNames ) Do( "click " + s, "wait 1" );
-	}
-
 	/// <summary>Closes the goal message and places the commander (the first hand card) on the spawn square.</summary>
 	Token PlaceCommander()
 	{
@@ -30,24 +24,9 @@ public class BattleTests : GameTest
 		return (Token)TokenManager.Instance.PlayerTokens[ 0 ];
 	}
 
-	/// <summary>Sets a unit down on a square, keeping the grid values as a move does.</summary>
-	static void Put( Token t, int nRow, int nCol )
-	{
-		GridManager.Instance.setGridSquare( t.Row, t.Col, 0 );
-		GridManager.Instance.OccupySquare( t.Row, t.Col, false );
-		t.Row = (short)nRow;
-		t.Col = (short)nCol;
-		t.OriginRow = -1;
-		t.transform.position = new Vector3( 18.1f + 3.5f * nCol, 6.4f + 3.5f * nRow, -4 );
-		GridManager.Instance.setGridSquare( nRow, nCol, t.PlayerType );
-		GridManager.Instance.OccupySquare( nRow, nCol, true );
-	}
-
 	static Token Enemy() { return (Token)TokenManager.Instance.EnemyTokens[ 0 ]; }
 
 	static int Square( int nRow, int nCol ) { return GridManager.Instance.getGridSquare( nRow, nCol ); }
-
-	static void NoErrors() { Assert.True( Engine.Errors.Count == 0, string.Join( "\n", Engine.Errors ) ); }
 
 	[Fact]
 	public void BattleStartsWithBothCommandersHandsAndGoal()

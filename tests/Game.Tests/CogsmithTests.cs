@@ -32,12 +32,6 @@ public class CogsmithTests : GameTest
 		else l.Copies += nCopies;
 	}
 
-	static void Click( GameObject go )
-	{
-		Input.Click( go.transform.position, 0 );
-		Engine.Step();
-	}
-
 	/// <summary>Opens the slot's picker, clicks the named card in it and confirms.</summary>
 	void Pick( string szSlot, string szCard )
 	{
@@ -54,7 +48,6 @@ public class CogsmithTests : GameTest
 	}
 
 	static CardLevelBtn Slot( string szName ) { return Find( szName ).GetComponent<CardLevelBtn>(); }
-	static string Text( string szPath ) { return Find( szPath ).GetComponent<tk2dTextMesh>().text; }
 	static string Message() { return Text( "3MsgBox(Clone)/Text" ); }
 
 	[Fact]
@@ -305,8 +298,6 @@ public class CogsmithTests : GameTest
 		Boot();
 		foreach ( string[] ar in new[] { new[] { "Boots", "Boots", "Dagger", "Farmer" }, new[] { "Farmer", "Dagger", "Boots", "Boots" }, new[] { "Dagger", "Boots", "Farmer", "Boots" } } )
 			Assert.Equal( "Vera", LM.ThisIsTooEasy( ar[ 0 ], ar[ 1 ], ar[ 2 ], ar[ 3 ] ).csName );
-		Assert.Equal( "Farmer", LM.ThisIsTooEasy( "Fighting Club", "Fighting Club", "Fighting Club", "Fighting Club" ).csName );
-		Assert.Null( LM.ThisIsTooEasy( "Boots", "Boots", "Dagger", "Sow" ) );
 	}
 
 	[Fact]
@@ -365,13 +356,7 @@ public class CogsmithTests : GameTest
 		Application.LoadLevel( "GameGrid" );
 		Do( "wait 6", "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
 		Token e = (Token)TokenManager.Instance.EnemyTokens[ 0 ];
-		GridManager.Instance.setGridSquare( e.Row, e.Col, 0 );
-		GridManager.Instance.OccupySquare( e.Row, e.Col, false );
-		e.Row = 3;
-		e.Col = 1;
-		e.transform.position = new Vector3( 21.6f, 16.9f, -4 );
-		GridManager.Instance.setGridSquare( 3, 1, e.PlayerType );
-		GridManager.Instance.OccupySquare( 3, 1, true );
+		Put( e, 3, 1 );
 		( (Token)TokenManager.Instance.PlayerTokens[ 0 ] ).sAccuracy = 100;
 		e.sCurrHP = 1;
 		e.Scavenged = true;

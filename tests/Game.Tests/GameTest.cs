@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 /// <summary>Boots the game as the host does, on a fresh data folder, with a folder of test scene files.</summary>
 public abstract class GameTest : IDisposable
@@ -22,6 +23,36 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static GameObject Find( string szPath ) { return GameObject.Find( szPath ); }
+
+	protected static string Text( string szPath ) { return Find( szPath ).GetComponent<tk2dTextMesh>().text; }
+
+	protected static void NoErrors() { Assert.True( Engine.Errors.Count == 0, string.Join( "\n", Engine.Errors ) ); }
+
+	/// <summary>Clicks each object in turn, giving the sheet and moves a second to finish as a player would.</summary>
+	protected void Click( params string[] arNames )
+	{
+		foreach ( string s in arNames ) Do( "click " + s, "wait 1" );
+	}
+
+	/// <summary>The host's click, for one of several objects with the same name (list rows).</summary>
+	protected static void Click( GameObject go )
+	{
+		Input.Click( go.transform.position, 0 );
+		Engine.Step();
+	}
+
+	/// <summary>Sets a unit down on a square as a move leaves it (test arrangement).</summary>
+	protected static void Put( Token t, int nRow, int nCol )
+	{
+		GridManager.Instance.setGridSquare( t.Row, t.Col, 0 );
+		GridManager.Instance.OccupySquare( t.Row, t.Col, false );
+		t.Row = (short)nRow;
+		t.Col = (short)nCol;
+		t.OriginRow = -1;
+		t.transform.position = GridManager.Instance.getSquare( nRow, nCol ).transform.position + new Vector3( 0, 0, -4 );
+		GridManager.Instance.OccupySquare( nRow, nCol, true );
+		GridManager.Instance.refreshSquares();
+	}
 
 	public void Dispose()
 	{

@@ -2,19 +2,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs A.1-A.7: start-up, profile, menus, settings, deck editor, level select, mission start.</summary>
+/// <summary>Start-up, the saved profile, the menus, settings, the deck editor, level select and the start of a mission.</summary>
 public class MenuTests : GameTest
 {
 	static PlayerManager PM { get { return PlayerManager.Instance; } }
-
-	static string Text( string szPath ) { return Find( szPath ).GetComponent<tk2dTextMesh>().text; }
-
-	/// <summary>The host's click, for one of several objects with the same name (list rows).</summary>
-	static void Click( GameObject go )
-	{
-		Input.Click( go.transform.position, 0 );
-		Engine.Step();
-	}
 
 	static GameObject[] Rows( string szArea )
 	{
@@ -32,11 +23,13 @@ public class MenuTests : GameTest
 		Assert.Equal( 20, PM.arPlayerDeck1.Count );
 		Assert.Equal( 6, PM.EpisodesOwned );
 		Assert.Equal( 10, PM.BGMVolume );
-		Assert.NotNull( ClientManager.Instance );
+		Assert.True( ClientManager.Instance );
 		Assert.Equal( "Menu", SoundManager.Instance.Source1.clip.name );
 		Assert.True( SoundManager.Instance.Source1.isPlaying );
 		Assert.False( File.Exists( Path.Combine( szData, "Profile.stmpp" ) ) );
 		Assert.Empty( Engine.Errors );
+		Do( "quit" );
+		Assert.True( Engine.QuitRequested );
 	}
 
 	[Fact]
@@ -65,7 +58,7 @@ public class MenuTests : GameTest
 		Assert.Equal( 9, PM.BGMVolume );
 		Assert.Equal( 8, PM.SFXVolume );
 		Assert.Equal( 0.9f, SoundManager.Instance.Source1.volume, 3 );
-		Assert.NotNull( ClientManager.Instance );
+		Assert.True( ClientManager.Instance );
 		Assert.Empty( Engine.Errors );
 	}
 
@@ -295,7 +288,7 @@ public class MenuTests : GameTest
 		Assert.True( SoundManager.Instance.Source2.isPlaying );
 		Do( "wait 4" );
 		Assert.Equal( 0f, SoundManager.Instance.Source1.volume );
-		Assert.NotNull( GridManager.Instance );
+		Assert.True( GridManager.Instance );
 		Do( "key escape", "click HomeMsgBox/YesBtn" );
 		Assert.Equal( "MainMenu", Application.loadedLevelName );
 		Assert.Equal( "Menu", SoundManager.Instance.Source1.clip.name );

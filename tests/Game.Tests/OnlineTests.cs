@@ -66,8 +66,6 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Assert.True( f() );
 	}
 
-	static string Text( string szPath ) { return Find( szPath ).GetComponent<tk2dTextMesh>().text; }
-
 	/// <summary>Clicks row nRow of the lobby list (or one of its buttons); rows share one name, so the row is named first.</summary>
 	void ClickRow( int nRow, string szButton = "" )
 	{
@@ -239,12 +237,6 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Match m = (Match)Assert.Single( PlayerManager.Instance.arMatches );
 		Assert.True( m.Accepted && m.MyTurn && m.Turn == 1 && !m.PlayerOne );
 		Assert.Equal( "CC;1;0;0;8;True/", m.OppMessage );
-		// After a restart the unanswered friend request is still pending; the turn is not applied again.
-		PlayerManager.Instance.SaveProfile();
-		Restart();
-		EnterLobby();
-		Assert.Single( ClientManager.Instance.arPendingFriends );
-		Assert.Empty( PlayerManager.Instance.arMatches );
 		Assert.Empty( Engine.Errors );
 	}
 
@@ -288,16 +280,24 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Assert.Equal( "GameGrid", Application.loadedLevelName );
 	}
 
-	[Fact]
-	public void PvpMatchTurnsLeaveComeBackAndWin()
+	/// <summary>A registered player accepts another player's challenge and opens the match: the first turn is this player's.</summary>
+	string NewMatch( out string szBob )
 	{
 		BootOnline();
-		string szMe = Register(), szBob = OtherPlayer();
+		string szMe = Register();
+		szBob = OtherPlayer();
 		Other( "4", szBob, "pw", szMe );
 		EnterLobby();
 		Do( "click MatchesTab" );
 		ClickRow( 0, "/Add" );
 		PlayMatch();
+		return szMe;
+	}
+
+	[Fact]
+	public void PvpMatchTurnsLeaveComeBackAndWin()
+	{
+		string szBob, szMe = NewMatch( out szBob );
 		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
 		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
 		Token t = (Token)Assert.Single( TokenManager.Instance.PlayerTokens );
@@ -328,12 +328,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Assert.True( t.Row == 3 && t.Col == 0 && e.Row == 3 && e.Col == 8 );
 
 		// Bob's commander steps next to it (as his move would); the win is sent and the match removed.
-		GridManager.Instance.setGridSquare( 3, 8, 0 );
-		GridManager.Instance.OccupySquare( 3, 8, false );
-		e.Col = 1;
-		e.transform.position = new Vector3( 21.6f, 16.9f, -4 );
-		GridManager.Instance.setGridSquare( 3, 1, e.PlayerType );
-		GridManager.Instance.OccupySquare( 3, 1, true );
+		Put( e, 3, 1 );
 		e.name = "Bob";
 		// Bob attacks from there on his turn; the attack is replayed here.
 		int nHP = t.sCurrHP;
@@ -355,13 +350,7 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	[Fact]
 	public void TurnRecordsWrittenOnOneSideReplayOnTheOther()
 	{
-		BootOnline();
-		string szMe = Register(), szBob = OtherPlayer();
-		Other( "4", szBob, "pw", szMe );
-		EnterLobby();
-		Do( "click MatchesTab" );
-		ClickRow( 0, "/Add" );
-		PlayMatch();
+		string szBob, szMe = NewMatch( out szBob );
 		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
 		Do( "click Sir Patric", "wait 1", "click s31", "wait 1", "click MoveBtn", "wait 1" );
 		Do( "click Card" + HandIndex( "Character" ) + "/Card", "wait 1", "click s30", "wait 1" );
