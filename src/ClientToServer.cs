@@ -110,7 +110,8 @@ public class ClientToServer
 	public bool SendMessage3or5(bool bUpdate)
 	{
 		Match match = InputManager.Instance.CurrMatch;
-		string szTurn = ClientManager.Instance.PendingMessage;
+		// A turn with no action is still sent as one empty record, so the other side replays it and takes its turn.
+		string szTurn = ClientManager.Instance.PendingMessage.Length > 0 ? ClientManager.Instance.PendingMessage : "/";
 		if(Ask((bUpdate ? "5\t" : "3\t") + Me() + "\t" + match.Name + "\t" + szTurn) != 1)
 			return false;
 		match.MyMessage = szTurn;

@@ -52,9 +52,10 @@ public class ConfirmBtn : MonoBehaviour
         }
 
         bool bMatch = false;
-            // Buttons only slide in on player 1's turn outside PVP; in every other case the else
-            // branch below slides out any button that is showing.
-            if (GridManager.Instance.bPlayer1IsCurrent == true && InputManager.Instance.bPVP == false)
+            // Buttons only slide in on player 1's turn (in PVP, not while the opponent's turn is
+            // replayed); in every other case the else branch below slides out any button that is
+            // showing.
+            if (GridManager.Instance.bPlayer1IsCurrent == true)
             {
 
                 if (nType == (int)confirmTypes.ABILITY)

@@ -188,6 +188,7 @@ public partial class Token : MonoBehaviour
 	public bool useSkill(bool bEnemy = false)
 	{
 		bool activated = false;
+		string sNetMsg = string.Empty;
 		CardCreator.Card selectedCard = null;
 		if(bEnemy == true) {
 			// Deck side 2 is the enemy and side 1 is the player. The same numbering is used for
@@ -202,7 +203,7 @@ public partial class Token : MonoBehaviour
 			// discarded.
 			if(selectedCard.csType.Equals("Skill") == true) {
 				//This is with networking, and whenever we play a card.
-				//We will tell the card we played.
+				//We will tell the card we played, once it has taken effect.
 				if(InputManager.Instance.bPVP == true && GridManager.Instance.bPlayer1IsCurrent == true) {
 					if(this.bPlayerOwned == false)
 					{
@@ -210,14 +211,12 @@ public partial class Token : MonoBehaviour
 						// The queued message has the form "TC;S;side;index;card;mutation/". The
 						// index points into the owner's token list. Enemy-owned tokens are tagged
 						// P and player-owned tokens are tagged E.
-						string sNetMsg = "TC;S;P;" + nIndex + ";" + selectedCard.sCardNumber + ";" + selectedCard.sMutationNumber + "/";
-						ClientManager.Instance.PendingMessage += sNetMsg;
+						sNetMsg = "TC;S;P;" + nIndex + ";" + selectedCard.sCardNumber + ";" + selectedCard.sMutationNumber + "/";
 					}
 					else
 					{
 						int nIndex = TokenManager.Instance.PlayerTokens.IndexOf(this);
-						string sNetMsg = "TC;S;E;"+ nIndex + ";" + selectedCard.sCardNumber + ";" + selectedCard.sMutationNumber + "/";
-						ClientManager.Instance.PendingMessage += sNetMsg;
+						sNetMsg = "TC;S;E;"+ nIndex + ";" + selectedCard.sCardNumber + ";" + selectedCard.sMutationNumber + "/";
 					}
 				}
 				bool nCounterNegative = false;
@@ -619,6 +618,8 @@ public partial class Token : MonoBehaviour
 			}
 			//Remove the card from the game if we had to activate a skill
 			if(activated == true) {
+				if(sNetMsg.Length > 0)
+					ClientManager.Instance.PendingMessage += sNetMsg;
 				GridManager.Instance.FlashAllySquare(0,0, true);
 				if(bEnemy == true) {
 					// The discarded card is fetched fresh from the library by number and mutation.

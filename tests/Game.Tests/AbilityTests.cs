@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using Xunit;
 
@@ -13,10 +12,7 @@ public class AbilityTests : GameTest
 		Boot( "Battle" );
 		InputManager.Instance.LevelName = szLevel;
 		InputManager.Instance.LevelNum = nLevelNum;
-		ArrayList arDeck = PlayerManager.Instance.GetCurrentDeck();
-		arDeck.Clear();
-		for ( int i = 0; i < 20; i++ ) arDeck.Add( new CardCreator.Card( LibraryManager.Instance.RetrieveCard( i == 0 ? nCommander : arCards[ i % arCards.Length ], 0 ) ) );
-		PlayerManager.Instance.Commander = (CardCreator.Card)arDeck[ 0 ];
+		SetDeck( nCommander, arCards );
 		Random.seed = 1;
 		Application.LoadLevel( "GameGrid" );
 		Do( "wait 6" );
@@ -42,20 +38,6 @@ public class AbilityTests : GameTest
 		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
 	}
 
-	static void ClickAt( GameObject go )
-	{
-		Click( go );
-		Engine.RunFor( 2 );
-	}
-
-	/// <summary>Ability button, the slot of that name in the window, its select button.</summary>
-	void UseAbility( string szAbility )
-	{
-		Click( "AbilityBtn" );
-		foreach ( AbilitySlot s in Find( "Ability Select(Clone)" ).GetComponentsInChildren<AbilitySlot>() )
-			if ( s.txtOutput.text == szAbility ) ClickAt( s.gameObject );
-		Click( "Ability Select(Clone)/SelectBtn" );
-	}
 
 	static Token Unit( string szName ) { return Find( szName ).GetComponent<Token>(); }
 	static Token Enemy { get { return (Token)TokenManager.Instance.EnemyTokens[ 0 ]; } }

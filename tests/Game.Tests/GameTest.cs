@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,31 @@ public abstract class GameTest : IDisposable
 	{
 		Input.Click( go.transform.position, 0 );
 		Engine.Step();
+	}
+
+	/// <summary>The host's click on one object, then two seconds for what it starts.</summary>
+	protected static void ClickAt( GameObject go )
+	{
+		Click( go );
+		Engine.RunFor( 2 );
+	}
+
+	/// <summary>Ability button, the slot of that name in the window, its select button.</summary>
+	protected void UseAbility( string szAbility )
+	{
+		Click( "AbilityBtn" );
+		foreach ( AbilitySlot s in Find( "Ability Select(Clone)" ).GetComponentsInChildren<AbilitySlot>() )
+			if ( s.txtOutput.text == szAbility ) ClickAt( s.gameObject );
+		Click( "Ability Select(Clone)/SelectBtn" );
+	}
+
+	/// <summary>Makes the current deck the commander and the other cards in turn, 20 cards, and chooses the commander.</summary>
+	protected static void SetDeck( int nCommander, params int[] arCards )
+	{
+		ArrayList arDeck = PlayerManager.Instance.GetCurrentDeck();
+		arDeck.Clear();
+		for ( int i = 0; i < 20; i++ ) arDeck.Add( new CardCreator.Card( LibraryManager.Instance.RetrieveCard( i == 0 ? nCommander : arCards[ i % arCards.Length ], 0 ) ) );
+		PlayerManager.Instance.Commander = (CardCreator.Card)arDeck[ 0 ];
 	}
 
 	/// <summary>Sets a unit down on a square as a move leaves it (test arrangement).</summary>

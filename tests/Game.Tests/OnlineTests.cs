@@ -240,20 +240,30 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Assert.Empty( Engine.Errors );
 	}
 
-	/// <summary>Boots a player on the current data folder, logged in, and opens the lobby; that player's matches and
-	/// saved games, when given, are carried over, as when the player's own program keeps running.</summary>
-	void SwitchTo( string szName, string szPass, ArrayList arMatches = null, ArrayList arGames = null )
+	string szRoot;
+	Hashtable mapPlayers = new Hashtable();
+
+	/// <summary>Ends the turn and leaves the match, then boots the other player, logged in, on that player's own data folder
+	/// and opens the match from the lobby; each player's matches and saved games are carried over, as when that player's own
+	/// program keeps running. A test that switches sets szData back to szRoot at its end.</summary>
+	void EndTurnAndSwitchTo( string szName, string szPass )
 	{
+		Do( "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
+		szRoot = szRoot ?? szData;
+		mapPlayers[ PlayerManager.Instance.Username ] = new object[] { szData, PlayerManager.Instance.arMatches, PlayerManager.Instance.arGames };
+		object[] arPlayer = (object[])mapPlayers[ szName ] ?? new object[] { Path.Combine( szRoot, szName ), null, null };
+		szData = (string)arPlayer[ 0 ];
 		BootOnline();
 		PlayerManager.Instance.Username = szName;
 		PlayerManager.Instance.Password = szPass;
 		PlayerManager.Instance.Registered = true;
-		if ( arMatches != null )
+		if ( arPlayer[ 1 ] != null )
 		{
-			PlayerManager.Instance.arMatches = arMatches;
-			PlayerManager.Instance.arGames = arGames;
+			PlayerManager.Instance.arMatches = (ArrayList)arPlayer[ 1 ];
+			PlayerManager.Instance.arGames = (ArrayList)arPlayer[ 2 ];
 		}
 		EnterLobby();
+		PlayMatch();
 	}
 
 	static int HandIndex( string szType )
@@ -281,10 +291,11 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	}
 
 	/// <summary>A registered player accepts another player's challenge and opens the match: the first turn is this player's.</summary>
-	string NewMatch( out string szBob )
+	string NewMatch( out string szBob, params int[] arDeck )
 	{
 		BootOnline();
 		string szMe = Register();
+		if ( arDeck.Length > 0 ) SetDeck( 1, arDeck );
 		szBob = OtherPlayer();
 		Other( "4", szBob, "pw", szMe );
 		EnterLobby();
@@ -362,14 +373,9 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Token c = (Token)TokenManager.Instance.PlayerTokens[ 0 ];
 		Assert.Equal( "CC;1;0;3;0;True/M;0;3;1/CC;" + u.BaseCard.sCardNumber + ";0;3;0;False/TA;1;0;*Heal*;H/", ClientManager.Instance.PendingMessage );
 		int nHP = c.sCurrHP, nMoves = u.MovesLeft;
-		Do( "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
-		ArrayList arMatches = PlayerManager.Instance.arMatches, arGames = PlayerManager.Instance.arGames;
 
 		// Bob, on his own data folder, fetches the first turn and replays it entering the match.
-		string szDataA = szData;
-		szData = Path.Combine( szDataA, "b" );
-		SwitchTo( szBob, "pw" );
-		PlayMatch();
+		EndTurnAndSwitchTo( szBob, "pw" );
 		Assert.Equal( 2, TokenManager.Instance.EnemyTokens.Count );
 		Token c2 = (Token)TokenManager.Instance.EnemyTokens[ 0 ], u2 = (Token)TokenManager.Instance.EnemyTokens[ 1 ];
 		Assert.True( c2.Row == 3 && c2.Col == 1 && u2.Row == 3 && u2.Col == 0 );
@@ -382,40 +388,99 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Do( "wait 3", "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s38", "wait 1" );
 		Token b = (Token)Assert.Single( TokenManager.Instance.PlayerTokens );
 		b.name = "B";
-		Do( "click B", "wait 1", "click Defend", "wait 1", "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
-		ArrayList arMatchesB = PlayerManager.Instance.arMatches, arGamesB = PlayerManager.Instance.arGames;
-		szData = szDataA;
-		SwitchTo( szMe, "secret1", arMatches, arGames );
-		PlayMatch();
+		Do( "click B", "wait 1", "click Defend", "wait 1" );
+		EndTurnAndSwitchTo( szMe, "secret1" );
 		Token b2 = (Token)Assert.Single( TokenManager.Instance.EnemyTokens );
 		Assert.True( b2.Row == 3 && b2.Col == 8 && b2.IsDefending && b2.BaseCard.bCommander );
 		Assert.Equal( b.BaseCard.csName, b2.BaseCard.csName );
 		Do( "wait 3" );
 
-		// A skill card and an item on the commander (selected at the turn's start), Fortify on the second unit,
-		// replayed on Bob's side.
+		// A skill card and an item on the commander (selected at the turn's start), replayed on Bob's side.
 		int nSkill = HandIndex( "Skill" );
 		string szSkill = DeckManager.Instance.getHand( 1 ).getCard( nSkill ).sCardNumber + ";0/";
 		Do( "click Card" + nSkill + "/Card", "wait 1", "click Sir Patric", "wait 1", "click Sir Patric", "wait 1" );
 		Do( "click Card" + HandIndex( "Equipment" ) + "/Card", "wait 1", "click Sir Patric", "wait 1" );
 		c = (Token)TokenManager.Instance.PlayerTokens[ 0 ];
-		u = (Token)TokenManager.Instance.PlayerTokens[ 1 ];
-		u.selectAbility( "*Fortify*" );
-		nMoves = u.MovesLeft;
 		Equipment q = c.Headpiece ?? c.Chestpiece ?? c.Boots ?? c.Weapon1;
-		Assert.Equal( "TC;S;E;0;" + szSkill + "TC;E;E;0;" + q.EquippedCard.sCardNumber + ";0/BA;1;*Fortify*/", ClientManager.Instance.PendingMessage );
+		Assert.Equal( "TC;S;E;0;" + szSkill + "TC;E;E;0;" + q.EquippedCard.sCardNumber + ";0/", ClientManager.Instance.PendingMessage );
 		nHP = c.sCurrHP;
-		Do( "click EndTurnBtn", "wait 1", "click Home", "click HomeMsgBox/YesBtn", "wait 0.1" );
-		szData = Path.Combine( szDataA, "b" );
-		SwitchTo( szBob, "pw", arMatchesB, arGamesB );
-		PlayMatch();
+		EndTurnAndSwitchTo( szBob, "pw" );
 		c2 = (Token)TokenManager.Instance.EnemyTokens[ 0 ];
 		Assert.Equal( nHP, c2.sCurrHP );
 		Assert.Equal( q.EquippedCard.csName, ( c2.Headpiece ?? c2.Chestpiece ?? c2.Boots ?? c2.Weapon1 ).EquippedCard.csName );
-		u2 = (Token)TokenManager.Instance.EnemyTokens[ 1 ];
-		Assert.True( u2.IsAbilityActive( 0 ) );
-		Assert.Equal( nMoves, u2.MovesLeft );
 		Assert.Empty( Engine.Errors );
-		szData = szDataA;
+		szData = szRoot;
+	}
+
+	/// <summary>This player places the commander, moves it off the spawn square and places a second unit there, Bob places
+	/// his commander, and this player's next turn begins with the commander selected.</summary>
+	string FirstTurns( out string szBob, params int[] arDeck )
+	{
+		string szMe = NewMatch( out szBob, arDeck );
+		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
+		Do( "click Sir Patric", "wait 1", "click s31", "wait 1", "click MoveBtn", "wait 1" );
+		Do( "click Card" + HandIndex( "Character" ) + "/Card", "wait 1", "click s30", "wait 1" );
+		EndTurnAndSwitchTo( szBob, "pw" );
+		Do( "wait 3", "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s38", "wait 1" );
+		EndTurnAndSwitchTo( szMe, "secret1" );
+		Do( "wait 3", "click MediumMsgBox(Clone)/OkBtn", "wait 1" );
+		return szMe;
+	}
+
+	[Fact]
+	public void AnEmptyTurnHandsTheTurnToTheOtherPlayer()
+	{
+		string szBob;
+		FirstTurns( out szBob );
+		EndTurnAndSwitchTo( szBob, "pw" );
+		Do( "wait 3" );
+		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
+		// His unit is selected as his turn begins, and his move is queued.
+		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click s37", "wait 1", "click MoveBtn", "wait 1" );
+		Assert.Equal( "M;0;3;7/", ClientManager.Instance.PendingMessage );
+		Assert.Empty( Engine.Errors );
+		szData = szRoot;
+	}
+
+	/// <summary>The ability window opens on this player's turn; Fortify, Hack and Pass made through it replay alike on Bob's side.</summary>
+	[Fact]
+	public void AbilitiesFromTheWindowReplayAlike()
+	{
+		string szBob;
+		FirstTurns( out szBob, 4, 29 );
+		Do( "click Card" + HandIndex( "Equipment" ) + "/Card", "wait 1", "click Sir Patric", "wait 1" );
+		UseAbility( "*Fortify*" );
+		UseAbility( "*Hack*" );
+		Click( "Weapon2", "Sir Gawain" );
+		Token p = (Token)TokenManager.Instance.PlayerTokens[ 0 ], g = (Token)TokenManager.Instance.PlayerTokens[ 1 ];
+		UseAbility( "*Pass*" );
+		Click( "Sir Patric", "Weapon2" );
+		Assert.True( p.IsAbilityActive( 0 ) && p.Shield == null && g.Shield.bHacked );
+		int[] arMine = { p.getArmor(), p.MovesLeft, g.getArmor(), g.getAttack(), g.MovesLeft };
+		EndTurnAndSwitchTo( szBob, "pw" );
+		Token p2 = (Token)TokenManager.Instance.EnemyTokens[ 0 ], g2 = (Token)TokenManager.Instance.EnemyTokens[ 1 ];
+		Assert.True( p2.IsAbilityActive( 0 ) && p2.Shield == null && g2.Shield.bHacked );
+		Assert.Equal( arMine, new int[] { p2.getArmor(), p2.MovesLeft, g2.getArmor(), g2.getAttack(), g2.MovesLeft } );
+		Assert.Empty( Engine.Errors );
+		szData = szRoot;
+	}
+
+	[Fact]
+	public void ARefusedSkillCardIsNotSent()
+	{
+		string szBob;
+		NewMatch( out szBob, 57 );
+		Do( "click MediumMsgBox(Clone)/OkBtn", "wait 1", "click Card0/Card", "wait 1", "click s30", "wait 1" );
+		string szTurn = ClientManager.Instance.PendingMessage;
+		int nHand = DeckManager.Instance.getHand( 1 ).getHandTotal();
+		// The card is picked (the stat sheet rolls up), the unit selected and clicked again to take the card: Wind Down on the
+		// unit whose turn it is is refused.
+		Do( "click Card0/Card", "wait 2", "click Sir Patric", "wait 1", "click Sir Patric", "wait 1" );
+		Assert.Equal( nHand, DeckManager.Instance.getHand( 1 ).getHandTotal() );
+		Assert.Equal( szTurn, ClientManager.Instance.PendingMessage );
+		EndTurnAndSwitchTo( szBob, "pw" );
+		Assert.Equal( 0, ( (Token)TokenManager.Instance.EnemyTokens[ 0 ] ).sMovDebuff );
+		Assert.Empty( Engine.Errors );
+		szData = szRoot;
 	}
 }
