@@ -40,13 +40,6 @@ public class CogsmithTests : GameTest
 		Do( "click PickOk", "wait 0.1" );
 	}
 
-	/// <summary>No error but the one a click on a picked character or skill card logs: its InfoCard (DE_CardC/S)
-	/// asks the battle's DeckManager, absent in the menus, to close info cards.</summary>
-	static void Clean()
-	{
-		Assert.True( Engine.Errors.All( e => e.Contains( "InfoCard.objectSelected" ) ), string.Join( "\n", Engine.Errors.Distinct() ) );
-	}
-
 	static CardLevelBtn Slot( string szName ) { return Find( szName ).GetComponent<CardLevelBtn>(); }
 	static string Message() { return Text( "3MsgBox(Clone)/Text" ); }
 
@@ -90,7 +83,7 @@ public class CogsmithTests : GameTest
 		Assert.Equal( "Cogsmith", Application.loadedLevelName );
 		Assert.Equal( 1, Copies( 1, nMut ) );
 		Assert.Contains( PM.arPlayerDeck1.Cast<CardCreator.Card>(), c => c.sCardNumber == 1 && c.sMutationNumber == nMut );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 45, PM.TotalGold );
 		Assert.Equal( 1, Copies( 1, nMut ) );
@@ -118,7 +111,7 @@ public class CogsmithTests : GameTest
 		Assert.Null( Slot( "MaterialSlot1" ).Card );
 		Assert.Equal( 3, Copies( 24, 0 ) );
 		Assert.Equal( 1, Copies( 50, 0 ) );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 95, PM.TotalGold );
 		Assert.Equal( 3, Copies( 24, 0 ) );
@@ -157,7 +150,7 @@ public class CogsmithTests : GameTest
 		Assert.False( PM.SmithTutorial );
 		Next( 1 );
 		Assert.Null( Find( "TutTxt" ) );
-		Clean();
+		NoErrors();
 	}
 
 	static int Total() { return PM.arLib.Cast<LibraryCard>().Sum( l => l.Copies ); }
@@ -201,7 +194,7 @@ public class CogsmithTests : GameTest
 		Assert.True( Find( "BoosterPanel" ).animation.IsPlaying( "PanelSwipeL-C" ) && Find( "DeckPanel" ).animation.IsPlaying( "PanelSwipeC-R" ) );
 		Do( "click NextPanel", "click NextPanel", "click NextPanel" );
 		Assert.True( Find( "RemainingEpisodePanel" ).animation.IsPlaying( "PanelSwipeC-L" ) && Find( "NextEpisodePanel" ).animation.IsPlaying( "PanelSwipeR-C" ) );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 500, PM.TotalGold );
 		Assert.Equal( 35, Total() );
@@ -289,7 +282,7 @@ public class CogsmithTests : GameTest
 				}
 				Assert.Equal( nCard == 1 ? arPairs[ nMut ] : new[] { nMut + 1 }, arSeen.OrderBy( n => n ) );
 			}
-		Clean();
+		NoErrors();
 	}
 
 	[Fact]
@@ -342,7 +335,7 @@ public class CogsmithTests : GameTest
 		Assert.True( PM.MeldComplete );
 		Next( 1 );
 		Assert.Null( Find( "TutTxt" ) );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 3, Copies( 24, 0 ) );
 	}

@@ -192,6 +192,8 @@ public class MenuTests : GameTest
 		Assert.Equal( "Sir Patric", Text( "InfoCard Base/Title" ) );
 		Do( "click InfoCard Base/Card Info Fade(Clone)" );
 		Assert.Null( Find( "InfoCard Base" ) );
+		Do( "click DeckEditor/Info", "click InfoCard Base", "wait 0.05" );
+		Assert.Null( Find( "InfoCard Base" ) );
 		Assert.Empty( Engine.Errors );
 	}
 
