@@ -72,7 +72,6 @@ public class AbilityTests : GameTest
 		Put( e, 3, 1 );
 		t.sAccuracyMod += 100;
 		Click( szUnit );
-		if ( t.MovesLeft < 2 ) Click( "Card0/Card", szUnit, szUnit );
 		int nHP = e.sCurrHP;
 		UseAbility( szAbility );
 		Assert.True( TokenManager.Instance.AbilityActive );
@@ -253,7 +252,7 @@ public class AbilityTests : GameTest
 		Token t = Unit( "Morgana" ), e = Enemy;
 		Put( e, 3, 1 );
 		e.sAccuracyMod += 100;
-		Click( "Morgana", "Card0/Card", "Morgana", "Morgana" );
+		Click( "Morgana" );
 		UseAbility( "*Kiss*" );
 		Click( e.name );
 		Assert.True( e.Kissed );
@@ -273,7 +272,7 @@ public class AbilityTests : GameTest
 		StartBattle( 5, 58 );
 		Token e = Enemy;
 		Put( e, 3, 1 );
-		Click( "Morgana", "Card0/Card", "Morgana", "Morgana" );
+		Click( "Morgana" );
 		UseAbility( "*Cognition*" );
 		Click( e.name );
 		Assert.True( TokenManager.Instance.PlayerTokens.Contains( e ) );
