@@ -2,6 +2,7 @@
 # Writes src/Resources/Docs/*.bytes from tools/cards.txt and tools/decks.txt, in the layouts of
 # LibraryManager.LoadCards and PlayerManager.LoadEnemyDecks (.NET BinaryWriter encoding).
 import struct, os
+from fractions import Fraction
 D = os.path.dirname(os.path.abspath(__file__))
 OUT = os.path.join(D, '..', 'src', 'Resources', 'Docs')
 
@@ -13,6 +14,8 @@ def s(v):
 	return o + bytes([n]) + b
 h = lambda v: struct.pack('<h', int(v))
 t = lambda f, k: struct.pack('?', k in f)
+# A value given one per level (space-separated): that level's, else the last; fractions such as 2/3 allowed.
+lv = lambda v, m: float(Fraction(v.split()[min(m, len(v.split()) - 1)]))
 SHARED = 'Pierce Pressure FrontFlip Vigilance Hack Fortify Fervor LivenUp Precision SweepAttack Pass Throw SpringLoad Cognition Kiss Marionette'.split()
 # Character mutations: (attack levels, health levels) gained, as CardLevelBtn branches them.
 MUT = [(0, 0), (1, 0), (0, 1), (2, 0), (0, 2), (1, 1), (2, 1), (1, 2), (3, 0), (0, 3)]
@@ -37,7 +40,7 @@ def card(c, num, m):
 		d = int(v[0]) + m if int(v[0]) else 0
 		o += s('Skill') + h(d) + b''.join(h(x) for x in v[1:4]) + t(f, 'Slide') + h(v[4]) + h(v[5]) + h(v[6])
 		o += t(f, 'DrawCard') + t(f, 'RemoveSkill') + t(f, 'RemoveNeg') + h(v[7])
-		o += struct.pack('<dd', float(v[8]), min(1, float(v[9]) + (0 if d else m / 10))) + h(0) * 2 + h(v[10]) + h(v[11])
+		o += struct.pack('<dd', lv(v[8], m), lv(v[9], m)) + h(0) * 2 + h(v[10]) + h(v[11])
 	o += b''.join(t(f, x) for x in SHARED)
 	if k == 'C':
 		o += t(f, 'Flying')

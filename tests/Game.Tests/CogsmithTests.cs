@@ -32,11 +32,12 @@ public class CogsmithTests : GameTest
 		else l.Copies += nCopies;
 	}
 
-	/// <summary>Opens the slot's picker, clicks the named card in it and confirms.</summary>
-	void Pick( string szSlot, string szCard )
+	/// <summary>Opens the slot's picker, clicks the named card in it, runs the check and confirms.</summary>
+	void Pick( string szSlot, string szCard, System.Action fnCheck = null )
 	{
 		Do( "click " + szSlot );
 		Click( Find( "Window/Content" ).GetComponentsInChildren<HandCard>().First( h => h.card.csName == szCard ).gameObject );
+		if ( fnCheck != null ) fnCheck();
 		Do( "click PickOk", "wait 0.1" );
 	}
 
@@ -282,6 +283,28 @@ public class CogsmithTests : GameTest
 				}
 				Assert.Equal( nCard == 1 ? arPairs[ nMut ] : new[] { nMut + 1 }, arSeen.OrderBy( n => n ) );
 			}
+		NoErrors();
+	}
+
+	/// <summary>The picked card's enlarged view (Info, closed by a click on it) gives the Scavenger's chance of its level.</summary>
+	[Fact]
+	public void ScavengerChanceGrowsWithItsLevel()
+	{
+		Enter( "Card Leveling" );
+		PM.TotalGold = 5;
+		Add( "Plated Boots", 20 );
+		Add( "Scavenger", 1 );
+		void Shows( string szChance )
+		{
+			Do( "click Info" );
+			Assert.StartsWith( szChance + " chance", Text( "InfoCard Base/Flavor" ) );
+			Do( "click InfoCard Base", "wait 0.05" );
+		}
+		Pick( "LevelSlot", "Scavenger", () => Shows( "25%" ) );
+		for ( int j = 1; j <= 3; j++ )
+			Pick( "MaterialSlot" + j, "Plated Boots" );
+		Do( "click LevelBtn", "wait 2.1", "click InfoCard Base/OkBtn" );
+		Pick( "LevelSlot", "Scavenger", () => Shows( "42%" ) );
 		NoErrors();
 	}
 
