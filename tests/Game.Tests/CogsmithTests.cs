@@ -32,19 +32,13 @@ public class CogsmithTests : GameTest
 		else l.Copies += nCopies;
 	}
 
-	/// <summary>Opens the slot's picker, clicks the named card in it and confirms.</summary>
-	void Pick( string szSlot, string szCard )
+	/// <summary>Opens the slot's picker, clicks the named card in it, runs the check and confirms.</summary>
+	void Pick( string szSlot, string szCard, System.Action fnCheck = null )
 	{
 		Do( "click " + szSlot );
 		Click( Find( "Window/Content" ).GetComponentsInChildren<HandCard>().First( h => h.card.csName == szCard ).gameObject );
+		if ( fnCheck != null ) fnCheck();
 		Do( "click PickOk", "wait 0.1" );
-	}
-
-	/// <summary>No error but the one a click on a picked character or skill card logs: its InfoCard (DE_CardC/S)
-	/// asks the battle's DeckManager, absent in the menus, to close info cards.</summary>
-	static void Clean()
-	{
-		Assert.True( Engine.Errors.All( e => e.Contains( "InfoCard.objectSelected" ) ), string.Join( "\n", Engine.Errors.Distinct() ) );
 	}
 
 	static CardLevelBtn Slot( string szName ) { return Find( szName ).GetComponent<CardLevelBtn>(); }
@@ -90,7 +84,7 @@ public class CogsmithTests : GameTest
 		Assert.Equal( "Cogsmith", Application.loadedLevelName );
 		Assert.Equal( 1, Copies( 1, nMut ) );
 		Assert.Contains( PM.arPlayerDeck1.Cast<CardCreator.Card>(), c => c.sCardNumber == 1 && c.sMutationNumber == nMut );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 45, PM.TotalGold );
 		Assert.Equal( 1, Copies( 1, nMut ) );
@@ -118,7 +112,7 @@ public class CogsmithTests : GameTest
 		Assert.Null( Slot( "MaterialSlot1" ).Card );
 		Assert.Equal( 3, Copies( 24, 0 ) );
 		Assert.Equal( 1, Copies( 50, 0 ) );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 95, PM.TotalGold );
 		Assert.Equal( 3, Copies( 24, 0 ) );
@@ -157,7 +151,7 @@ public class CogsmithTests : GameTest
 		Assert.False( PM.SmithTutorial );
 		Next( 1 );
 		Assert.Null( Find( "TutTxt" ) );
-		Clean();
+		NoErrors();
 	}
 
 	static int Total() { return PM.arLib.Cast<LibraryCard>().Sum( l => l.Copies ); }
@@ -201,7 +195,7 @@ public class CogsmithTests : GameTest
 		Assert.True( Find( "BoosterPanel" ).animation.IsPlaying( "PanelSwipeL-C" ) && Find( "DeckPanel" ).animation.IsPlaying( "PanelSwipeC-R" ) );
 		Do( "click NextPanel", "click NextPanel", "click NextPanel" );
 		Assert.True( Find( "RemainingEpisodePanel" ).animation.IsPlaying( "PanelSwipeC-L" ) && Find( "NextEpisodePanel" ).animation.IsPlaying( "PanelSwipeR-C" ) );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 500, PM.TotalGold );
 		Assert.Equal( 35, Total() );
@@ -289,7 +283,29 @@ public class CogsmithTests : GameTest
 				}
 				Assert.Equal( nCard == 1 ? arPairs[ nMut ] : new[] { nMut + 1 }, arSeen.OrderBy( n => n ) );
 			}
-		Clean();
+		NoErrors();
+	}
+
+	/// <summary>The picked card's enlarged view (Info, closed by a click on it) gives the Scavenger's chance of its level.</summary>
+	[Fact]
+	public void ScavengerChanceGrowsWithItsLevel()
+	{
+		Enter( "Card Leveling" );
+		PM.TotalGold = 5;
+		Add( "Plated Boots", 20 );
+		Add( "Scavenger", 1 );
+		void Shows( string szChance )
+		{
+			Do( "click Info" );
+			Assert.StartsWith( szChance + " chance", Text( "InfoCard Base/Flavor" ) );
+			Do( "click InfoCard Base", "wait 0.05" );
+		}
+		Pick( "LevelSlot", "Scavenger", () => Shows( "25%" ) );
+		for ( int j = 1; j <= 3; j++ )
+			Pick( "MaterialSlot" + j, "Plated Boots" );
+		Do( "click LevelBtn", "wait 2.1", "click InfoCard Base/OkBtn" );
+		Pick( "LevelSlot", "Scavenger", () => Shows( "42%" ) );
+		NoErrors();
 	}
 
 	[Fact]
@@ -342,7 +358,7 @@ public class CogsmithTests : GameTest
 		Assert.True( PM.MeldComplete );
 		Next( 1 );
 		Assert.Null( Find( "TutTxt" ) );
-		Clean();
+		NoErrors();
 		Restart();
 		Assert.Equal( 3, Copies( 24, 0 ) );
 	}
