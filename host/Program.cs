@@ -30,6 +30,10 @@ public static class Host
 	{
 		Out = output;
 		Engine.Reset( "MainMenu" );
+		// A new program: no static field of the game's scripts holds an object of an earlier boot.
+		foreach ( Type t in typeof( PlayerManager ).Assembly.GetTypes() )
+			foreach ( FieldInfo f in t.GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic ) )
+				if ( typeof( UnityEngine.Object ).IsAssignableFrom( f.FieldType ) && !t.ContainsGenericParameters ) f.SetValue( null, null );
 		Engine.SceneDir = szScenes;
 		Engine.OnLog = s => Out.WriteLine( "log: " + s );
 		if ( szData != null ) Application.persistentDataPath = Path.GetFullPath( szData );

@@ -170,9 +170,8 @@ public class AbilityTests : GameTest
 	{
 		StartBattle( 1, 58, 57 );
 		Token p = Unit( "Sir Patric" ), e = Enemy;
-		Click( "Sir Patric" );
 		Pick( "Wind Down" );
-		Click( "Sir Patric" );
+		Click( "Sir Patric", "Sir Patric" );
 		Assert.Equal( 2, p.MovesLeft );
 		Pick( "Wind Down" );
 		Pick( "Wind Up" );
