@@ -25,7 +25,6 @@ public class tk2dBaseSprite : MonoBehaviour
 	public Color color = Color.white;
 	public bool FlipX, FlipY;
 	public Vector3 scale = Vector3.one;
-	[NonSerialized] int nId = -1;
 
 	public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = sprite }; } }
 	public int GetSpriteIdByName( string szName ) { return Collection == null ? Math.Abs( szName.GetHashCode() % 10000 ) : Collection.IdOf( szName ); }
@@ -35,14 +34,13 @@ public class tk2dBaseSprite : MonoBehaviour
 		if ( coll != null && !coll.Has( szName ) ) return false;
 		Collection = coll;
 		sprite = szName;
-		nId = GetSpriteIdByName( szName );
 		return true;
 	}
-	public void SetSprite( int nSpriteId ) { nId = nSpriteId; }
+	// A sprite id is not kept: nothing reads it back.
+	public void SetSprite( int nSpriteId ) { }
 	public void SetSprite( tk2dSpriteCollectionData coll, int nSpriteId )
 	{
 		Collection = coll;
-		nId = nSpriteId;
 		if ( coll != null && nSpriteId >= 0 && nSpriteId < coll.spriteNames.Length ) sprite = coll.spriteNames[ nSpriteId ];
 	}
 }
