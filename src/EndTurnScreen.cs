@@ -54,6 +54,7 @@ public class EndTurnScreen : MonoBehaviour
 		{
 			PlayerManager.Instance.TutorialComplete = true;
 		}
+		NewGold = PlayerManager.Instance.TotalGold;
 		if (PlayerManager.Instance.Won && !InputManager.Instance.LevelName.Equals("Tutorial"))
 		{
 			// A level counts as a first win only on the current difficulty; beating it on normal

@@ -1812,7 +1812,7 @@ public class GridManager : MonoBehaviour
 				}
 				
 				//Start where the pathway stopped enlarging
-				start = cnt-start;
+				start = cnt;
 			}
 		}
 	}
@@ -2888,8 +2888,9 @@ public class GridManager : MonoBehaviour
 						{
 							grid[nRow, nCol+1] = (int)gridType.T_ATTACK;
 						}
-						determineAttackRange(nPlayerType, nRow, nCol+1, nRange-1, 2/* All Left Attack*/);
 					}
+					
+					determineAttackRange(nPlayerType, nRow, nCol+1, nRange-1, 2/* All Left Attack*/);
 				}
 			}
 			if(nDirection == -1 || nDirection == 3) //left
@@ -3934,6 +3935,7 @@ public class GridManager : MonoBehaviour
 			}
 		}
 		TokenManager.Instance.ResetTokenBars(true);
+		TokenManager.Instance.ResetTokenBars(false);
 
 		//Reset the decks
 		bPlayer1IsCurrent = true;

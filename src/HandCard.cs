@@ -118,18 +118,16 @@ public class HandCard : MonoBehaviour
                     txtSkills.Commit();
                 }
             }
+            txtSubType1.Commit();
+            txtSubType2.Commit();
+            txtAttk.Commit();
+            txtHP.Commit();
+            txtMaxHP.Commit();
+            txtMov.Commit();
+            txtArm.Commit();
+            txtAcc.Commit();
+            txtRange.Commit();
         }
-        // These commits run even when txtAttk is null, so every text field here must still be
-        // assigned.
-        txtSubType1.Commit();
-        txtSubType2.Commit();
-        txtAttk.Commit();
-        txtHP.Commit();
-        txtMaxHP.Commit();
-        txtMov.Commit();
-        txtArm.Commit();
-        txtAcc.Commit();
-        txtRange.Commit();
         txtTitle.Commit();
     }
     public void Init(CardCreator.Card currCard, bool bDW = false)

@@ -94,12 +94,12 @@ public class PlayerHand : MonoBehaviour
                 return;
             }
 
+            // An index past the end of the hand stops here and leaves the selection as it was.
+            if (arrHand.Count <= nCard)
+                return;
+
             // Set the hand's selected card and display it in the deck's display
             nSelectedCard = nCard;
-
-            // An index past the end of the hand stops here but leaves nSelectedCard set to it.
-            if (arrHand.Count <= nSelectedCard)
-                return;
 
             CardCreator.Card card1 = (CardCreator.Card)arrHand[nSelectedCard];
 

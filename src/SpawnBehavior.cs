@@ -22,12 +22,12 @@ public class SpawnBehavior : MonoBehaviour
     void objectSelected()
     {
         // In the tutorial, placement on the player's side is allowed only at steps 3, 6 and 8, and
-        // only for the card that step expects.
+        // only for the card that step expects, on a free square with a card chosen.
         if (InputManager.Instance.LevelName.Equals("Tutorial") && bPlayerOwned)
         {
             int tutNum = InputManager.Instance.TutorialNum;
 
-            if (tutNum != 3 && tutNum != 6 && tutNum != 8)
+            if ((tutNum != 3 && tutNum != 6 && tutNum != 8) || square.occupied || !TokenManager.Instance.pPlaceableToken)
                 return;
 
             if (tutNum == 3 && !TokenManager.Instance.pPlaceableToken.name.Equals("Sir Patric"))

@@ -104,7 +104,7 @@ public partial class Token : MonoBehaviour
                             sArmorMod -= skill.SkillCard.sArmorDown;
                             if (sArmorMod < 0)
                             {
-                                sArmor -= sArmorMod;
+                                sArmor += sArmorMod;
                                 sArmorMod = 0;
                             }
                         }
@@ -799,6 +799,7 @@ public partial class Token : MonoBehaviour
         {
             sAttackMod -= item.EquippedCard.sAttackBonus;
             sArmorMod -= item.EquippedCard.sArmorBonus;
+            sAccuracyMod -= item.EquippedCard.sAccuracyBonus;
 
             if (Shield != null)
             {
@@ -881,6 +882,7 @@ public partial class Token : MonoBehaviour
         {
             sAttackMod -= item.EquippedCard.sAttackBonus;
             sArmorMod -= item.EquippedCard.sArmorBonus;
+            sAccuracyMod -= item.EquippedCard.sAccuracyBonus;
 
             // check for class bonuses
             if (item.EquippedCard.bKnightBonusAttack || item.EquippedCard.bRogueBonusAttack || item.EquippedCard.bEngineerBonusAttack || item.EquippedCard.bCommonerBonusAttack || item.EquippedCard.bComaniBonusAttack

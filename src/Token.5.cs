@@ -165,6 +165,7 @@ public partial class Token : MonoBehaviour
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
                         TokenManager.Instance.GetCurrToken().RemoveAbility(4, false);
                         TokenManager.Instance.deselectToken(true);
+                        return;
                     }
                     else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(9))
                     {

@@ -649,6 +649,7 @@ public partial class Token : MonoBehaviour
 					// total, which reflects attack only.
 					sAttackMod += Weapon2.EquippedCard.sAttackBonus;
 					sArmorMod += Weapon2.EquippedCard.sArmorBonus;
+					sAccuracyMod += Weapon2.EquippedCard.sAccuracyBonus;
 					nTotalBonus += Weapon2.EquippedCard.sAttackBonus;
 					
 					// Class based atk bonuses
@@ -764,6 +765,7 @@ public partial class Token : MonoBehaviour
 					// add the weapon atk as is
 					sAttackMod += Weapon1.EquippedCard.sAttackBonus;
 					sArmorMod += Weapon1.EquippedCard.sArmorBonus;
+					sAccuracyMod += Weapon1.EquippedCard.sAccuracyBonus;
 					nTotalBonus += Weapon1.EquippedCard.sAttackBonus;
 
 					// Class-based attack bonuses (munitions)

@@ -44,6 +44,7 @@ public partial class Token : MonoBehaviour
 			//The attack and armor bonuses
 			this.sAttackMod += Weapon1.EquippedCard.sAttackBonus;
 			this.sArmorMod += Weapon1.EquippedCard.sArmorBonus;
+			this.sAccuracyMod += Weapon1.EquippedCard.sAccuracyBonus;
 			// nAttackBonus adds the flat and class bonuses for the popup. An attack bonus of 2
 			// plus a matching class bonus of 1 shows "+3".
 			nAttackBonus += Weapon1.EquippedCard.sAttackBonus;
@@ -123,6 +124,7 @@ public partial class Token : MonoBehaviour
 			//Modifiers on attacks and armor for equipment
 			this.sAttackMod += Weapon2.EquippedCard.sAttackBonus;
 			this.sArmorMod += Weapon2.EquippedCard.sArmorBonus;
+			this.sAccuracyMod += Weapon2.EquippedCard.sAccuracyBonus;
 			nAttackBonus += Weapon2.EquippedCard.sAttackBonus;
 			
 			//Class attack modifiers go here.
@@ -393,12 +395,12 @@ public partial class Token : MonoBehaviour
                             activated = false;
                         } else
                         {
-                            // A positive sArmorMod absorbs the reduction first. Only a negative
-                            // leftover is moved into sArmor and the mod is reset to 0.
+                            // A positive sArmorMod absorbs the reduction first. A negative
+                            // leftover comes off sArmor and the mod is reset to 0.
                             if (sArmorMod > 0) {
                                 sArmorMod -= selectedCard.sArmorDown;
                                 if (sArmorMod < 0) {
-                                    sArmor -= (short)sArmorMod;
+                                    sArmor += (short)sArmorMod;
                                     sArmorMod = 0;
                                 }
                             } else {

@@ -862,7 +862,7 @@ public class TokenManager : MonoBehaviour
 					   (item.BaseCard.bSpringLoad || (item.Shield != null && item.Shield.EquippedCard.bSpringLoad)))
 						nNum++;
 					else if(Type == (int)aoeType.PRECISION &&
-					        (item.BaseCard.bPrecision || ((item.Shield != null && item.Shield.EquippedCard.bSpringLoad))))
+					        (item.BaseCard.bPrecision || ((item.Shield != null && item.Shield.EquippedCard.bPrecision))))
 						nNum++;
 					// if we're the type we want and don't enable that skill then we don't get a boost
 					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))

@@ -165,6 +165,42 @@ public class AbilityTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>A weapon that replaces another takes the old one's accuracy bonus with it.</summary>
+	[Fact]
+	public void ReplacedWeaponTakesItsAccuracyAway()
+	{
+		StartBattle( 1, 52, 49 );
+		Token p = Unit( "Sir Patric" );
+		EndTurn();
+		int nAcc = p.getAccuracy();
+		Pick( "Mandolin" );
+		Click( "Sir Patric" );
+		Assert.Equal( nAcc + 5, p.getAccuracy() );
+		Pick( "Dagger" );
+		Click( "Sir Patric" );
+		Assert.Equal( "Dagger", p.Weapon1.EquippedCard.csName );
+		Assert.Equal( nAcc, p.getAccuracy() );
+		NoErrors();
+	}
+
+	/// <summary>Four moves make each path once.</summary>
+	[Fact]
+	public void FourMovesMakeEachPathOnce()
+	{
+		StartBattle( 5, 58 );
+		Pick( "Wind Up" );
+		Click( "Morgana", "Morgana" );
+		Assert.Equal( 4, Unit( "Morgana" ).MovesLeft );
+		System.Collections.Generic.HashSet<string> arPaths = new System.Collections.Generic.HashSet<string>();
+		foreach ( System.Collections.ArrayList path in GridManager.Instance.MovePaths )
+		{
+			string szPath = "";
+			foreach ( Coord c in path ) szPath += c.Row + "," + c.Col + " ";
+			Assert.True( arPaths.Add( szPath ), szPath );
+		}
+		NoErrors();
+	}
+
 	[Fact]
 	public void SkillCardOnAllyAndOnEnemy()
 	{

@@ -22,6 +22,7 @@ public class TutorialTests : GameTest
 	public void BattleTutorialFromFirstLineToLast()
 	{
 		Boot( "Battle" );
+		PlayerManager.Instance.TotalGold = 100;
 		InputManager.Instance.LevelName = "Tutorial";
 		Application.LoadLevel( "GameGrid" );
 		Do( "wait 8" );
@@ -74,5 +75,6 @@ public class TutorialTests : GameTest
 		Do( "wait 20" );
 		Restart();
 		Assert.True( PlayerManager.Instance.TutorialComplete );
+		Assert.Equal( 100, PlayerManager.Instance.TotalGold );
 	}
 }
