@@ -341,9 +341,9 @@ public class DeckManager : MonoBehaviour
 		// or 1 leaves the array unchanged.
 		for(int i = 0 ; i < nDeckSize ; ++i)
 		{
-			// Random.Range with ints excludes the upper bound, so the last slot (nDeckSize - 1) is
-			// never picked as a swap target by this call.
-			int nRandIndex = UnityEngine.Random.Range(0 , nDeckSize - 1) ; 	
+			// Random.Range with ints excludes the upper bound, so any slot up to nDeckSize - 1 may
+			// be picked.
+			int nRandIndex = UnityEngine.Random.Range(0 , nDeckSize) ; 	
 			int nTemp = nDeck[i] ; 
 			nDeck[i] = nDeck[nRandIndex] ; 
 			nDeck[nRandIndex] = nTemp ;   
@@ -640,8 +640,7 @@ public class DeckManager : MonoBehaviour
 	/// <summary>
 	/// Picks which computer card to throw away in passes. Pass 1 only looks at equipment no enemy
 	/// token can use right now. Pass 2 adds skills, taking the first one followed by a lower
-	/// rarity. Pass 3 also allows characters. The loop repeats until some card is picked, so a hand
-	/// with none of these types never ends the loop.
+	/// rarity. Pass 3 also allows characters, and pass 4 any equipment, so some card is picked.
 	/// </summary>
 	public void Discard(bool bGreaseFire = false)
 	{
@@ -651,6 +650,7 @@ public class DeckManager : MonoBehaviour
 		int nIndex = pHand2.getIndex() ; 
 		bool bCommandersHandled = false ; 
 		bool bItemsHandled = false ; 
+		bool bCharsHandled = false ; 
 		while(nWeakestCard == -1)
 		{
 			for(int i = 0 ; i < pHand2.DrawnCards ; i++) // each card	
@@ -661,10 +661,12 @@ public class DeckManager : MonoBehaviour
 				if(currCard.csType.Equals("Equipment"))
 				{
 					// With no enemy tokens every equipment card is useless, so the first one found
-					// is picked. On this path AddDiscard is not called, unlike the other picks.
+					// is picked.
 					if(TokenManager.Instance.EnemyTokens.Count == 0)
 					{
 						nWeakestCard = i ; 
+						AddDiscard(LibraryManager.Instance.RetrieveCard((int)currCard.sCardNumber,
+						                                                (int)currCard.sMutationNumber), 2) ; 
 						break ; 
 					}
 					else
@@ -707,9 +709,9 @@ public class DeckManager : MonoBehaviour
 							}
 						}
 
-						// The equipment is discarded only when no token has a free slot for it;
-						// otherwise the scan moves on to the next card.
-						if(nEligibles == 0)
+						// The equipment is discarded when no token has a free slot for it, or on
+						// the last pass; otherwise the scan moves on to the next card.
+						if(nEligibles == 0 || bCharsHandled)
 						{
 							nWeakestCard = i ; 
 							AddDiscard(LibraryManager.Instance.RetrieveCard((int)currCard.sCardNumber,
@@ -780,7 +782,12 @@ public class DeckManager : MonoBehaviour
 			}
 
 			// The order of these checks matters. The first pass sets only bCommandersHandled, the
-			// second sets bItemsHandled, and so characters become eligible only from pass 3 on.
+			// second sets bItemsHandled, the third bCharsHandled, so characters become eligible
+			// only from pass 3 on and usable equipment on pass 4.
+			if(bItemsHandled)
+			{
+				bCharsHandled = true ; 
+			}
 			if(bCommandersHandled)
 			{
 				bItemsHandled = true ;  
@@ -820,9 +827,8 @@ public class DeckManager : MonoBehaviour
 		InputManager.Instance.bEndedTurn = false ; 
 		// turn off current 
 		GridManager.Instance.bPlayer1IsCurrent = false ; 
-		// When startOfTurn sets SwitchedSides, EnemyTokens has changed, so i = -1 restarts the
-		// loop from 0 after the ++ and tokens are not skipped or handled twice. SwitchedSides is
-		// cleared first so the restart does not repeat forever.
+		// When startOfTurn sets SwitchedSides, the token at i has left EnemyTokens, so i-- visits
+		// the token that moved into its slot and no token is skipped or handled twice.
 		for(int i = 0 ; i < TokenManager.Instance.EnemyTokens.Count ; i++)
 		{
 			Token currToken = (Token)TokenManager.Instance.EnemyTokens[i] ; 
@@ -832,7 +838,7 @@ public class DeckManager : MonoBehaviour
 			if(TokenManager.Instance.SwitchedSides)
 			{
 				TokenManager.Instance.SwitchedSides = false ; 
-				i = -1 ; 
+				i-- ; 
 			}
 		}
 
@@ -1229,7 +1235,7 @@ public class DeckManager : MonoBehaviour
 				if(TokenManager.Instance.SwitchedSides)
 				{
 					TokenManager.Instance.SwitchedSides = false ; 
-					i = -1 ; 
+					i-- ; 
 				}
 			}
 		}
@@ -1375,7 +1381,7 @@ public class DeckManager : MonoBehaviour
 
 							continue ; 
 						}
-						else if(currCard.sMovementDown > 0 || currCard.sDamageOverTime > 0 && TokenManager.Instance.PlayerTokens.Count > 0)
+						else if((currCard.sMovementDown > 0 || currCard.sDamageOverTime > 0) && TokenManager.Instance.PlayerTokens.Count > 0)
 						{
 							if(ReptileBrain.tokCommander != null &&
 							   !ReptileBrain.tokCommander.ProBoth && !ReptileBrain.tokCommander.ProNegative)
@@ -1559,6 +1565,7 @@ public class DeckManager : MonoBehaviour
 							// remove negative status effect
 							if(currCard.bRemoveNegativeStatusEffect || currCard.bRemoveSkillCardStatusEffect)
 							{
+								bool bUsed = false ; 
 								foreach(Token currToken in TokenManager.Instance.PlayerTokens)
 								{
 									if(currToken.Turncloak)
@@ -1568,14 +1575,20 @@ public class DeckManager : MonoBehaviour
 										if(currToken.useSkill(true))
 										{
 											i-- ;
+											bUsed = true ; 
 										}
 
 										break ; // get it out of the token loop
 									}
 								}
 
+								// A card already used on a turncloaked token is not used again.
 								foreach(Token currToken in TokenManager.Instance.EnemyTokens)
 								{
+									if(bUsed)
+									{
+										break ; 
+									}
 									if(currToken.Kissed || currToken.Clamped || currToken.IsAbilityActive((int)Ability.enAbility.COGNITION)
 									   || currToken.sMovDebuff > 0 || currToken.sAttackDebuff > 0)
 									{

@@ -382,10 +382,9 @@ public class GridManager : MonoBehaviour
 				if(TokenManager.Instance.SwitchedSides)
 				{
 					TokenManager.Instance.SwitchedSides = false;
-					// startOfTurn can move a token between teams and change this list. Setting -1
-					// restarts the loop at 0 after the increment, so no token is skipped, but
-					// tokens already started are started again.
-					i = -1;
+					// startOfTurn moved this token to the other team, out of this list, so i--
+					// visits the token that took its slot; none is skipped or started twice.
+					i--;
 				}
 			}
 			if(TokenManager.Instance.PlayerTokens.Count > 0)

@@ -248,8 +248,8 @@ public class ReptileBrain : MonoBehaviour {
 								tokTarget = (Token)TokenManager.Instance.EnemyTokens[nFreeze];
 								if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 									tokTarget.Row, tokTarget.Col, -1) == true &&
-									tokTarget.sCurrHP < tokTarget.getMaxHP() || tokTarget.Turncloak == true ||
-									tokTarget.Kissed == true || tokTarget.Slicked == true || tokTarget.Cooking == true)
+									(tokTarget.sCurrHP < tokTarget.getMaxHP() || tokTarget.Turncloak == true ||
+									tokTarget.Kissed == true || tokTarget.Slicked == true || tokTarget.Cooking == true))
 								{
 									nFreeze ++;
 									bValid = true;
@@ -267,9 +267,9 @@ public class ReptileBrain : MonoBehaviour {
 									tokFreeze = (Token)TokenManager.Instance.EnemyTokens[n];
 									if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 											tokFreeze.Row, tokFreeze.Col, -1) == true &&
-												tokFreeze.sCurrHP < tokTarget.sCurrHP || tokTarget.gameObject == tokEnemy.gameObject ||
+												(tokFreeze.sCurrHP < tokTarget.sCurrHP || tokTarget.gameObject == tokEnemy.gameObject ||
 												tokFreeze.Turncloak == true || tokFreeze.Kissed == true || (tokFreeze.Slicked == true &&
-												(tokTarget.Turncloak == false || tokTarget.Kissed == false)))
+												(tokTarget.Turncloak == false || tokTarget.Kissed == false))))
 									{
 										tokTarget = tokFreeze;
 										bValid = true;
@@ -351,8 +351,8 @@ public class ReptileBrain : MonoBehaviour {
 										tokTemp = (Token)TokenManager.Instance.EnemyTokens[nFreeze];
 										if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 											tokTemp.Row, tokTemp.Col, -1) == true &&
-											tokTemp.sCurrHP < tokTemp.getMaxHP() || tokTemp.Turncloak == true ||
-											tokTemp.Kissed == true || tokTemp.Slicked == true || tokTemp.Cooking == true)
+											(tokTemp.sCurrHP < tokTemp.getMaxHP() || tokTemp.Turncloak == true ||
+											tokTemp.Kissed == true || tokTemp.Slicked == true || tokTemp.Cooking == true))
 										{
 											nFreeze ++;
 											bValid = true;
@@ -368,9 +368,9 @@ public class ReptileBrain : MonoBehaviour {
 											tokFreeze = (Token)TokenManager.Instance.EnemyTokens[n];
 											if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 													tokFreeze.Row, tokFreeze.Col, -1) == true &&
-													tokFreeze.sCurrHP < tokTemp.sCurrHP || tokTemp.gameObject == tokEnemy.gameObject ||
+													(tokFreeze.sCurrHP < tokTemp.sCurrHP || tokTemp.gameObject == tokEnemy.gameObject ||
 													tokFreeze.Turncloak == true || tokFreeze.Kissed == true || (tokFreeze.Slicked == true &&
-													(tokTemp.Turncloak == false || tokTemp.Kissed == false)))
+													(tokTemp.Turncloak == false || tokTemp.Kissed == false))))
 											{
 												tokTemp = tokFreeze;
 												bValid = true;
@@ -419,8 +419,8 @@ public class ReptileBrain : MonoBehaviour {
 							tokInitial = (Token)TokenManager.Instance.EnemyTokens[nFreeze];
 							if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 								tokInitial.Row, tokInitial.Col, -1) == true &&
-								tokInitial.sCurrHP < tokInitial.getMaxHP() || tokInitial.Turncloak == true ||
-								tokInitial.Kissed == true || tokInitial.Slicked == true || tokInitial.Cooking == true)
+								(tokInitial.sCurrHP < tokInitial.getMaxHP() || tokInitial.Turncloak == true ||
+								tokInitial.Kissed == true || tokInitial.Slicked == true || tokInitial.Cooking == true))
 							{
 								nFreeze ++;
 								bValid = true;
@@ -436,9 +436,9 @@ public class ReptileBrain : MonoBehaviour {
 								tokFreeze = (Token)TokenManager.Instance.EnemyTokens[n];
 								if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 										tokFreeze.Row, tokFreeze.Col, -1) == true &&
-										tokFreeze.sCurrHP < tokInitial.sCurrHP || tokInitial.gameObject == tokEnemy.gameObject ||
+										(tokFreeze.sCurrHP < tokInitial.sCurrHP || tokInitial.gameObject == tokEnemy.gameObject ||
 										tokFreeze.Turncloak == true || tokFreeze.Kissed == true || (tokFreeze.Slicked == true &&
-										(tokInitial.Turncloak == false || tokInitial.Kissed == false)))
+										(tokInitial.Turncloak == false || tokInitial.Kissed == false))))
 								{
 									tokInitial = tokFreeze;
 									bValid = true;
@@ -642,10 +642,8 @@ public class ReptileBrain : MonoBehaviour {
 							if (nMovesTaken != 17)
 							{
 								bMoved = true;
-								// Waits for the walk to finish. The break then restarts the loop
-								// so the new position is re-evaluated.
+								// Waits for the walk to finish; the heal after moving is made below.
 								yield return StartCoroutine(GridManager.Instance.traversePath(nBestRow, nBestCol));
-								break;
 							}
 						}
 					}

@@ -201,6 +201,49 @@ public class AbilityTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>The computer's healer heals an ally next to it, not a kissed one across the field.</summary>
+	[Fact]
+	public void ComputerHealerLeavesAFarAllyAlone()
+	{
+		szLevel = "3-2";
+		szSpawn = "s10";
+		nLevelNum = 15;
+		StartBattle( 5, 58 );
+		Token a = Unit( "Apothecary" ), e = null;
+		foreach ( Token t in TokenManager.Instance.EnemyTokens ) if ( t != a ) e = t;
+		Put( a, 6, 8 );
+		Put( e, 1, 1 );
+		e.sCurrHP -= 8;
+		Click( "Morgana" );
+		UseAbility( "*Kiss*" );
+		ClickAt( e.gameObject );
+		Assert.True( e.Kissed );
+		int nHP = e.sCurrHP;
+		EndTurn();
+		Assert.Equal( nHP, e.sCurrHP );
+		NoErrors();
+	}
+
+	/// <summary>The computer's status card is used once: on its turncloaked unit, not again on the slowed one.</summary>
+	[Fact]
+	public void ComputerUsesAStatusCardOnce()
+	{
+		StartBattle( 5, 57 );
+		EndTurn();
+		Token e = Enemy, e2 = (Token)TokenManager.Instance.EnemyTokens[ 1 ];
+		Put( e, 3, 1 );
+		UseAbility( "*Cognition*" );
+		ClickAt( e.gameObject );
+		Assert.True( TokenManager.Instance.PlayerTokens.Contains( e ) );
+		Pick( "Wind Down" );
+		ClickAt( e2.gameObject );
+		Assert.Equal( 1, e2.sMovDebuff );
+		SetEnemyHand( 70 );
+		EndTurn();
+		Assert.Equal( 1, e2.sMovDebuff );
+		NoErrors();
+	}
+
 	[Fact]
 	public void SkillCardOnAllyAndOnEnemy()
 	{

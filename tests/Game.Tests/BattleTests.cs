@@ -182,6 +182,19 @@ public class BattleTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>Drawing into a full hand of equipment its units can still wear, the computer discards one and plays on.</summary>
+	[Fact]
+	public void ComputerDiscardsFromAFullHandOfUsableEquipment()
+	{
+		StartBattle();
+		PlaceCommander();
+		SetEnemyHand( 36, 36, 36, 36, 36, 36 );
+		Click( "EndTurnBtn" );
+		Do( "wait 20" );
+		Assert.True( GridManager.Instance.bPlayer1IsCurrent );
+		NoErrors();
+	}
+
 	[Fact]
 	public void MovementAndRangeStopAtObstacles()
 	{

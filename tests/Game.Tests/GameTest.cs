@@ -67,6 +67,14 @@ public abstract class GameTest : IDisposable
 		PlayerManager.Instance.Commander = (CardCreator.Card)arDeck[ 0 ];
 	}
 
+	/// <summary>Gives the computer just these cards in hand (test arrangement).</summary>
+	protected static void SetEnemyHand( params int[] arCards )
+	{
+		PlayerHand h = DeckManager.Instance.getHand( 2 );
+		while ( h.getHandTotal() > 0 ) { h.cardSelected( 0 ); h.removeCard(); }
+		foreach ( int n in arCards ) { h.addCard( LibraryManager.Instance.RetrieveCard( n, 0 ) ); h.DrawnCards++; }
+	}
+
 	/// <summary>Sets a unit down on a square as a move leaves it (test arrangement).</summary>
 	protected static void Put( Token t, int nRow, int nCol )
 	{
