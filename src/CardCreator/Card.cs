@@ -293,8 +293,6 @@ namespace CardCreator
             // fields and the keyword flags below.
             if (Card1.csType.Equals("Character"))
             {
-                // bCommander is never copied, so every copy has bCommander false regardless of the
-                // source.
                 this.csCharSubType1 = Card1.csCharSubType1;
                 this.csCharSubType2 = Card1.csCharSubType2;
                 this.csCharFaction = Card1.csCharFaction;
@@ -314,6 +312,7 @@ namespace CardCreator
                 this.sCharHealthBonusLvl2 = Card1.sCharHealthBonusLvl2;
                 this.sCharHealthBonusLvl3 = Card1.sCharHealthBonusLvl3;
                 this.sCharHealthBonusLvl4 = Card1.sCharHealthBonusLvl4;
+                this.bCommander = Card1.bCommander;
                 this.bBeast = Card1.bBeast;
                 this.bComani = Card1.bComani;
                 this.bCommoner = Card1.bCommoner;

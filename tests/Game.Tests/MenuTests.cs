@@ -291,6 +291,8 @@ public class MenuTests : GameTest
 		Do( "wait 4" );
 		Assert.Equal( 0f, SoundManager.Instance.Source1.volume );
 		Assert.True( GridManager.Instance );
+		CardCreator.Card c = Find( "Card0/Card" ).GetComponent<HandCard>().card;
+		Assert.True( c.csName == "Sir Patric" && c.bCommander );
 		Do( "key escape", "click HomeMsgBox/YesBtn" );
 		Assert.Equal( "MainMenu", Application.loadedLevelName );
 		Assert.Equal( "Menu", SoundManager.Instance.Source1.clip.name );
