@@ -461,6 +461,13 @@ public class CardLevelBtn : MonoBehaviour
                     return;
                 }
 
+                //A card at its max level cannot be leveled
+                if (LevelSlot.Card.csType.Equals("Character") ? LevelSlot.Card.sMutationNumber > 5 : LevelSlot.Card.sMutationNumber == 3)
+                {
+                    Instantiate(Resources.Load("Prefabs/MaxLvlMsgBox"));
+                    return;
+                }
+
                 // Gold is spent before the result is chosen, so this must stay after every check
                 // that can return.
                 PlayerManager.Instance.TotalGold -= Cost;

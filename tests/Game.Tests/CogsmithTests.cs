@@ -286,6 +286,36 @@ public class CogsmithTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>A level that gives a character above mutation 5 or an item at mutation 3 leaves a card at its max level in the
+	/// slot: its message shows, and the level button refuses it, keeping the gold and the materials.</summary>
+	[Fact]
+	public void LevelButtonRefusesAMaxLevelCard()
+	{
+		Enter( "Card Leveling" );
+		PM.TotalGold = 50;
+		Add( "Plated Boots", 20 );
+		void Materials()
+		{
+			for ( int j = 1; j <= 3; j++ )
+				Pick( "MaterialSlot" + j, "Plated Boots" );
+		}
+		foreach ( CardCreator.Card c in new[] { LM.RetrieveCard( 17, 4 ), LM.RetrieveCard( 36, 2 ) } )
+		{
+			PM.arLib.Add( new LibraryCard( c, 1 ) );
+			Pick( "LevelSlot", c.csName );
+			Materials();
+			Do( "click LevelBtn", "wait 2.1", "click InfoCard Base/OkBtn", "click MaxLvlMsgBox(Clone)/OkBtn" );
+			Materials();
+			int nGold = PM.TotalGold;
+			Do( "click LevelBtn", "wait 2.1" );
+			Assert.Equal( "This card is at its max level and cannot be leveled.", Text( "MaxLvlMsgBox(Clone)/Text" ) );
+			Assert.Equal( nGold, PM.TotalGold );
+			Assert.NotNull( Slot( "MaterialSlot3" ).Card );
+			Do( "click MaxLvlMsgBox(Clone)/OkBtn", "click BackBtn", "wait 0.1", "click LevelingBtn", "wait 0.1" );
+		}
+		NoErrors();
+	}
+
 	/// <summary>The picked card's enlarged view (Info, closed by a click on it) gives the Scavenger's chance of its level.</summary>
 	[Fact]
 	public void ScavengerChanceGrowsWithItsLevel()
