@@ -48,6 +48,10 @@ public class CardLevelBtn : MonoBehaviour
         {
             Destroy(goCard);
             Card = null;
+            // A consumed material takes its deck flags with it; the level slot keeps them for
+            // the leveled card that takes its place.
+            if (Stage != 0)
+                bDeck1 = bDeck2 = bDeck3 = bDeck4 = false;
 
             return true;
         }

@@ -80,10 +80,15 @@ public class CogsmithTests : GameTest
 		Assert.Null( LM.RetrieveLibCard( 1, 0 ) );
 		Assert.Equal( 0, Copies( 27, 0 ) );
 		Assert.Equal( 1, Copies( 24, 0 ) );
-		Do( "click InfoCard Base/OkBtn", "click BackBtn", "wait 0.1" );
+		Do( "click InfoCard Base/OkBtn" );
+		// A card picked where a consumed material from deck 1 lay goes back to the library alone.
+		Add( "Plated Boots", 1 );
+		Pick( "MaterialSlot1", "Plated Boots" );
+		Do( "click BackBtn", "wait 0.1" );
 		Assert.Equal( "Cogsmith", Application.loadedLevelName );
 		Assert.Equal( 1, Copies( 1, nMut ) );
 		Assert.Contains( PM.arPlayerDeck1.Cast<CardCreator.Card>(), c => c.sCardNumber == 1 && c.sMutationNumber == nMut );
+		Assert.DoesNotContain( PM.arPlayerDeck1.Cast<CardCreator.Card>(), c => c.csName == "Plated Boots" );
 		NoErrors();
 		Restart();
 		Assert.Equal( 45, PM.TotalGold );
