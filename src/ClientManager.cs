@@ -67,8 +67,8 @@ public class ClientManager : MonoBehaviour
 	
 	public IEnumerator GetMessages(bool bFirst = true)
 	{
-		// Polls until CheckInterval is set to 0; with bFirst the fetch runs at once and shows the
-		// connecting screen, otherwise it waits one interval first.
+		// Polls until CheckInterval is set to 0; with bFirst the first fetch runs at once and shows
+		// the connecting screen, otherwise it waits one interval first.
 		while(CheckInterval != 0)
 		{
 			if(bFirst)
@@ -78,6 +78,7 @@ public class ClientManager : MonoBehaviour
 				LastMessage = -1;
 				Instantiate(Resources.Load("Prefabs/ConnectingScreenGet"));
 				StartCoroutine(ClientComm.GetAllMessages());
+				bFirst = false;
 				yield return new WaitForSeconds(CheckInterval);
 			}
 			else

@@ -164,6 +164,9 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Assert.Equal( "1", Other( "D", szCarol, "pw", szMe ) );
 		EnterLobby();
 		Assert.Equal( new object[] { szBob, szCarol }, ClientManager.Instance.arPendingFriends.ToArray() );
+		// Later polls in the lobby fetch without another connecting screen.
+		Do( "wait 301" );
+		Assert.Null( Find( "ConnectingScreenGet(Clone)" ) );
 		Do( "click FriendsTab" );
 		// Accept Bob (first row), decline Carol.
 		ClickRow( 0, "/Add" );
