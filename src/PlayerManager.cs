@@ -751,7 +751,7 @@ public class PlayerManager : MonoBehaviour
 			int Index = 0;
 			foreach ( LibraryCard c in List )
 			{
-				if ( c.ID == s && ((LibraryCard)List[Index]).Mutation == c.Mutation )
+				if ( c.ID == s && !IDorder.Contains( c ) )
 				{
 					IDorder.Add( c );
 					break;
