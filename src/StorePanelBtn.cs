@@ -48,7 +48,7 @@ public class StorePanelBtn : MonoBehaviour {
 				NextEpisodePanel.transform.position = new Vector3(60f,2f,0);
 				RemainingEpisodePanel.transform.position = new Vector3(60f,2f,0);
 				
-				NextShade.SetActive(true);
+				NextShade.SetActive(false);
 				
 				// Resets the paired button's counter as well as advancing this one.
 				Other.state = 0;

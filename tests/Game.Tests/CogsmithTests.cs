@@ -194,7 +194,7 @@ public class CogsmithTests : GameTest
 		Assert.True( PM.Deck3Unlocked && PM.Deck4Unlocked );
 		Do( "click NextPanel" );
 		Assert.True( Find( "BoosterPanel" ).animation.IsPlaying( "PanelSwipeC-L" ) && Find( "DeckPanel" ).animation.IsPlaying( "PanelSwipeR-C" ) );
-		Assert.NotNull( Find( "NextShade" ) );
+		Assert.Null( Find( "NextShade" ) );
 		Assert.Null( Find( "PrevShade" ) );
 		Do( "click PrevPanel" );
 		Assert.True( Find( "BoosterPanel" ).animation.IsPlaying( "PanelSwipeL-C" ) && Find( "DeckPanel" ).animation.IsPlaying( "PanelSwipeC-R" ) );
