@@ -48,6 +48,10 @@ public class CardLevelBtn : MonoBehaviour
         {
             Destroy(goCard);
             Card = null;
+            // A consumed material takes its deck flags with it; the level slot keeps them for
+            // the leveled card that takes its place.
+            if (Stage != 0)
+                bDeck1 = bDeck2 = bDeck3 = bDeck4 = false;
 
             return true;
         }
@@ -458,6 +462,13 @@ public class CardLevelBtn : MonoBehaviour
                 {
                     GameObject obj = (GameObject)(Instantiate(Resources.Load("Prefabs/3MsgBox")));
                     obj.GetComponent<MessageBox>().SetMessage("Please select a card to level.");
+                    return;
+                }
+
+                //A card at its max level cannot be leveled
+                if (LevelSlot.Card.csType.Equals("Character") ? LevelSlot.Card.sMutationNumber > 5 : LevelSlot.Card.sMutationNumber == 3)
+                {
+                    Instantiate(Resources.Load("Prefabs/MaxLvlMsgBox"));
                     return;
                 }
 

@@ -80,10 +80,15 @@ public class CogsmithTests : GameTest
 		Assert.Null( LM.RetrieveLibCard( 1, 0 ) );
 		Assert.Equal( 0, Copies( 27, 0 ) );
 		Assert.Equal( 1, Copies( 24, 0 ) );
-		Do( "click InfoCard Base/OkBtn", "click BackBtn", "wait 0.1" );
+		Do( "click InfoCard Base/OkBtn" );
+		// A card picked where a consumed material from deck 1 lay goes back to the library alone.
+		Add( "Plated Boots", 1 );
+		Pick( "MaterialSlot1", "Plated Boots" );
+		Do( "click BackBtn", "wait 0.1" );
 		Assert.Equal( "Cogsmith", Application.loadedLevelName );
 		Assert.Equal( 1, Copies( 1, nMut ) );
 		Assert.Contains( PM.arPlayerDeck1.Cast<CardCreator.Card>(), c => c.sCardNumber == 1 && c.sMutationNumber == nMut );
+		Assert.DoesNotContain( PM.arPlayerDeck1.Cast<CardCreator.Card>(), c => c.csName == "Plated Boots" );
 		NoErrors();
 		Restart();
 		Assert.Equal( 45, PM.TotalGold );
@@ -189,7 +194,7 @@ public class CogsmithTests : GameTest
 		Assert.True( PM.Deck3Unlocked && PM.Deck4Unlocked );
 		Do( "click NextPanel" );
 		Assert.True( Find( "BoosterPanel" ).animation.IsPlaying( "PanelSwipeC-L" ) && Find( "DeckPanel" ).animation.IsPlaying( "PanelSwipeR-C" ) );
-		Assert.NotNull( Find( "NextShade" ) );
+		Assert.Null( Find( "NextShade" ) );
 		Assert.Null( Find( "PrevShade" ) );
 		Do( "click PrevPanel" );
 		Assert.True( Find( "BoosterPanel" ).animation.IsPlaying( "PanelSwipeL-C" ) && Find( "DeckPanel" ).animation.IsPlaying( "PanelSwipeC-R" ) );
@@ -283,6 +288,36 @@ public class CogsmithTests : GameTest
 				}
 				Assert.Equal( nCard == 1 ? arPairs[ nMut ] : new[] { nMut + 1 }, arSeen.OrderBy( n => n ) );
 			}
+		NoErrors();
+	}
+
+	/// <summary>A level that gives a character above mutation 5 or an item at mutation 3 leaves a card at its max level in the
+	/// slot: its message shows, and the level button refuses it, keeping the gold and the materials.</summary>
+	[Fact]
+	public void LevelButtonRefusesAMaxLevelCard()
+	{
+		Enter( "Card Leveling" );
+		PM.TotalGold = 50;
+		Add( "Plated Boots", 20 );
+		void Materials()
+		{
+			for ( int j = 1; j <= 3; j++ )
+				Pick( "MaterialSlot" + j, "Plated Boots" );
+		}
+		foreach ( CardCreator.Card c in new[] { LM.RetrieveCard( 17, 4 ), LM.RetrieveCard( 36, 2 ) } )
+		{
+			PM.arLib.Add( new LibraryCard( c, 1 ) );
+			Pick( "LevelSlot", c.csName );
+			Materials();
+			Do( "click LevelBtn", "wait 2.1", "click InfoCard Base/OkBtn", "click MaxLvlMsgBox(Clone)/OkBtn" );
+			Materials();
+			int nGold = PM.TotalGold;
+			Do( "click LevelBtn", "wait 2.1" );
+			Assert.Equal( "This card is at its max level and cannot be leveled.", Text( "MaxLvlMsgBox(Clone)/Text" ) );
+			Assert.Equal( nGold, PM.TotalGold );
+			Assert.NotNull( Slot( "MaterialSlot3" ).Card );
+			Do( "click MaxLvlMsgBox(Clone)/OkBtn", "click BackBtn", "wait 0.1", "click LevelingBtn", "wait 0.1" );
+		}
 		NoErrors();
 	}
 
