@@ -522,9 +522,9 @@ public class PlayerManager : MonoBehaviour
 			for ( int i = 0; i < pendSize; i++ )
 				ClientManager.Instance.arPendingFriends.Add( br.ReadString() );
 			int matchsSize = br.ReadInt32();
+			arMatches = new ArrayList();
 			for ( int i = 0; i < matchsSize; i++ )
 				arMatches.Add( new Match( br.ReadString(), br.ReadBoolean(), br.ReadBoolean() ));
-			arMatches = new ArrayList();
 			arLib.Sort( new LibraryCard() );
 		}
 
