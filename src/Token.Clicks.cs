@@ -27,7 +27,7 @@ public partial class Token : MonoBehaviour
         else if (InputManager.Instance.TutorialNum == 30) { InputManager.Instance.TutArrow.transform.position = new Vector3(17.2f, 20.4f, -20.1f); InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity; InputManager.Instance.TutArrow.transform.Rotate(0, 0, 0); }
         else if (InputManager.Instance.TutorialNum == 33) { InputManager.Instance.TutArrow.transform.position = new Vector3(17.2f, 8.4f, -20.1f); InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity; InputManager.Instance.TutArrow.transform.Rotate(0, 0, 90); }
         AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Click2") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10);
-        if (!(bool)TokenManager.Instance.goCurrToken)
+        if (!TokenManager.Instance.goCurrToken)
         {
             if (InputManager.Instance.LevelName.Equals("Tutorial"))
             {
@@ -40,7 +40,7 @@ public partial class Token : MonoBehaviour
             else
             {
                 goCursor = GameObject.Find("SelectCursor");
-                if ((bool)goCursor) Destroy(goCursor);
+                if (goCursor) Destroy(goCursor);
                 selectTarget(false);
             }
         }
@@ -488,7 +488,7 @@ public partial class Token : MonoBehaviour
     private void objectDoubleClicked()
     {
         // A double click acts only when both a current token and a target are set.
-        if ((bool)TokenManager.Instance.goCurrToken && (bool)TokenManager.Instance.goTargetToken)
+        if (TokenManager.Instance.goCurrToken && TokenManager.Instance.goTargetToken)
         {
             Token tCurr = TokenManager.Instance.GetCurrToken();
             if (bPlayerOwned != tCurr.bPlayerOwned)
