@@ -26,7 +26,7 @@ public partial class Token : MonoBehaviour
             // two always sum to the same value.
             MovesLeft -= 2;
             MovesMade += 2;
-            activateAbility(0);
+            activateAbility((int)Ability.enAbility.FORTIFY);
 
             if (InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent)
             {
@@ -50,11 +50,11 @@ public partial class Token : MonoBehaviour
 
             MovesMade += 2;
             MovesLeft -= 2;
-            activateAbility(10);
+            activateAbility((int)Ability.enAbility.GIANT_BOMB);
             // Targeted abilities put the manager into ability mode and record the ability type in
             // nActiveAbility. The target is then picked from the flashed squares.
             TokenManager.Instance.AbilityStarted(true, false);
-            TokenManager.Instance.nActiveAbility = 10;
+            TokenManager.Instance.nActiveAbility = (int)Ability.enAbility.GIANT_BOMB;
             // Enemies are relative to the owner. A player unit flashes EnemyTokens and an enemy
             // unit flashes PlayerTokens, so the same code serves both sides.
             if (bPlayerOwned)
@@ -92,9 +92,9 @@ public partial class Token : MonoBehaviour
 
             MovesMade += 2;
             MovesLeft -= 2;
-            activateAbility(4);
+            activateAbility((int)Ability.enAbility.PIERCE);
             TokenManager.Instance.AbilityStarted(true, false);
-            TokenManager.Instance.nActiveAbility = 4;
+            TokenManager.Instance.nActiveAbility = (int)Ability.enAbility.PIERCE;
             if (bPlayerOwned)
             {
                 foreach (Token t in TokenManager.Instance.EnemyTokens)
@@ -129,9 +129,9 @@ public partial class Token : MonoBehaviour
 
             MovesMade += 2;
             MovesLeft -= 2;
-            activateAbility(9);
+            activateAbility((int)Ability.enAbility.SWEEP_ATTACK);
             TokenManager.Instance.AbilityStarted(true, false);
-            TokenManager.Instance.nActiveAbility = 9;
+            TokenManager.Instance.nActiveAbility = (int)Ability.enAbility.SWEEP_ATTACK;
             if (bPlayerOwned)
             {
                 foreach (Token t in TokenManager.Instance.EnemyTokens)
@@ -166,9 +166,9 @@ public partial class Token : MonoBehaviour
 
             MovesMade += 2;
             MovesLeft -= 2;
-            activateAbility(8);
+            activateAbility((int)Ability.enAbility.FRONT_FLIP);
             TokenManager.Instance.AbilityStarted(true, false);
-            TokenManager.Instance.nActiveAbility = 8;
+            TokenManager.Instance.nActiveAbility = (int)Ability.enAbility.FRONT_FLIP;
             if (bPlayerOwned)
             {
                 foreach (Token t in TokenManager.Instance.EnemyTokens)
@@ -207,7 +207,7 @@ public partial class Token : MonoBehaviour
             // MovesLeft to 0, so this ability uses up whatever points remain beyond the cost of 2.
             PressureSteam.particleSystem.Play();
             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/PressureLoop") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
-            activateAbility(3);
+            activateAbility((int)Ability.enAbility.PRESSURE);
 
             if (InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent)
             {
@@ -232,7 +232,7 @@ public partial class Token : MonoBehaviour
             TokenManager.Instance.AbilityStarted(true, false);
             MovesMade += 2;
             MovesLeft -= 2;
-            activateAbility(6);
+            activateAbility((int)Ability.enAbility.HEAL);
             if (bPlayerOwned)
             {
                 foreach (Token t in TokenManager.Instance.PlayerTokens)
@@ -255,7 +255,7 @@ public partial class Token : MonoBehaviour
             }
         }
 
-        else if (szAbility.Equals("*Liven Up*") && !IsAbilityActive(7))
+        else if (szAbility.Equals("*Liven Up*") && !IsAbilityActive((int)Ability.enAbility.LIVEN_UP))
         {
             if (MovesLeft < 2)
             {
@@ -267,7 +267,7 @@ public partial class Token : MonoBehaviour
 
             MovesMade += 2;
             MovesLeft -= 2;
-            activateAbility(7);
+            activateAbility((int)Ability.enAbility.LIVEN_UP);
             if (InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent)
             {
                 int n = TokenManager.Instance.PlayerTokens.IndexOf(this);
@@ -290,7 +290,7 @@ public partial class Token : MonoBehaviour
             TokenManager.Instance.AbilityStarted(true, false);
             MovesLeft -= 3;
             MovesMade += 3;
-            activateAbility(5);
+            activateAbility((int)Ability.enAbility.COGNITION);
             if (bPlayerOwned)
             {
                 foreach (Token t in TokenManager.Instance.EnemyTokens)
@@ -362,7 +362,7 @@ public partial class Token : MonoBehaviour
             TokenManager.Instance.AbilityStarted(true, false);
             MovesLeft -= 3;
             MovesMade += 3;
-            activateAbility(2);
+            activateAbility((int)Ability.enAbility.KISS);
             if (bPlayerOwned)
             {
                 foreach (Token t in TokenManager.Instance.EnemyTokens)
@@ -603,7 +603,7 @@ public partial class Token : MonoBehaviour
         a.nType = nType;
         a.bActivated = true;
 
-        if (nType == 0)
+        if (nType == (int)Ability.enAbility.FORTIFY)
         {
             // The +3 armor is taken back in deactivateAbility for type 0. Each activation adds its
             // own 3, so two live Fortify entries give +6.
@@ -615,7 +615,7 @@ public partial class Token : MonoBehaviour
                 a.nTurns = 1;
         }
 
-        else if (nType == 1)
+        else if (nType == (int)Ability.enAbility.FERVOR)
         {
             if (nTurns != 0)
                 a.nTurns = nTurns;
@@ -631,19 +631,19 @@ public partial class Token : MonoBehaviour
             else
                 a.nTurns = 1;
         }
-        else if (nType == 8) // front flip
+        else if (nType == (int)Ability.enAbility.FRONT_FLIP) // front flip
         {
             a.nTurns = 1;
         }
-        else if (nType == 9) //sweep attack
+        else if (nType == (int)Ability.enAbility.SWEEP_ATTACK) //sweep attack
         {
             a.nTurns = 1;
         }
-        else if (nType == 10) // bomb assault
+        else if (nType == (int)Ability.enAbility.GIANT_BOMB) // bomb assault
         {
             a.nTurns = 1;
         }
-        else if (nType == 7) // liven up
+        else if (nType == (int)Ability.enAbility.LIVEN_UP) // liven up
         {
             a.nTurns = 1;
             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Liven Up Mandolin") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
@@ -664,7 +664,7 @@ public partial class Token : MonoBehaviour
             }
         }
 
-        else if (nType == 3)
+        else if (nType == (int)Ability.enAbility.PRESSURE)
         {
             // Pressure ends this unit's movement for the turn and marks it as having attacked or
             // defended.
@@ -687,7 +687,7 @@ public partial class Token : MonoBehaviour
     /// </summary>
     public bool deactivateAbility(Ability abi, bool bPurge = false)
     {
-        if (abi.nType == 0) // fortify shield
+        if (abi.nType == (int)Ability.enAbility.FORTIFY) // fortify shield
         {
             // Example: Fortify starts at nTurns 1. The first call takes it to 0, removes the +3
             // armor and returns true.
@@ -704,7 +704,7 @@ public partial class Token : MonoBehaviour
                 return true;
             }
         }
-        else if (abi.nType == 1 || abi.nType == 8 || abi.nType == 9 || abi.nType == 10 || abi.nType == 11)
+        else if (abi.nType == (int)Ability.enAbility.FERVOR || abi.nType == (int)Ability.enAbility.FRONT_FLIP || abi.nType == (int)Ability.enAbility.SWEEP_ATTACK || abi.nType == (int)Ability.enAbility.GIANT_BOMB || abi.nType == 11)
         {
             abi.nTurns--;
             if (abi.nTurns < 0)
@@ -712,7 +712,7 @@ public partial class Token : MonoBehaviour
 
             if (abi.nTurns == 0 || bPurge)
             {
-                if (abi.nType == 1)
+                if (abi.nType == (int)Ability.enAbility.FERVOR)
                     Fervor.particleSystem.Stop();
                 
                 abi.bActivated = false;
@@ -720,7 +720,7 @@ public partial class Token : MonoBehaviour
             }
         }
 
-        else if (abi.nType == 5) // turncloak
+        else if (abi.nType == (int)Ability.enAbility.COGNITION) // turncloak
         {
             abi.nTurns--;
             if (abi.nTurns < 0)
@@ -759,7 +759,7 @@ public partial class Token : MonoBehaviour
                 return true;
             }
         }
-        else if (abi.nType == 2) // mistletoe kiss
+        else if (abi.nType == (int)Ability.enAbility.KISS) // mistletoe kiss
         {
             abi.nTurns--;
 
@@ -778,7 +778,7 @@ public partial class Token : MonoBehaviour
                 return true;
             }
         }
-        else if (abi.nType == 7) // liven up
+        else if (abi.nType == (int)Ability.enAbility.LIVEN_UP) // liven up
         {
             abi.nTurns--;
             if (abi.nTurns < 0)
@@ -823,7 +823,7 @@ public partial class Token : MonoBehaviour
             for (int i = 0; i < Abilities.Count; i++)
             {
                 Ability abi = (Ability)Abilities[i];
-                if (abi.nType == 5 || abi.nType == 2 || abi.nType == 11) // turncloak, mistletoe or second wind
+                if (abi.nType == (int)Ability.enAbility.COGNITION || abi.nType == (int)Ability.enAbility.KISS || abi.nType == 11) // turncloak, mistletoe or second wind
                 {
                     bool bRemove = deactivateAbility(abi, true);
                     if (bRemove)

@@ -44,7 +44,7 @@ public partial class Token : MonoBehaviour {
 		}
 		
 		// Pierce
-		if(IsAbilityActive(4) || ( 
+		if(IsAbilityActive((int)Ability.enAbility.PIERCE) || ( 
 		   !InputManager.Instance.bPVP && !bPlayerOwned && MovesLeft > 1 && ( (BaseCard.bPierce) 
 		                     || ((Weapon1 != null && Weapon1.EquippedCard.bPierce) 
 									   || (Weapon2 != null && Weapon2.EquippedCard.bPierce)
@@ -145,7 +145,7 @@ public partial class Token : MonoBehaviour {
 		// Only read when a flip actually happens. Otherwise it stays at this value.
 		Vector3 pos = new Vector3(1, 1, 1); // Must set this value to something or it won't compile. -- Don't need vector field in AttackResults(), only token
 		// FlipAttack
-		if(IsAbilityActive(8) || ( 
+		if(IsAbilityActive((int)Ability.enAbility.FRONT_FLIP) || ( 
 		   !InputManager.Instance.bPVP && !bPlayerOwned && MovesLeft > 1 && !bPierceCheck && ( (BaseCard.bFrontFlip) 
 		                     || ((Weapon1 != null && Weapon1.EquippedCard.bFrontFlip) 
 									   || (Weapon2 != null && Weapon2.EquippedCard.bFrontFlip)
@@ -222,7 +222,7 @@ public partial class Token : MonoBehaviour {
 		}
 		
 		// SweepAttack
-		if(IsAbilityActive(9) || ( 
+		if(IsAbilityActive((int)Ability.enAbility.SWEEP_ATTACK) || ( 
 		   !InputManager.Instance.bPVP && !bPlayerOwned && MovesLeft > 1 && !bFlipCheck && !bPierceCheck && ( (BaseCard.bSweepAttack) 
 		                     || ( Weapon1 != null && Weapon1.EquippedCard.bSweepAttack && BaseCard.bTank)
 		    )
@@ -374,7 +374,7 @@ public partial class Token : MonoBehaviour {
 		}
 		
 		// GroundBreaker
-		if(IsAbilityActive(10) || ( 
+		if(IsAbilityActive((int)Ability.enAbility.GIANT_BOMB) || ( 
 		   !InputManager.Instance.bPVP && !bPlayerOwned && MovesLeft > 1 && !bFlipCheck && !bPierceCheck && !bSweepCheck && GB
 		 ))
 		{

@@ -87,7 +87,7 @@ public partial class Token : MonoBehaviour
             {
                 if(TokenManager.Instance.AbilityActive)
                 {
-                    if(TokenManager.Instance.GetCurrToken().IsAbilityActive(2))
+                    if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.KISS))
                     {
                         // A click on a targetable square only counts while that square's highlight
                         // animation is playing, so clicks on squares that are not currently
@@ -111,11 +111,11 @@ public partial class Token : MonoBehaviour
                         // Kiss lasts one turn on this token by way of TurnSides type 1, which
                         // itself fixes the ability length at two turns.
                         TurnSides(1, 1);
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(2, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.KISS, false);
                         TokenManager.Instance.AbilityStarted(false, false);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(8))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.FRONT_FLIP))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -136,11 +136,11 @@ public partial class Token : MonoBehaviour
                         // PVPHit is passed as the hit result; the message above is always sent
                         // with "H", so the remote side sees this move as a hit.
                         TokenManager.Instance.GetCurrToken().attackToken(this, TokenManager.Instance.PVPHit, true);
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(8, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.FRONT_FLIP, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(4))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.PIERCE))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -163,11 +163,11 @@ public partial class Token : MonoBehaviour
                         // which is why this message is built in two steps rather than sent up
                         // front like the Kiss and Front Flip messages.
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(4, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.PIERCE, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(9))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.SWEEP_ATTACK))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -185,11 +185,11 @@ public partial class Token : MonoBehaviour
                         TokenManager.Instance.GetCurrToken().AttackedOrDefended(true);
                         bHit = TokenManager.Instance.GetCurrToken().attackToken(this, TokenManager.Instance.PVPHit, true);
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(9, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.SWEEP_ATTACK, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(10))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.GIANT_BOMB))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -207,11 +207,11 @@ public partial class Token : MonoBehaviour
                         TokenManager.Instance.GetCurrToken().AttackedOrDefended(true);
                         bHit = TokenManager.Instance.GetCurrToken().attackToken(this, TokenManager.Instance.PVPHit, true);
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(10, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.GIANT_BOMB, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(5))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.COGNITION))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -227,7 +227,7 @@ public partial class Token : MonoBehaviour
                         TurnSides(1, 0);
                         TokenManager.Instance.GetCurrToken().MovesLeft = 0;
                         TokenManager.Instance.GetCurrToken().AttackedOrDefended(true);
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(5, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.COGNITION, false);
                         TokenManager.Instance.AbilityStarted(false, false);
                         return;
                     }
@@ -249,14 +249,14 @@ public partial class Token : MonoBehaviour
             }
             else if(GridManager.Instance.getGridSquare(Row, Col) == 7 && TokenManager.Instance.AbilityActive)
             {
-                if(TokenManager.Instance.GetCurrToken().IsAbilityActive(6))
+                if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.HEAL))
                 {
                     if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                     // Heals by 0.25 and then purges skills on this allied token before the Heal
                     // ability is spent.
                     healToken(0.25);
                     purgeSkills(false);
-                    TokenManager.Instance.GetCurrToken().RemoveAbility(6, false);
+                    TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.HEAL, false);
                     TokenManager.Instance.AbilityStarted(false, false);
                     if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) 
                     {

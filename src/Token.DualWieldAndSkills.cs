@@ -244,7 +244,7 @@ public partial class Token : MonoBehaviour
                         activated = false;
                     } else if (ProBoth == false)
                     {
-                        this.activateAbility(0, selectedCard.sDurationOfEffect);
+                        this.activateAbility((int)Ability.enAbility.FORTIFY, selectedCard.sDurationOfEffect);
                         FortifyShield.particleSystem.Play();
                         this.TurtleHeal = true;
                         this.countAbilities();
@@ -262,7 +262,7 @@ public partial class Token : MonoBehaviour
                         activated = false;
                     } else if (ProBoth == false)
                     {
-                        this.activateAbility(1, selectedCard.sDurationOfEffect);
+                        this.activateAbility((int)Ability.enAbility.FERVOR, selectedCard.sDurationOfEffect);
                         Fervor.particleSystem.Play();
                         AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Positive Status01") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
                         activated = true;

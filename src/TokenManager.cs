@@ -838,7 +838,7 @@ public class TokenManager : MonoBehaviour
 					// Precision type, precision token
 					else if(Type == (int)aoeType.PRECISION && item.BaseCard.bPrecision)
 						nNum++;
-					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
+					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive((int)Ability.enAbility.LIVEN_UP))
 						nNum++;
 					else if(Type == 42)
 						nNum++;
@@ -865,7 +865,7 @@ public class TokenManager : MonoBehaviour
 					        (item.BaseCard.bPrecision || ((item.Shield != null && item.Shield.EquippedCard.bPrecision))))
 						nNum++;
 					// if we're the type we want and don't enable that skill then we don't get a boost
-					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
+					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive((int)Ability.enAbility.LIVEN_UP))
 						nNum++;
 					else if(Type == 42)
 						nNum++;
