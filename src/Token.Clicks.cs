@@ -283,7 +283,7 @@ public partial class Token : MonoBehaviour
                     // opens the receiving token's item list below.
                     if (ttSend.Sending == true && ttSend.SendingType != -1)
                     {
-                        if (ttSend.SendingType == 0)
+                        if (ttSend.SendingType == (int)Equipment.equipType.HELMET)
                         {
                             if(bPVPSend)
                             {
@@ -295,13 +295,13 @@ public partial class Token : MonoBehaviour
                             }
                             // Any item already in the receiving slot is taken off first so the
                             // passed item does not stack on top of it.
-                            if(Headpiece != null) removeEquipment(Headpiece, 0, false);
+                            if(Headpiece != null) removeEquipment(Headpiece, (int)Equipment.equipType.HELMET, false);
                             passEquipment(ttSend.Headpiece, ttSend.SendingType);
                             // The sender loses the item only after the receiver has been given it,
                             // so the reference passed on is still set.
                             ttSend.removeEquipment(ttSend.Headpiece, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 1)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.CHEST)
                         {
                             if(bPVPSend)
                             {
@@ -309,11 +309,11 @@ public partial class Token : MonoBehaviour
                                 int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
                                 ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Chest" + "/");
                             }
-                            if(Chestpiece != null) removeEquipment(Chestpiece, 1, false);
+                            if(Chestpiece != null) removeEquipment(Chestpiece, (int)Equipment.equipType.CHEST, false);
                             passEquipment(ttSend.Chestpiece, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Chestpiece, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 2)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.FEET)
                         {
                             if(bPVPSend)
                             {
@@ -321,11 +321,11 @@ public partial class Token : MonoBehaviour
                                 int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
                                 ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Feet" + "/");
                             }
-                            if(Boots != null) removeEquipment(Boots, 2, false);
+                            if(Boots != null) removeEquipment(Boots, (int)Equipment.equipType.FEET, false);
                             passEquipment(ttSend.Boots, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Boots, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 3)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.SHIELD)
                         {
                             if(bPVPSend)
                             {
@@ -333,11 +333,11 @@ public partial class Token : MonoBehaviour
                                 int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
                                 ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Shield" + "/");
                             }
-                            if(Shield != null) removeEquipment(Shield, 3, false);
+                            if(Shield != null) removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
                             passEquipment(ttSend.Shield, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Shield, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 4)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.WEAPON1)
                         {
                             if(bPVPSend)
                             {
@@ -345,11 +345,11 @@ public partial class Token : MonoBehaviour
                                 int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
                                 ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Weapon1" + "/");
                             }
-                            if(Weapon1 != null) removeEquipment(Weapon1, 4, false);
+                            if(Weapon1 != null) removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
                             passEquipment(ttSend.Weapon1, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Weapon1, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 5)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.WEAPON2)
                         {
                             if(bPVPSend)
                             {
@@ -361,11 +361,11 @@ public partial class Token : MonoBehaviour
                             // wields; otherwise it replaces the receiver's Weapon1 in slot 4.
                             if (Weapon2 != null || Weapon1 != null)
                             {
-                                if (DualWield) removeEquipment(Weapon2, 5, false);
-                                else removeEquipment(Weapon1, 4, false);
+                                if (DualWield) removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
+                                else removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
                             }
                             if (DualWield) passEquipment(ttSend.Weapon2, ttSend.SendingType);
-                            else passEquipment(ttSend.Weapon2, 4);
+                            else passEquipment(ttSend.Weapon2, (int)Equipment.equipType.WEAPON1);
                             // The sender always loses the item from its own slot 5, whichever slot
                             // the receiver used.
                             ttSend.removeEquipment(ttSend.Weapon2, ttSend.SendingType, true);

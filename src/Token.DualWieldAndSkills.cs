@@ -20,7 +20,7 @@ public partial class Token : MonoBehaviour
 		if (WeaponNum == 1) {
 			// The old weapon in slot 4 is removed first, so its bonuses are taken off before the
 			// new card's bonuses are added. Slot 5 is used for the second weapon.
-			removeEquipment(Weapon1, 4, false);
+			removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
 			Weapon1 = new Equipment ();
 			Weapon1.EquippedCard = selectedCard;
 			
@@ -102,7 +102,7 @@ public partial class Token : MonoBehaviour
 		//Equipping the second weapon.
 		else {
 			
-			removeEquipment(Weapon2, 5, false);
+			removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
 			Weapon2 = new Equipment ();
 			Weapon2.EquippedCard = selectedCard;
 			

@@ -347,7 +347,7 @@ public partial class Token : MonoBehaviour
 					// Remove PREVIOUSLY EQUIPPED HeadPiece!
 					if(Headpiece != null)
 					{
-						removeEquipment(Headpiece, 0, false);
+						removeEquipment(Headpiece, (int)Equipment.equipType.HELMET, false);
 					}
 					
 					// Set bonus: +2 armour if one other armour piece is worn, and an extra +2
@@ -385,7 +385,7 @@ public partial class Token : MonoBehaviour
 					// Remove PREVIOUSLY EQUIPPED Chestpiece!
 					if(Chestpiece != null)
 					{
-						removeEquipment(Chestpiece, 1, false);
+						removeEquipment(Chestpiece, (int)Equipment.equipType.CHEST, false);
 					}
 					
 					if(Headpiece != null && Boots != null)
@@ -413,7 +413,7 @@ public partial class Token : MonoBehaviour
 					// Remove PREVIOUSLY EQUIPPED Boots!
 					if(Boots != null)
 					{
-						removeEquipment(Boots, 2, false);
+						removeEquipment(Boots, (int)Equipment.equipType.FEET, false);
 					}
 					
 					if(Chestpiece != null && Headpiece != null)
@@ -455,12 +455,12 @@ public partial class Token : MonoBehaviour
 					{
 						if(Shield != null)
 						{
-							removeEquipment(Shield, 3, false);
+							removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
 						}
 						else
 						{
 							// Remove Weapon in DW slot
-							removeEquipment(Weapon2, 5, false);
+							removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
 						}
 					}
 					
@@ -605,14 +605,14 @@ public partial class Token : MonoBehaviour
 				if(Weapon1 != null && DualWield == false)
 				{
 					// Remove PREVIOUSLY EQUIPPED Weapon!
-					removeEquipment(Weapon1, 4, false);
+					removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
 				}
 				else if(Weapon1 != null && DualWield == true && Weapon2 == null)	// add to slot 3
 				{
 					// Remove shield
 					if(Shield != null)
 					{
-						removeEquipment(Shield, 3, false);
+						removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
 					}
 					
 			// Weapon2 slot is empty, and unit has multiple weapon slots. We use all the same calcs.

@@ -407,7 +407,7 @@ public partial class Token : MonoBehaviour
         sHPMod += item.HealthBonus;
         sAccuracyMod += item.AccuracyBonus;
 
-        if (nType == 0)
+        if (nType == (int)Equipment.equipType.HELMET)
         {
             // The armor set bonus is checked before the slot is filled, so only the other two
             // armor slots count. One other piece gives +2 armor, and both others also give +2
@@ -431,7 +431,7 @@ public partial class Token : MonoBehaviour
             Headpiece = new Equipment();
             Headpiece = item;
         }
-        else if (nType == 1)
+        else if (nType == (int)Equipment.equipType.CHEST)
         {
             if (Headpiece != null && Boots != null)
             {
@@ -446,7 +446,7 @@ public partial class Token : MonoBehaviour
             Chestpiece = new Equipment();
             Chestpiece = item;
         }
-        else if (nType == 2)
+        else if (nType == (int)Equipment.equipType.FEET)
         {
             if (Chestpiece != null && Headpiece != null)
             {
@@ -466,7 +466,7 @@ public partial class Token : MonoBehaviour
             Boots = new Equipment();
             Boots = item;
         }
-        else if (nType == 3)
+        else if (nType == (int)Equipment.equipType.SHIELD)
         {
             Ups.particleSystem.Play();
             sArmorMod += item.EquippedCard.sArmorBonus;
@@ -482,13 +482,13 @@ public partial class Token : MonoBehaviour
             {
                 // A dual-wielding token drops its second weapon when a shield goes on. Passing
                 // false sends that weapon to the discard pile.
-                removeEquipment(Weapon2, 5, false);
+                removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
             }
 
             Shield = new Equipment();
             Shield = item;
         }
-        else if (nType == 4)
+        else if (nType == (int)Equipment.equipType.WEAPON1)
         {
             Ups.particleSystem.Play();
             sAttackMod += item.EquippedCard.sAttackBonus;
@@ -576,7 +576,7 @@ public partial class Token : MonoBehaviour
             Weapon1 = new Equipment();
             Weapon1 = item;
         }
-        else if (nType == 5)
+        else if (nType == (int)Equipment.equipType.WEAPON2)
         {
             Ups.particleSystem.Play();
             sAttackMod += item.EquippedCard.sAttackBonus;
@@ -671,7 +671,7 @@ public partial class Token : MonoBehaviour
         }
         countAbilities();
 
-        if (nType == 0)
+        if (nType == (int)Equipment.equipType.HELMET)
         {
             // The set bonus is removed while the other slots are still filled, mirroring the check
             // made when the piece was equipped.
@@ -690,7 +690,7 @@ public partial class Token : MonoBehaviour
             }
             Headpiece = null;
         }
-        else if (nType == 1)
+        else if (nType == (int)Equipment.equipType.CHEST)
         {
             if (Headpiece != null && Boots != null)
             {
@@ -703,7 +703,7 @@ public partial class Token : MonoBehaviour
             sArmorMod -= item.EquippedCard.sArmorBonus;
             Chestpiece = null;
         }
-        else if (nType == 2)
+        else if (nType == (int)Equipment.equipType.FEET)
         {
             if (Headpiece != null && Chestpiece != null)
             {
@@ -721,7 +721,7 @@ public partial class Token : MonoBehaviour
             }
             Boots = null;
         }
-        else if (nType == 3)
+        else if (nType == (int)Equipment.equipType.SHIELD)
         {
             sArmorMod -= item.EquippedCard.sArmorBonus;
 
@@ -795,7 +795,7 @@ public partial class Token : MonoBehaviour
             }
             Shield = null;
         }
-        else if (nType == 4)
+        else if (nType == (int)Equipment.equipType.WEAPON1)
         {
             sAttackMod -= item.EquippedCard.sAttackBonus;
             sArmorMod -= item.EquippedCard.sArmorBonus;
@@ -878,7 +878,7 @@ public partial class Token : MonoBehaviour
             // The slot is cleared last because the checks above still read Weapon1 and Shield.
             Weapon1 = null;
         }
-        else if (nType == 5)
+        else if (nType == (int)Equipment.equipType.WEAPON2)
         {
             sAttackMod -= item.EquippedCard.sAttackBonus;
             sArmorMod -= item.EquippedCard.sArmorBonus;
