@@ -220,7 +220,7 @@ public partial class Token : MonoBehaviour
 
         // check neighbors for preloading
         int preLoadNum = TokenManager.Instance.FriendFinder(
-            0, Row, Col,
+            (int)TokenManager.aoeType.SPRING_LOAD, Row, Col,
             bPlayerOwned, 0);
 
         if (preLoadNum > 0)
@@ -316,7 +316,7 @@ public partial class Token : MonoBehaviour
 
         // check neighbors for critical buffs
         int critNum = TokenManager.Instance.FriendFinder(
-            1, Row, Col,
+            (int)TokenManager.aoeType.PRECISION, Row, Col,
             bPlayerOwned, 0);
         // Precise is a side effect of reading accuracy and reflects adjacent allies at the time of
         // the call.
@@ -342,7 +342,7 @@ public partial class Token : MonoBehaviour
         {
             // check neighbors for Liven
             int moveBuff = TokenManager.Instance.FriendFinder(
-                2, Row, Col,
+                (int)TokenManager.aoeType.LIVEN_UP, Row, Col,
                 bPlayerOwned, 0);
 
             // must refer to boolean here, b/c for other values these conditions don't need to be called twice
@@ -370,7 +370,7 @@ public partial class Token : MonoBehaviour
 
         // lively move buffs
         int movePlus = TokenManager.Instance.FriendFinder(
-            2, Row, Col,
+            (int)TokenManager.aoeType.LIVEN_UP, Row, Col,
             bPlayerOwned, 0);
         // The max path adds one move per adjacent Liven ally and changes no state, so it can be
         // called freely.
