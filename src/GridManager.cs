@@ -285,7 +285,7 @@ public class GridManager : MonoBehaviour
 		{
 			for(int j = 0; j < COLS; j++)
 			{
-				grid[i, j] = 0;
+				grid[i, j] = (int)gridType.EMPTY;
 			}
 		}
 		//Set Initial Values

@@ -30,7 +30,7 @@ public class GridSquare : MonoBehaviour
     {
         // A grid value of 0 clears occupied each frame; nothing here sets it back to true, so that
         // happens elsewhere.
-        if (GridManager.Instance.getGridSquare(Row, Col) == 0)
+        if (GridManager.Instance.getGridSquare(Row, Col) == (int)GridManager.gridType.EMPTY)
         {
             this.occupied = false;
         }

@@ -157,7 +157,7 @@ public partial class Token : MonoBehaviour {
 		// columns 0 to 8, and the landing square must hold 0, 4 or 5.
 		if(target.Row+1 < 7 && Row + 1 == target.Row && Col == target.Col){ // above attacker	
 				int n = GridManager.Instance.getGridSquare(target.Row+1, target.Col);
-				if(n == 0 || n == 4 || n == 5){
+				if(n == (int)GridManager.gridType.EMPTY || n == (int)GridManager.gridType.MOVEMENT || n == (int)GridManager.gridType.ATTACK){
 					// bFlipAttack (player) and bFlipCheck (AI) both guarantee a hit further down,
 					// and they are animated differently.
 					if(bPlayerOwned){
@@ -168,49 +168,49 @@ public partial class Token : MonoBehaviour {
 					pos = GridManager.Instance.getSquare(target.Row+1, target.Col).transform.position;
 					// The old square is cleared before Row and Col change, and the new square is
 					// then marked occupied, so the grid never holds the token twice.
-					GridManager.Instance.setGridSquare(Row, Col, 0);
+					GridManager.Instance.setGridSquare(Row, Col, (int)GridManager.gridType.EMPTY);
 					Row = (short)(target.Row + 1);
 					Col = target.Col;
 					GridManager.Instance.OccupySquare(Row, Col, true);
 				}
 			} else if(target.Col+1 < 9 && Row == target.Row && Col + 1 == target.Col){ // right of attacker
 				int n = GridManager.Instance.getGridSquare(target.Row, target.Col + 1);
-				if(n == 0 || n == 4 || n == 5){
+				if(n == (int)GridManager.gridType.EMPTY || n == (int)GridManager.gridType.MOVEMENT || n == (int)GridManager.gridType.ATTACK){
 					if(bPlayerOwned){
 						bFlipAttack = true;
 					} else {
 						bFlipCheck = true;
 					}
 					pos = GridManager.Instance.getSquare(target.Row, target.Col+1).transform.position;
-					GridManager.Instance.setGridSquare(Row, Col, 0);
+					GridManager.Instance.setGridSquare(Row, Col, (int)GridManager.gridType.EMPTY);
 					Row = target.Row;
 					Col = (short)(target.Col + 1);
 					GridManager.Instance.OccupySquare(Row, Col, true);
 				}
 			} else if(target.Row-1 >= 0 && Row - 1 == target.Row && Col == target.Col){ // below attacker
 				int n = GridManager.Instance.getGridSquare(target.Row - 1, target.Col);
-				if(n == 0 || n == 4 || n == 5){
+				if(n == (int)GridManager.gridType.EMPTY || n == (int)GridManager.gridType.MOVEMENT || n == (int)GridManager.gridType.ATTACK){
 					if(bPlayerOwned){
 						bFlipAttack = true;
 					} else {
 						bFlipCheck = true;
 					}
 					pos = GridManager.Instance.getSquare(target.Row-1, target.Col).transform.position;
-					GridManager.Instance.setGridSquare(Row, Col, 0);
+					GridManager.Instance.setGridSquare(Row, Col, (int)GridManager.gridType.EMPTY);
 					Row = (short)(target.Row - 1);
 					Col = target.Col;
 					GridManager.Instance.OccupySquare(Row, Col, true);
 				}
 			} else if(target.Col-1 >= 0 && Row == target.Row && Col - 1 == target.Col){ // left of attacker
 				int n = GridManager.Instance.getGridSquare (target.Row, target.Col - 1);
-				if(n == 0 || n == 4 || n == 5){
+				if(n == (int)GridManager.gridType.EMPTY || n == (int)GridManager.gridType.MOVEMENT || n == (int)GridManager.gridType.ATTACK){
 					if(bPlayerOwned){
 						bFlipAttack = true;
 					} else {
 						bFlipCheck = true;
 					}
 					pos = GridManager.Instance.getSquare(target.Row, target.Col-1).transform.position;
-					GridManager.Instance.setGridSquare(Row, Col, 0);
+					GridManager.Instance.setGridSquare(Row, Col, (int)GridManager.gridType.EMPTY);
 					Row = target.Row;
 					Col = (short)(target.Col - 1);
 					GridManager.Instance.OccupySquare(Row, Col, true);

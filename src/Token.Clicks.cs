@@ -83,7 +83,7 @@ public partial class Token : MonoBehaviour
         {
             // Grid value 6 marks a square the current token can target as an enemy; 7 marks an
             // ally square used for healing and passing.
-            if (GridManager.Instance.getGridSquare(Row, Col) == 6)
+            if (GridManager.Instance.getGridSquare(Row, Col) == (int)GridManager.gridType.T_ATTACK)
             {
                 if(TokenManager.Instance.AbilityActive)
                 {
@@ -247,7 +247,7 @@ public partial class Token : MonoBehaviour
                     }
                 }
             }
-            else if(GridManager.Instance.getGridSquare(Row, Col) == 7 && TokenManager.Instance.AbilityActive)
+            else if(GridManager.Instance.getGridSquare(Row, Col) == (int)GridManager.gridType.T_HELP && TokenManager.Instance.AbilityActive)
             {
                 if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.HEAL))
                 {

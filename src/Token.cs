@@ -298,7 +298,7 @@ public partial class Token : MonoBehaviour {
         }
 
         // 1 is the player side and 2 the enemy side. This value is written into the grid square.
-        this.PlayerType = this.bPlayerOwned ? (short) 1 : (short) 2;
+        this.PlayerType = this.bPlayerOwned ? (short) GridManager.gridType.P1_TOKEN : (short) GridManager.gridType.P2_TOKEN;
 
         GridManager.Instance.setGridSquare(this.Row, this.Col, this.PlayerType);
         // -1 marks origin and destination as unset until a move is planned.
