@@ -11,10 +11,10 @@ public class Grid : MonoBehaviour
 	private void Start()
 	{
 		// A 7 by 9 grid of flags, all starting false.
-		bGrid = new bool[7, 9];
-		for (int i = 0; i < 7; i++)
+		bGrid = new bool[GridManager.ROWS, GridManager.COLS];
+		for (int i = 0; i < GridManager.ROWS; i++)
 		{
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < GridManager.COLS; j++)
 			{
 				bGrid[i, j] = false;
 			}

@@ -155,7 +155,7 @@ public partial class Token : MonoBehaviour {
 		){
 		// Flip vaults the attacker over the target to the square behind it. Rows run 0 to 6 and
 		// columns 0 to 8, and the landing square must hold 0, 4 or 5.
-		if(target.Row+1 < 7 && Row + 1 == target.Row && Col == target.Col){ // above attacker	
+		if(target.Row+1 < GridManager.ROWS && Row + 1 == target.Row && Col == target.Col){ // above attacker	
 				int n = GridManager.Instance.getGridSquare(target.Row+1, target.Col);
 				if(n == (int)GridManager.gridType.EMPTY || n == (int)GridManager.gridType.MOVEMENT || n == (int)GridManager.gridType.ATTACK){
 					// bFlipAttack (player) and bFlipCheck (AI) both guarantee a hit further down,
@@ -173,7 +173,7 @@ public partial class Token : MonoBehaviour {
 					Col = target.Col;
 					GridManager.Instance.OccupySquare(Row, Col, true);
 				}
-			} else if(target.Col+1 < 9 && Row == target.Row && Col + 1 == target.Col){ // right of attacker
+			} else if(target.Col+1 < GridManager.COLS && Row == target.Row && Col + 1 == target.Col){ // right of attacker
 				int n = GridManager.Instance.getGridSquare(target.Row, target.Col + 1);
 				if(n == (int)GridManager.gridType.EMPTY || n == (int)GridManager.gridType.MOVEMENT || n == (int)GridManager.gridType.ATTACK){
 					if(bPlayerOwned){

@@ -33,7 +33,7 @@ public partial class Token : MonoBehaviour
 		if(!currToken.bAttackAnyDir)
 		{
 			// else, the enemy can be engaged only on clear adjacent (not diagonal) spaces or and empty space next to another unit with LOS
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
 			{
 				// check for free adjacent square
 				nRow = currTarget.Row + 1;
@@ -50,7 +50,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col;
@@ -62,7 +62,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col - 1;
@@ -74,7 +74,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col + 1;
@@ -90,7 +90,7 @@ public partial class Token : MonoBehaviour
 		else	// For Tank/Turret, diag attacks allowed with any unobstructed clear space
 		{
 			// square diag
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir) )
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir) )
 			{
 				// check for free adjacent square
 				nRow = currTarget.Row + 1;
@@ -105,7 +105,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col - 1;
@@ -117,7 +117,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row + 1;
 				nCol = currTarget.Col - 1;
@@ -129,7 +129,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col + 1;
@@ -142,7 +142,7 @@ public partial class Token : MonoBehaviour
 				}
 			}
 			// other 4 adj spaces
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
 			{
 				// check for free adjacent square
 				nRow = currTarget.Row + 1;
@@ -155,7 +155,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col;
@@ -167,7 +167,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col - 1;
@@ -179,7 +179,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col + 1;
