@@ -50,19 +50,19 @@ public class GridSquare : MonoBehaviour
             //do the correct tutorial thing first...
             if (InputManager.Instance.LevelName.Equals("Tutorial"))
             {
-                int num = InputManager.Instance.TutorialNum;
+                int nStep = InputManager.Instance.TutorialNum;
                 // Only tutorial steps 5, 7, 9, 21, 29 and 34 accept a square click; any other step
                 // drops it.
-                if(num != 5 && num != 7 && num!= 9 && num != 21 && num != 29 && num != 34)
+                if(nStep != 5 && nStep != 7 && nStep!= 9 && nStep != 21 && nStep != 29 && nStep != 34)
                     return; //if it's not a tutorial movement step, return
-                if(num == 5 && ((this.Row == 3) && (this.Col == 1))) //if they click on the right square, the tutorial
+                if(nStep == 5 && ((this.Row == 3) && (this.Col == 1))) //if they click on the right square, the tutorial
                 {                                                    //picks up where we left off
                     InputManager.Instance.NextLine();
                 }
-                else if((((num == 7) || (num == 21) || (num == 29)) && ((TokenManager.Instance.goCurrToken.name.Equals("Sow")) && 
+                else if((((nStep == 7) || (nStep == 21) || (nStep == 29)) && ((TokenManager.Instance.goCurrToken.name.Equals("Sow")) && 
                         (((this.Row == 4) && (this.Col == 3)) || ((this.Row == 3) && (this.Col == 3)))))||
-                (num == 9) && (TokenManager.Instance.goCurrToken.name.Equals("Sir Gawain") && ((this.Row == 3) && (this.Col == 2))) ||
-                        (num == 34) && (TokenManager.Instance.goCurrToken.name.Equals("Sir Patric") && ((this.Row == 3) && (this.Col == 3))))
+                (nStep == 9) && (TokenManager.Instance.goCurrToken.name.Equals("Sir Gawain") && ((this.Row == 3) && (this.Col == 2))) ||
+                        (nStep == 34) && (TokenManager.Instance.goCurrToken.name.Equals("Sir Patric") && ((this.Row == 3) && (this.Col == 3))))
                 {
                     // Step 21 moves the tutorial arrow instead of advancing, so the line only
                     // moves on later through another path.

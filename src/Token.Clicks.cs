@@ -8,14 +8,14 @@ public partial class Token : MonoBehaviour
     {
         if (InputManager.Instance.LevelName.Equals("Tutorial"))
         {
-            int tN = InputManager.Instance.TutorialNum;
+            int nStep = InputManager.Instance.TutorialNum;
             // In the tutorial only these steps accept clicks on tokens; every other step ignores
             // them.
-            if (tN != 4 && tN != 7 && tN != 9 && tN != 12 && tN != 15 && tN != 17 && tN != 21 && tN != 23 && tN != 24 && tN != 28 && tN != 30 && tN != 31 && tN != 33 && tN != 35)
+            if (nStep != 4 && nStep != 7 && nStep != 9 && nStep != 12 && nStep != 15 && nStep != 17 && nStep != 21 && nStep != 23 && nStep != 24 && nStep != 28 && nStep != 30 && nStep != 31 && nStep != 33 && nStep != 35)
             { return; }
             // Some steps further allow only one named token, so the player has to click the piece
             // the current prompt points at.
-            if (((tN == 12 || tN == 33) && !this.name.Equals("Sir Patric")) || ((tN == 15 || tN == 23 || tN == 31) && !this.name.Equals("Sir Gawain")) || (tN == 21 && !this.name.Equals("Sow") && !this.name.Equals("Gwyllgi")) || ((tN == 24 || tN == 30 || tN == 35) && !this.name.Equals("Gwyllgi")) || (tN == 28 && !this.name.Equals("Sow"))) { return; }
+            if (((nStep == 12 || nStep == 33) && !this.name.Equals("Sir Patric")) || ((nStep == 15 || nStep == 23 || nStep == 31) && !this.name.Equals("Sir Gawain")) || (nStep == 21 && !this.name.Equals("Sow") && !this.name.Equals("Gwyllgi")) || ((nStep == 24 || nStep == 30 || nStep == 35) && !this.name.Equals("Gwyllgi")) || (nStep == 28 && !this.name.Equals("Sow"))) { return; }
         }
         //Play UI Click Sound
         GameObject goCursor = null;
@@ -260,11 +260,11 @@ public partial class Token : MonoBehaviour
                     TokenManager.Instance.AbilityStarted(false, false);
                     if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) 
                     {
-                        int target = TokenManager.Instance.PlayerTokens.IndexOf(TokenManager.Instance.GetCurrToken());
-                        int source = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                        int nHealer = TokenManager.Instance.PlayerTokens.IndexOf(TokenManager.Instance.GetCurrToken());
+                        int nHealed = TokenManager.Instance.PlayerTokens.IndexOf(this);
                         // The first index is the healer and the second the healed token, both
                         // taken from PlayerTokens, in the "TA" layout.
-                        string cmd = "TA" + ";" + target  + ";" + source  + ";*Heal*;H" + "/";
+                        string cmd = "TA" + ";" + nHealer  + ";" + nHealed  + ";*Heal*;H" + "/";
                         ClientManager.Instance.PendingMessage += cmd;
                     }
                 }
@@ -287,11 +287,11 @@ public partial class Token : MonoBehaviour
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
                                 // "PS;receiver;sender;slot/" sends the receiving token's index
                                 // first.
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Helm" + "/");
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Helm" + "/");
                             }
                             // Any item already in the receiving slot is taken off first so the
                             // passed item does not stack on top of it.
@@ -305,9 +305,9 @@ public partial class Token : MonoBehaviour
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Chest" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Chest" + "/");
                             }
                             if(Chestpiece != null) removeEquipment(Chestpiece, (int)Equipment.equipType.CHEST, false);
                             passEquipment(ttSend.Chestpiece, ttSend.SendingType);
@@ -317,9 +317,9 @@ public partial class Token : MonoBehaviour
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Feet" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Feet" + "/");
                             }
                             if(Boots != null) removeEquipment(Boots, (int)Equipment.equipType.FEET, false);
                             passEquipment(ttSend.Boots, ttSend.SendingType);
@@ -329,9 +329,9 @@ public partial class Token : MonoBehaviour
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Shield" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Shield" + "/");
                             }
                             if(Shield != null) removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
                             passEquipment(ttSend.Shield, ttSend.SendingType);
@@ -341,9 +341,9 @@ public partial class Token : MonoBehaviour
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Weapon1" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Weapon1" + "/");
                             }
                             if(Weapon1 != null) removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
                             passEquipment(ttSend.Weapon1, ttSend.SendingType);
@@ -353,9 +353,9 @@ public partial class Token : MonoBehaviour
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Weapon2" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Weapon2" + "/");
                             }
                             // The second weapon goes into Weapon2 only when the receiver dual
                             // wields; otherwise it replaces the receiver's Weapon1 in slot 4.
