@@ -221,7 +221,7 @@ public partial class Token : MonoBehaviour
 						sNetMsg = "TC;S;E;"+ nIndex + ";" + selectedCard.sCardNumber + ";" + selectedCard.sMutationNumber + "/";
 					}
 				}
-				bool nCounterNegative = false;
+				bool bNegative = false;
 				//Healing self cards
 				if (selectedCard.dHealthRecover > 0) {
                     // The player's own play may not buff a token it does not own. The card then
@@ -288,7 +288,7 @@ public partial class Token : MonoBehaviour
                             OilDrops.particleSystem.Play();
                             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Oil Slick") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
                             activated = true;
-                            nCounterNegative = true;
+                            bNegative = true;
                         }
                     }
                     else if (ProNegative == true)
@@ -373,7 +373,7 @@ public partial class Token : MonoBehaviour
                                 MovesLeft = 0;
                             }
                             activated = true;
-                            nCounterNegative = true;
+                            bNegative = true;
                             NegativeRays.particleSystem.Play();
                             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Negative Status") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
                         }
@@ -416,7 +416,7 @@ public partial class Token : MonoBehaviour
                                 selectedCard.sDurationOfEffect = 0;
                                 sArmor = 0;
                             }
-                            nCounterNegative = true;
+                            bNegative = true;
                             activated = true;
                             Crushed = true;
                             CrushingGears.particleSystem.Play();
@@ -441,7 +441,7 @@ public partial class Token : MonoBehaviour
                         } else
                         {
                             this.damageHP(selectedCard.sDamageOverTime);
-                            nCounterNegative = true;
+                            bNegative = true;
                             activated = true;
                             Cooking = true;
                             GreaseFlames.particleSystem.Play();
@@ -469,7 +469,7 @@ public partial class Token : MonoBehaviour
                         if (selectedCard.bReIncardnation) {
                             BoilerSteam.particleSystem.Play();
                             sUnstableDamage = selectedCard.sReduceHealth;
-                            nCounterNegative = true;
+                            bNegative = true;
                             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Negative Status") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
                         }
                         else if (selectedCard.sSkillAttackBonus > 0) {
@@ -504,7 +504,7 @@ public partial class Token : MonoBehaviour
                             sAttackDebuff += selectedCard.sReduceAttack;
                             sAccuracyDebuff += selectedCard.sReduceAccuracy;
                             selectedCard.sDurationOfEffect = -1;
-                            nCounterNegative = true;
+                            bNegative = true;
                             NegativeRays.particleSystem.Play();
                             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Negative Status") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
                             activated = true;
@@ -548,7 +548,7 @@ public partial class Token : MonoBehaviour
                         {
                             this.Clamped = true;
                             activated = true;
-                            nCounterNegative = true;
+                            bNegative = true;
                             NegativeRays.particleSystem.Play();
                             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Negative Status") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
                         }
@@ -568,8 +568,8 @@ public partial class Token : MonoBehaviour
                     {
                         // The roll is between 0 and 1 inclusive, so a chance of 1 always succeeds.
                         // The card counts as activated and is spent even when the roll fails.
-                        float nChance = Random.Range(0.0f, 1.0f);
-                        if (nChance <= selectedCard.dChanceToPickUpCards) {
+                        float fChance = Random.Range(0.0f, 1.0f);
+                        if (fChance <= selectedCard.dChanceToPickUpCards) {
                             Scavenged = true;
                             Scavenger.particleSystem.Play();
                             AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Positive Status01") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
@@ -606,16 +606,16 @@ public partial class Token : MonoBehaviour
 				// -1 or 0 by writing to the card itself.
 				if (activated == true && selectedCard.sDurationOfEffect != 0)
 				{
-					Skill temp = new Skill();
-					temp.nDuration = selectedCard.sDurationOfEffect;
+					Skill skill = new Skill();
+					skill.nDuration = selectedCard.sDurationOfEffect;
 					// Positive effects lose one turn up front because the turn they are played
 					// counts. Duration 3 gives 2 left; a negative effect with duration 3 keeps 3.
-					if(nCounterNegative == false) {
-						temp.nDuration--;
+					if(bNegative == false) {
+						skill.nDuration--;
 					}
-					temp.SkillCard = selectedCard;
-					temp.bNegative = nCounterNegative;
-					Skills.Add(temp);
+					skill.SkillCard = selectedCard;
+					skill.bNegative = bNegative;
+					Skills.Add(skill);
 				}
 			}
 			//Remove the card from the game if we had to activate a skill
@@ -654,10 +654,10 @@ public partial class Token : MonoBehaviour
 		if(this.sCurrHP > this.getMaxHP()) {
 			this.sCurrHP = this.getMaxHP();
 		}
-		GameObject BaseDamageText = (GameObject)Instantiate(Resources.Load("Prefabs/Txt Heal"));
-			BaseDamageText.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, -5.0f);
-			BaseDamageText.GetComponent<TxtUpdate>().changeHealColor();
-			BaseDamageText.GetComponent<TxtUpdate>().updateText("+"+nAmount.ToString());
+		GameObject goHealText = (GameObject)Instantiate(Resources.Load("Prefabs/Txt Heal"));
+			goHealText.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, -5.0f);
+			goHealText.GetComponent<TxtUpdate>().changeHealColor();
+			goHealText.GetComponent<TxtUpdate>().updateText("+"+nAmount.ToString());
 		PositiveRays.particleSystem.Play();
 		this.HealthChanged();
 	}
