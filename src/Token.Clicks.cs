@@ -415,7 +415,7 @@ public partial class Token : MonoBehaviour
                 Turncloak = true;
                 Ability ability = new Ability();
                 ability.nTurns = Turns;
-                ability.nType = (short)Ability.enAbility.COGNITION;
+                ability.nType = (int)Ability.enAbility.COGNITION;
                 ability.bActivated = true;
                 Abilities.Add(ability);
                 CognitionSwirl.particleSystem.Play();
@@ -447,7 +447,7 @@ public partial class Token : MonoBehaviour
                 Kissed = true;
                 Ability ability = new Ability();
                 ability.nTurns = 2;
-                ability.nType = (short)Ability.enAbility.KISS;
+                ability.nType = (int)Ability.enAbility.KISS;
                 ability.bActivated = true;
                 Abilities.Add(ability);
                 // A kissed token is marked as having attacked or defended, so it cannot act while

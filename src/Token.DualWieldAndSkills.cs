@@ -368,7 +368,7 @@ public partial class Token : MonoBehaviour
                             sMovDebuff += selectedCard.sMovementDown;
                             // MovesLeft is clamped at zero. With 2 moves left and a reduction of
                             // 3, it ends at 0, not -1.
-                            MovesLeft -= (short)selectedCard.sMovementDown;
+                            MovesLeft -= selectedCard.sMovementDown;
                             if (MovesLeft < 0) {
                                 MovesLeft = 0;
                             }
@@ -400,7 +400,7 @@ public partial class Token : MonoBehaviour
                             if (sArmorMod > 0) {
                                 sArmorMod -= selectedCard.sArmorDown;
                                 if (sArmorMod < 0) {
-                                    sArmor += (short)sArmorMod;
+                                    sArmor += sArmorMod;
                                     sArmorMod = 0;
                                 }
                             } else {
