@@ -243,26 +243,26 @@ public partial class Token : MonoBehaviour
                     // must mirror whatever added it.
                     if (Shield.EquippedCard.sCardNumber == 75)
                     {
-                        foreach (Token enemyTokens in TokenManager.Instance.EnemyTokens)
+                        foreach (Token tokEnemy in TokenManager.Instance.EnemyTokens)
                         {                         
-                            if (enemyTokens.Hallowed)
+                            if (tokEnemy.Hallowed)
                             {
-                                enemyTokens.sAttackMod -= Shield.EquippedCard.sAttackBonus;
-                                enemyTokens.sAccuracyMod -= Shield.EquippedCard.sAccuracyBonus;
-                                enemyTokens.sMovMod -= Shield.EquippedCard.sMovementBonus;
+                                tokEnemy.sAttackMod -= Shield.EquippedCard.sAttackBonus;
+                                tokEnemy.sAccuracyMod -= Shield.EquippedCard.sAccuracyBonus;
+                                tokEnemy.sMovMod -= Shield.EquippedCard.sMovementBonus;
                                 // Moves left this turn drop by the same amount as the movement
                                 // modifier, so the lost bonus also applies to the current turn.
-                                enemyTokens.MovesLeft -= Shield.EquippedCard.sMovementBonus;
-                                enemyTokens.sMaxHP -= Shield.EquippedCard.sHealthPoints;
-                                enemyTokens.sCurrHP -= Shield.EquippedCard.sHealthPoints;
+                                tokEnemy.MovesLeft -= Shield.EquippedCard.sMovementBonus;
+                                tokEnemy.sMaxHP -= Shield.EquippedCard.sHealthPoints;
+                                tokEnemy.sCurrHP -= Shield.EquippedCard.sHealthPoints;
                                  // Max HP has just been lowered, so current HP is clamped so that
                                  // it never stays above the new cap. A piece at exactly the bonus
                                  // HP can drop to 0 here without a death check.
-                                 if(enemyTokens.sCurrHP > enemyTokens.getMaxHP())
-                                    enemyTokens.sCurrHP = enemyTokens.getMaxHP();
-                                enemyTokens.HealthChanged();
-                                enemyTokens.NegativeRays.particleSystem.Play();
-                                enemyTokens.Hallowed = false;
+                                 if(tokEnemy.sCurrHP > tokEnemy.getMaxHP())
+                                    tokEnemy.sCurrHP = tokEnemy.getMaxHP();
+                                tokEnemy.HealthChanged();
+                                tokEnemy.NegativeRays.particleSystem.Play();
+                                tokEnemy.Hallowed = false;
                             }
                         }
                         GridManager.Instance.refreshSquares();
@@ -283,17 +283,17 @@ public partial class Token : MonoBehaviour
                 {
                     TokenManager.Instance.nEnemyEngineers--;
 
-                    foreach (Token EnemyTokens in TokenManager.Instance.EnemyTokens)
+                    foreach (Token tokEnemy in TokenManager.Instance.EnemyTokens)
                     {
                         // Reinforced armour stays in place while any engineer on that side lives.
                         // It is removed only when the count reaches 0, and each piece loses
                         // exactly the 1 point it gained.
-                        if (EnemyTokens.BaseCard.bReinforce && TokenManager.Instance.nEnemyEngineers == 0)
+                        if (tokEnemy.BaseCard.bReinforce && TokenManager.Instance.nEnemyEngineers == 0)
                         {
-                            if (EnemyTokens.bReinforced)
+                            if (tokEnemy.bReinforced)
                             {
-                                EnemyTokens.sArmorMod--;
-                                EnemyTokens.bReinforced = false;
+                                tokEnemy.sArmorMod--;
+                                tokEnemy.bReinforced = false;
                             }
                         }
                     }
@@ -317,21 +317,21 @@ public partial class Token : MonoBehaviour
                 {
                     if (Shield.EquippedCard.sCardNumber == 75)
                     {
-                        foreach (Token playerTokens in TokenManager.Instance.PlayerTokens)
+                        foreach (Token tokPlayer in TokenManager.Instance.PlayerTokens)
                         {
-                            if (playerTokens.Hallowed)
+                            if (tokPlayer.Hallowed)
                             {
-                                playerTokens.sAttackMod -= Shield.EquippedCard.sAttackBonus;
-                                playerTokens.sAccuracyMod -= Shield.EquippedCard.sAccuracyBonus;
-                                playerTokens.sMovMod -= Shield.EquippedCard.sMovementBonus;
-                                playerTokens.MovesLeft -= Shield.EquippedCard.sMovementBonus;
-                                playerTokens.sMaxHP -= Shield.EquippedCard.sHealthPoints;
-                                playerTokens.sCurrHP -= Shield.EquippedCard.sHealthPoints;
-                                if (playerTokens.sCurrHP > playerTokens.getMaxHP())
-                                    playerTokens.sCurrHP = playerTokens.getMaxHP();
-                                playerTokens.HealthChanged();
-                                playerTokens.NegativeRays.particleSystem.Play();
-                                playerTokens.Hallowed = false;
+                                tokPlayer.sAttackMod -= Shield.EquippedCard.sAttackBonus;
+                                tokPlayer.sAccuracyMod -= Shield.EquippedCard.sAccuracyBonus;
+                                tokPlayer.sMovMod -= Shield.EquippedCard.sMovementBonus;
+                                tokPlayer.MovesLeft -= Shield.EquippedCard.sMovementBonus;
+                                tokPlayer.sMaxHP -= Shield.EquippedCard.sHealthPoints;
+                                tokPlayer.sCurrHP -= Shield.EquippedCard.sHealthPoints;
+                                if (tokPlayer.sCurrHP > tokPlayer.getMaxHP())
+                                    tokPlayer.sCurrHP = tokPlayer.getMaxHP();
+                                tokPlayer.HealthChanged();
+                                tokPlayer.NegativeRays.particleSystem.Play();
+                                tokPlayer.Hallowed = false;
                             }
                         }
                         GridManager.Instance.refreshSquares();
@@ -347,14 +347,14 @@ public partial class Token : MonoBehaviour
                 {
                     TokenManager.Instance.nPlayerEngineers--;
 
-                    foreach (Token PlayerTokens in TokenManager.Instance.PlayerTokens)
+                    foreach (Token tokPlayer in TokenManager.Instance.PlayerTokens)
                     {
-                        if (PlayerTokens.BaseCard.bReinforce && TokenManager.Instance.nPlayerEngineers == 0)
+                        if (tokPlayer.BaseCard.bReinforce && TokenManager.Instance.nPlayerEngineers == 0)
                         {
-                            if (PlayerTokens.bReinforced)
+                            if (tokPlayer.bReinforced)
                             {
-                                PlayerTokens.sArmorMod--;
-                                PlayerTokens.bReinforced = false;
+                                tokPlayer.sArmorMod--;
+                                tokPlayer.bReinforced = false;
                             }
                         }
                     }
