@@ -860,9 +860,9 @@ public partial class Token : MonoBehaviour
 					// The token is identified by its index in PlayerTokens, so both clients must
 					// keep that list in the same order. IndexOf returns -1 if the token is not in
 					// the list.
-					int nSquareNo = TokenManager.Instance.PlayerTokens.IndexOf(this);
-					string sOutStr = "TC;E;E;" + nSquareNo + ";" + itemCard.sCardNumber + ";" + itemCard.sMutationNumber + "/";
-					ClientManager.Instance.PendingMessage += sOutStr;
+					int nTokenIndex = TokenManager.Instance.PlayerTokens.IndexOf(this);
+					string szSend = "TC;E;E;" + nTokenIndex + ";" + itemCard.sCardNumber + ";" + itemCard.sMutationNumber + "/";
+					ClientManager.Instance.PendingMessage += szSend;
 				}
 				
 				Ups.particleSystem.Play();

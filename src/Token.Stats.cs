@@ -145,12 +145,12 @@ public partial class Token : MonoBehaviour
             }
             for (int a = 0; a < Abilities.Count; a++)
             {
-                Ability abillity = (Ability)Abilities[a];
+                Ability abi = (Ability)Abilities[a];
                 // A true result from deactivateAbility means the ability is finished and is
                 // dropped from the list. The index is stepped back for the same reason as in the
                 // skill loop.
-                bool up = deactivateAbility(abillity, false);
-                if (up == true)
+                bool bRemove = deactivateAbility(abi, false);
+                if (bRemove == true)
                 {
                     Abilities.RemoveAt(a);
                     a--;
