@@ -789,8 +789,6 @@ public class TokenManager : MonoBehaviour
 	/// </summary>
 	public int GetToken(bool bPlayerOwned, int Row, int Col)
 	{
-		int temp = -1;
-		
 		if(!bPlayerOwned)
 		{
 			foreach(Token item in EnemyTokens)
@@ -812,7 +810,7 @@ public class TokenManager : MonoBehaviour
 			}	
 		}
 		
-		return temp;	
+		return -1;	
 	}
 
 	// Returns the number of people who can boost a token
