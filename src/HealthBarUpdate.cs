@@ -23,8 +23,7 @@ public class HealthBarUpdate : MonoBehaviour
     }
     public void GrayHealthBar()
     {
-        tk2dSprite fred = GetComponent<tk2dSprite>();
-        fred.color = Color.gray;
+        GetComponent<tk2dSprite>().color = Color.gray;
     }
     public void PlayerHealthBar()
     {
