@@ -3230,8 +3230,8 @@ public class GridManager : MonoBehaviour
 				TokenManager.Instance.GetCurrToken().DestCol = (short)((Coord)movPath[movPath.Count-1]).Col;
 			}
 			//Use initial token values to compare rows/cols
-			Coord prevCoord = new Coord((int)TokenManager.Instance.GetCurrToken().Row,
-				(int)TokenManager.Instance.GetCurrToken().Col);
+			Coord prevCoord = new Coord(TokenManager.Instance.GetCurrToken().Row,
+				TokenManager.Instance.GetCurrToken().Col);
 
 			//Travel along the wanted path
 			foreach(Coord coord in movPath)

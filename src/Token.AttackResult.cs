@@ -152,68 +152,68 @@ public partial class Token : MonoBehaviour
                     // Unstable damage hits all eight cells around the dead piece, on both sides.
                     // The field is zeroed first, so a second death check on the same piece can't
                     // explode again.
-                    int nIndex = TokenManager.Instance.GetToken(false, (short)(target.Row + 1), (short)(target.Col + 1));
+                    int nIndex = TokenManager.Instance.GetToken(false, target.Row + 1, target.Col + 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, (short)(target.Row + 1), (short)(target.Col - 1));
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row + 1, target.Col - 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, (short)(target.Row - 1), (short)(target.Col - 1));
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row - 1, target.Col - 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, (short)(target.Row - 1), (short)(target.Col + 1));
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row - 1, target.Col + 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, (short)(target.Row + 1), target.Col);
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row + 1, target.Col);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, (short)(target.Row - 1), target.Col);
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row - 1, target.Col);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, target.Row, (short)(target.Col + 1));
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row, target.Col + 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(false, target.Row, (short)(target.Col - 1));
+                    nIndex = TokenManager.Instance.GetToken(false, target.Row, target.Col - 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.EnemyTokens[nIndex]).damageHP(nDamage);
 
                     //player tokens
-                    nIndex = TokenManager.Instance.GetToken(true, (short)(target.Row + 1), (short)(target.Col + 1));
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row + 1, target.Col + 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, (short)(target.Row + 1), (short)(target.Col - 1));
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row + 1, target.Col - 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, (short)(target.Row - 1), (short)(target.Col - 1));
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row - 1, target.Col - 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, (short)(target.Row - 1), (short)(target.Col + 1));
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row - 1, target.Col + 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, (short)(target.Row + 1), target.Col);
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row + 1, target.Col);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, (short)(target.Row - 1), target.Col);
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row - 1, target.Col);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, target.Row, (short)(target.Col + 1));
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row, target.Col + 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
 
-                    nIndex = TokenManager.Instance.GetToken(true, target.Row, (short)(target.Col - 1));
+                    nIndex = TokenManager.Instance.GetToken(true, target.Row, target.Col - 1);
                     if (nIndex != -1)
                         ((Token)TokenManager.Instance.PlayerTokens[nIndex]).damageHP(nDamage);
                 }
