@@ -1070,8 +1070,7 @@ public class GridManager : MonoBehaviour
 					
 					if(!bTaken)
 					{
-						Coord temp = new Coord(Row+1, Col);
-						((ArrayList)MovePaths[0]).Add(temp);
+						((ArrayList)MovePaths[0]).Add(new Coord(Row+1, Col));
 					}
 				}
 				if(Row-1 >= 0 && grid[Row-1, Col] != (int)gridType.OBSTACLE)
@@ -1099,8 +1098,7 @@ public class GridManager : MonoBehaviour
 					
 					if(!bTaken)
 					{
-						Coord temp = new Coord(Row-1, Col);
-						((ArrayList)MovePaths[1]).Add(temp);
+						((ArrayList)MovePaths[1]).Add(new Coord(Row-1, Col));
 					}
 				}
 				if(Col+1 < COLS && grid[Row, Col+1] != (int)gridType.OBSTACLE)
@@ -1128,8 +1126,7 @@ public class GridManager : MonoBehaviour
 					
 					if(!bTaken)
 					{
-						Coord temp = new Coord(Row, Col+1);
-						((ArrayList)MovePaths[2]).Add(temp);
+						((ArrayList)MovePaths[2]).Add(new Coord(Row, Col+1));
 					}
 				}
 				if(Col-1 >= 0 && grid[Row, Col-1] != (int)gridType.OBSTACLE)
@@ -1157,8 +1154,7 @@ public class GridManager : MonoBehaviour
 					
 					if(!bTaken)
 					{
-						Coord temp = new Coord(Row, Col-1);
-						((ArrayList)MovePaths[3]).Add(temp);
+						((ArrayList)MovePaths[3]).Add(new Coord(Row, Col-1));
 					}
 				}
 				
@@ -1196,8 +1192,7 @@ public class GridManager : MonoBehaviour
 						
 						if(!bTaken)
 						{
-							Coord temp = new Coord(Row+1, Col+1);
-							((ArrayList)MovePaths[4]).Add(temp);
+							((ArrayList)MovePaths[4]).Add(new Coord(Row+1, Col+1));
 						}
 					}
 					if(Row+1 < ROWS && Col-1 >= 0 && grid[Row+1, Col-1] != (int)gridType.OBSTACLE)
@@ -1225,8 +1220,7 @@ public class GridManager : MonoBehaviour
 						
 						if(!bTaken)
 						{
-							Coord temp = new Coord(Row+1, Col-1);
-							((ArrayList)MovePaths[5]).Add(temp);
+							((ArrayList)MovePaths[5]).Add(new Coord(Row+1, Col-1));
 						}
 					}
 					if(Row-1 >= 0 && Col+1 < COLS && grid[Row-1, Col+1] != (int)gridType.OBSTACLE)
@@ -1254,8 +1248,7 @@ public class GridManager : MonoBehaviour
 						
 						if(!bTaken)
 						{
-							Coord temp = new Coord(Row-1, Col+1);
-							((ArrayList)MovePaths[6]).Add(temp);
+							((ArrayList)MovePaths[6]).Add(new Coord(Row-1, Col+1));
 						}
 					}
 					if(Row-1 >= 0 && Col-1 >= 0 && grid[Row-1, Col-1] != (int)gridType.OBSTACLE)
@@ -1283,8 +1276,7 @@ public class GridManager : MonoBehaviour
 						
 						if(!bTaken)
 						{
-							Coord temp = new Coord(Row-1, Col-1);
-							((ArrayList)MovePaths[7]).Add(temp);
+							((ArrayList)MovePaths[7]).Add(new Coord(Row-1, Col-1));
 						}
 					}
 				}
@@ -1324,8 +1316,8 @@ public class GridManager : MonoBehaviour
 					#endregion
 					
 					//Get the last key out of the path before adding one to it
-					ArrayList temp = ((ArrayList)MovePaths[startCnt]);
-					Coord c = (Coord)temp[temp.Count-1];
+					ArrayList arPath = ((ArrayList)MovePaths[startCnt]);
+					Coord c = (Coord)arPath[arPath.Count-1];
 					int Row2 = c.Row;
 					int Col2 = c.Col;
 					
@@ -1356,32 +1348,32 @@ public class GridManager : MonoBehaviour
 						}
 						
 						//Check for existing squares within the path
-						temp = ((ArrayList)MovePaths[currCnt]);
+						arPath = ((ArrayList)MovePaths[currCnt]);
 						if(!bTaken)
 						{
 							//Create a temp coord to hold the new square to add
 							Coord tempCoord = new Coord(Row2+1, Col2);
 							// If the new square is already on this path, the branch would loop
 							// back on itself, so it is emptied and later removed.
-							foreach(Coord c2 in temp)
+							foreach(Coord c2 in arPath)
 							{
 								//If the coord is found in this path, stop adding
 								if(tempCoord.CoordCompare(c2))
 								{
 									bTaken = true;
 									//Clear this if square was found
-									temp.Clear();
+									arPath.Clear();
 									break;
 								}
 							}
 							if(!bTaken)
 							{							
-								temp.Add(tempCoord);
+								arPath.Add(tempCoord);
 							}
 						}
 						else
 						{
-							temp.Clear();
+							arPath.Clear();
 						}
 					}
 					else
@@ -1413,30 +1405,30 @@ public class GridManager : MonoBehaviour
 						}
 						
 						//Check for existing squares within the path
-						temp = ((ArrayList)MovePaths[currCnt+1]);
+						arPath = ((ArrayList)MovePaths[currCnt+1]);
 						if(!bTaken)
 						{
 							//Create a temp coord to hold the new square to add
 							Coord tempCoord = new Coord(Row2-1, Col2);
-							foreach(Coord c2 in temp)
+							foreach(Coord c2 in arPath)
 							{
 								//If the coord is found in this path, stop adding
 								if(tempCoord.CoordCompare(c2))
 								{
 									bTaken = true;
 									//Clear this if square was found
-									temp.Clear();
+									arPath.Clear();
 									break;
 								}
 							}
 							if(!bTaken)
 							{							
-								temp.Add(tempCoord);
+								arPath.Add(tempCoord);
 							}
 						}
 						else
 						{
-							temp.Clear();
+							arPath.Clear();
 						}
 					}
 					else
@@ -1468,30 +1460,30 @@ public class GridManager : MonoBehaviour
 						}
 						
 						//Check for existing squares within the path
-						temp = ((ArrayList)MovePaths[currCnt+2]);
+						arPath = ((ArrayList)MovePaths[currCnt+2]);
 						if(!bTaken)
 						{
 							//Create a temp coord to hold the new square to add
 							Coord tempCoord = new Coord(Row2, Col2+1);
-							foreach(Coord c2 in temp)
+							foreach(Coord c2 in arPath)
 							{
 								//If the coord is found in this path, stop adding
 								if(tempCoord.CoordCompare(c2))
 								{
 									bTaken = true;
 									//Clear this if square was found
-									temp.Clear();
+									arPath.Clear();
 									break;
 								}
 							}
 							if(!bTaken)
 							{							
-								temp.Add(tempCoord);
+								arPath.Add(tempCoord);
 							}
 						}
 						else
 						{
-							temp.Clear();
+							arPath.Clear();
 						}
 					}
 					else
@@ -1523,30 +1515,30 @@ public class GridManager : MonoBehaviour
 						}
 						
 						//Check for existing squares within the path
-						temp = ((ArrayList)MovePaths[currCnt+3]);
+						arPath = ((ArrayList)MovePaths[currCnt+3]);
 						if(!bTaken)
 						{
 							//Create a temp coord to hold the new square to add
 							Coord tempCoord = new Coord(Row2, Col2-1);
-							foreach(Coord c2 in temp)
+							foreach(Coord c2 in arPath)
 							{
 								//If the coord is found in this path, stop adding
 								if(tempCoord.CoordCompare(c2))
 								{
 									bTaken = true;
 									//Clear this if square was found
-									temp.Clear();
+									arPath.Clear();
 									break;
 								}
 							}
 							if(!bTaken)
 							{							
-								temp.Add(tempCoord);
+								arPath.Add(tempCoord);
 							}
 						}
 						else
 						{
-							temp.Clear();
+							arPath.Clear();
 						}
 					}
 					else
@@ -1591,30 +1583,30 @@ public class GridManager : MonoBehaviour
 							}
 							
 							//Check for existing squares within the path
-							temp = ((ArrayList)MovePaths[currCnt+4]);
+							arPath = ((ArrayList)MovePaths[currCnt+4]);
 							if(!bTaken)
 							{
 								//Create a temp coord to hold the new square to add
 								Coord tempCoord = new Coord(Row2+1, Col2+1);
-								foreach(Coord c2 in temp)
+								foreach(Coord c2 in arPath)
 								{
 									//If the coord is found in this path, stop adding
 									if(tempCoord.CoordCompare(c2))
 									{
 										bTaken = true;
 										//Clear this if square was found
-										temp.Clear();
+										arPath.Clear();
 										break;
 									}
 								}
 								if(!bTaken)
 								{							
-									temp.Add(tempCoord);
+									arPath.Add(tempCoord);
 								}
 							}
 							else
 							{
-								temp.Clear();
+								arPath.Clear();
 							}
 						}
 						else
@@ -1646,30 +1638,30 @@ public class GridManager : MonoBehaviour
 							}
 							
 							//Check for existing squares within the path
-							temp = ((ArrayList)MovePaths[currCnt+5]);
+							arPath = ((ArrayList)MovePaths[currCnt+5]);
 							if(!bTaken)
 							{
 								//Create a temp coord to hold the new square to add
 								Coord tempCoord = new Coord(Row2+1, Col2-1);
-								foreach(Coord c2 in temp)
+								foreach(Coord c2 in arPath)
 								{
 									//If the coord is found in this path, stop adding
 									if(tempCoord.CoordCompare(c2))
 									{
 										bTaken = true;
 										//Clear this if square was found
-										temp.Clear();
+										arPath.Clear();
 										break;
 									}
 								}
 								if(!bTaken)
 								{							
-									temp.Add(tempCoord);
+									arPath.Add(tempCoord);
 								}
 							}
 							else
 							{
-								temp.Clear();
+								arPath.Clear();
 							}
 						}
 						else
@@ -1701,30 +1693,30 @@ public class GridManager : MonoBehaviour
 							}
 							
 							//Check for existing squares within the path
-							temp = ((ArrayList)MovePaths[currCnt+6]);
+							arPath = ((ArrayList)MovePaths[currCnt+6]);
 							if(!bTaken)
 							{
 								//Create a temp coord to hold the new square to add
 								Coord tempCoord = new Coord(Row2-1, Col2+1);
-								foreach(Coord c2 in temp)
+								foreach(Coord c2 in arPath)
 								{
 									//If the coord is found in this path, stop adding
 									if(tempCoord.CoordCompare(c2))
 									{
 										bTaken = true;
 										//Clear this if square was found
-										temp.Clear();
+										arPath.Clear();
 										break;
 									}
 								}
 								if(!bTaken)
 								{							
-									temp.Add(tempCoord);
+									arPath.Add(tempCoord);
 								}
 							}
 							else
 							{
-								temp.Clear();
+								arPath.Clear();
 							}
 						}
 						else
@@ -1756,30 +1748,30 @@ public class GridManager : MonoBehaviour
 							}
 							
 							//Check for existing squares within the path
-							temp = ((ArrayList)MovePaths[currCnt+7]);
+							arPath = ((ArrayList)MovePaths[currCnt+7]);
 							if(!bTaken)
 							{
 								//Create a temp coord to hold the new square to add
 								Coord tempCoord = new Coord(Row2-1, Col2-1);
-								foreach(Coord c2 in temp)
+								foreach(Coord c2 in arPath)
 								{
 									//If the coord is found in this path, stop adding
 									if(tempCoord.CoordCompare(c2))
 									{
 										bTaken = true;
 										//Clear this if square was found
-										temp.Clear();
+										arPath.Clear();
 										break;
 									}
 								}
 								if(!bTaken)
 								{							
-									temp.Add(tempCoord);
+									arPath.Add(tempCoord);
 								}
 							}
 							else
 							{
-								temp.Clear();
+								arPath.Clear();
 							}
 						}
 						else
@@ -1900,9 +1892,9 @@ public class GridManager : MonoBehaviour
 						// collects two directions.
 						if(PathQuadrant == 1 || PathQuadrant == 4)
 						{
-							ArrayList tempArr = ((ArrayList)MovePaths[PathIndex]);
-							tempArr.Add(new Coord(nRow+1, nCol));
-							if(tempArr.Count == MaxMov)
+							ArrayList arPath = ((ArrayList)MovePaths[PathIndex]);
+							arPath.Add(new Coord(nRow+1, nCol));
+							if(arPath.Count == MaxMov)
 							{
 								PathIndex++;
 								// Each quadrant owns MaxMov slots, so quadrant q ends at index
@@ -1915,8 +1907,8 @@ public class GridManager : MonoBehaviour
 									// common prefix. Example: MaxMov 2, path [A,B] full, next slot
 									// becomes [A], and the next square found is appended to it.
 									MovePaths[PathIndex] = ((ArrayList)MovePaths[PathIndex-1]).Clone();
-									tempArr = ((ArrayList)MovePaths[PathIndex]);
-									tempArr.RemoveAt(tempArr.Count-1);
+									arPath = ((ArrayList)MovePaths[PathIndex]);
+									arPath.RemoveAt(arPath.Count-1);
 								}
 								else if(PathIndex == PathQuadrant*MaxMov)
 								{
@@ -2002,16 +1994,16 @@ public class GridManager : MonoBehaviour
 					{
 						if(PathQuadrant == 1 || PathQuadrant == 2)
 						{
-							ArrayList tempArr = ((ArrayList)MovePaths[PathIndex]);
-							tempArr.Add(new Coord(nRow, nCol+1));
-							if(tempArr.Count == MaxMov)
+							ArrayList arPath = ((ArrayList)MovePaths[PathIndex]);
+							arPath.Add(new Coord(nRow, nCol+1));
+							if(arPath.Count == MaxMov)
 							{
 								PathIndex++;
 								if(PathIndex < PathQuadrant*MaxMov)
 								{
 									MovePaths[PathIndex] = ((ArrayList)MovePaths[PathIndex-1]).Clone();
-									tempArr = ((ArrayList)MovePaths[PathIndex]);
-									tempArr.RemoveAt(tempArr.Count-1);
+									arPath = ((ArrayList)MovePaths[PathIndex]);
+									arPath.RemoveAt(arPath.Count-1);
 								}
 								else if(PathIndex == PathQuadrant*MaxMov)
 								{
@@ -2097,16 +2089,16 @@ public class GridManager : MonoBehaviour
 					{
 						if(PathQuadrant == 2 || PathQuadrant == 3)
 						{
-							ArrayList tempArr = ((ArrayList)MovePaths[PathIndex]);
-							tempArr.Add(new Coord(nRow-1, nCol));
-							if(tempArr.Count == MaxMov)
+							ArrayList arPath = ((ArrayList)MovePaths[PathIndex]);
+							arPath.Add(new Coord(nRow-1, nCol));
+							if(arPath.Count == MaxMov)
 							{
 								PathIndex++;
 								if(PathIndex < PathQuadrant*MaxMov)
 								{
 									MovePaths[PathIndex] = ((ArrayList)MovePaths[PathIndex-1]).Clone();
-									tempArr = ((ArrayList)MovePaths[PathIndex]);
-									tempArr.RemoveAt(tempArr.Count-1);
+									arPath = ((ArrayList)MovePaths[PathIndex]);
+									arPath.RemoveAt(arPath.Count-1);
 								}
 								else if(PathIndex == PathQuadrant*MaxMov)
 								{
@@ -2192,16 +2184,16 @@ public class GridManager : MonoBehaviour
 					{
 						if(PathQuadrant == 3 || PathQuadrant == 4)
 						{
-							ArrayList tempArr = ((ArrayList)MovePaths[PathIndex]);
-							tempArr.Add(new Coord(nRow, nCol-1));
-							if(tempArr.Count == MaxMov)
+							ArrayList arPath = ((ArrayList)MovePaths[PathIndex]);
+							arPath.Add(new Coord(nRow, nCol-1));
+							if(arPath.Count == MaxMov)
 							{
 								PathIndex++;
 								if(PathIndex < PathQuadrant*MaxMov)
 								{
 									MovePaths[PathIndex] = ((ArrayList)MovePaths[PathIndex-1]).Clone();
-									tempArr = ((ArrayList)MovePaths[PathIndex]);
-									tempArr.RemoveAt(tempArr.Count-1);
+									arPath = ((ArrayList)MovePaths[PathIndex]);
+									arPath.RemoveAt(arPath.Count-1);
 								}
 								else if(PathIndex == PathQuadrant*MaxMov)
 								{
