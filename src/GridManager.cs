@@ -4109,16 +4109,16 @@ public class GridManager : MonoBehaviour
 			//Player loses if he is out of tokens
 			if(TokenManager.Instance.PlayerTokens.Count == 0 && TokenManager.Instance.EnemyTokens.Count > 0)
 			{
-				bool bFlipFlop = false;
+				bool bTurncloaked = false;
 				foreach(Token t in TokenManager.Instance.EnemyTokens)
 				{
 					if(t.Turncloak)
 					{
-						bFlipFlop = true;
+						bTurncloaked = true;
 						break;
 					}
 				}
-				if(!bFlipFlop)
+				if(!bTurncloaked)
 				{
 					PlayerManager.Instance.Won = false;
 					PlayerManager.Instance.EndTime = System.DateTime.Now;
@@ -4128,16 +4128,16 @@ public class GridManager : MonoBehaviour
 			//Player wins if the opponent is out of tokens
 			else if(TokenManager.Instance.EnemyTokens.Count == 0 && TokenManager.Instance.PlayerTokens.Count > 0)
 			{
-				bool bFlipFlop = false;
+				bool bTurncloaked = false;
 				foreach(Token t in TokenManager.Instance.PlayerTokens)
 				{
 					if(t.Turncloak)
 					{
-						bFlipFlop = true;
+						bTurncloaked = true;
 						break;
 					}
 				}
-				if(!bFlipFlop)
+				if(!bTurncloaked)
 				{
 					PlayerManager.Instance.Won = true;
 					PlayerManager.Instance.EndTime = System.DateTime.Now;
@@ -4234,16 +4234,16 @@ public class GridManager : MonoBehaviour
 			//Player wins if the opponent is out of tokens
 			if(TokenManager.Instance.EnemyTokens.Count == 0 && TokenManager.Instance.PlayerTokens.Count > 0)
 			{
-				bool bFlipFlop = false;
+				bool bTurncloaked = false;
 				foreach(Token t in TokenManager.Instance.PlayerTokens)
 				{
 					if(t.Turncloak)
 					{
-						bFlipFlop = true;
+						bTurncloaked = true;
 						break;
 					}
 				}
-				if(!bFlipFlop)
+				if(!bTurncloaked)
 				{
 					PlayerManager.Instance.Won = true;
 					PlayerManager.Instance.EndTime = System.DateTime.Now;
