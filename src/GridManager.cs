@@ -290,8 +290,8 @@ public class GridManager : MonoBehaviour
 		}
 		//Set Initial Values
 		nCurrCol = nCurrRow = 0;
-		// 63 is ROWS times COLS, one entry per square as each square registers through addSquare.
-		arrSquares = new ArrayList(63);
+		// One entry per square, as each square registers through addSquare.
+		arrSquares = new ArrayList(ROWS * COLS);
 		MovePath = new ArrayList();
 		MovePaths = new ArrayList();
 		EnemySpawnPoints = new ArrayList();
