@@ -29,7 +29,7 @@ public partial class Token : MonoBehaviour {
 			// example, accuracy 75 hits when the raw roll is 0.77 or lower.
 			rand -= 0.02f; // Account for floating point silliness.
 		
-		int range = 0;
+		int nBowReduction = 0;
 		
 		// The attack ends here before any effects, grid changes or network messages. A grounded
 		// attacker can reach a flyer only with a flying or "Range" weapon in either slot.
@@ -657,13 +657,13 @@ public partial class Token : MonoBehaviour {
 			}
 			
 			if(Weapon1 != null){
-				// Range is 2 for "Hunting Bow" and 3 for "Long Bow", but only when the target
+				// Reduction is 2 for "Hunting Bow" and 3 for "Long Bow", but only when the target
 				// counts as adjacent. Otherwise it stays 0.
 				if(Weapon1.EquippedCard.csWeaponSubType.Equals("Range") && TokenManager.Instance.AdjacentCheck (Row, Col, bAttackAnyDir, target.Row, target.Col, -1)){
 					if(Weapon1.EquippedCard.csName.Equals("Hunting Bow")){
-						range = 2;
+						nBowReduction = 2;
 					} else if(Weapon1.EquippedCard.csName.Equals("Long Bow")){
-						range = 3;
+						nBowReduction = 3;
 					}
 				}
 			}
@@ -672,7 +672,7 @@ public partial class Token : MonoBehaviour {
 			// toward pos is started.
 			if(!bFlipCheck){
 				if(bFlipAttack){
-					StartCoroutine(Translate(8, pos, range));
+					StartCoroutine(Translate(8, pos, nBowReduction));
 				} else {
 					// Directions 0 to 3 are checked orthogonally first, then diagonally, giving
 					// Translate modes 2, 0, 3, 1 and then 4 to 7. The sprite faces right for up
@@ -702,10 +702,10 @@ public partial class Token : MonoBehaviour {
 						GetComponent<tk2dSprite>().FlipX = false;
 						StartCoroutine(Translate(7, target.transform.position, 0));
 					}
-					DetermineAttackResult(target, range, 0);
+					DetermineAttackResult(target, nBowReduction, 0);
 				}
 			} else {
-				StartCoroutine(Translate(8, pos, range));
+				StartCoroutine(Translate(8, pos, nBowReduction));
 				// An AI flip costs 2 moves.
 				MovesLeft -= 2;
 			}
@@ -718,25 +718,25 @@ public partial class Token : MonoBehaviour {
 					prefabSParticle.transform.position = target.transform.position;
 					prefabSParticle.particleSystem.Play();
 					AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Bomb Assault") as AudioClip, new Vector3(1,1,1), PlayerManager.Instance.SFXVolume/10f); // SFX
-					DetermineAttackResult(sweepFirstToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(sweepFirstToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 					// For an AI ground-breaker, 2 moves are taken here, 2 more for a second caught
 					// token, and 2 again below. With two tokens caught the total is 6.
 					if(bGBCheck){
 						MovesLeft -= 2;
 					}
 				 } else {
-					DetermineAttackResult(sweepFirstToken, range, 0);				
+					DetermineAttackResult(sweepFirstToken, nBowReduction, 0);				
 				}
 			}
 			
 			if(sweepSecondToken != null){
 				if(bGBAttack || bGBCheck){
-					DetermineAttackResult(sweepSecondToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(sweepSecondToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 					if(bGBCheck){
 						MovesLeft -= 2;
 					}
 				 } else {
-					DetermineAttackResult(sweepSecondToken, range, 0);				
+					DetermineAttackResult(sweepSecondToken, nBowReduction, 0);				
 				}
 			}
 			
@@ -746,22 +746,22 @@ public partial class Token : MonoBehaviour {
 					MovesLeft -= 2;
 				}
 				if(t1AdjToken != null){
-					DetermineAttackResult(t1AdjToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(t1AdjToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 				}
 				if(t2AdjToken != null){
-					DetermineAttackResult(t2AdjToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(t2AdjToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 				}
 				if(t3AdjToken != null){
-					DetermineAttackResult(t3AdjToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(t3AdjToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 				}
 				if(t4AdjToken != null){
-					DetermineAttackResult(t4AdjToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(t4AdjToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 				}
 				if(t5AdjToken != null){
-					DetermineAttackResult(t5AdjToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(t5AdjToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 				}
 				if(t6AdjToken != null){
-					DetermineAttackResult(t6AdjToken, range, Weapon1.EquippedCard.sAttackBonus);
+					DetermineAttackResult(t6AdjToken, nBowReduction, Weapon1.EquippedCard.sAttackBonus);
 				}
 			}	
 			
