@@ -530,12 +530,12 @@ public class TokenManager : MonoBehaviour
 	/////////////////////////
 	//PRINT THE TOKEN STATISTICS
 	/////////////////////////
-	public void PrintStats(int nType = 0, Token goToken = null)
+	public void PrintStats(int nType = 0, Token tokShown = null)
 	{
 		// Print the stats of the token that we are looking at
 		if(nType == 3)
 		{
-			StartCoroutine(Stats.Init(goToken));
+			StartCoroutine(Stats.Init(tokShown));
 		}
 		
 		// Print the stats of the token that we are attack
