@@ -530,12 +530,12 @@ public class TokenManager : MonoBehaviour
 	/////////////////////////
 	//PRINT THE TOKEN STATISTICS
 	/////////////////////////
-	public void PrintStats(int nType = 0, Token goToken = null)
+	public void PrintStats(int nType = 0, Token tokShown = null)
 	{
 		// Print the stats of the token that we are looking at
 		if(nType == 3)
 		{
-			StartCoroutine(Stats.Init(goToken));
+			StartCoroutine(Stats.Init(tokShown));
 		}
 		
 		// Print the stats of the token that we are attack
@@ -789,8 +789,6 @@ public class TokenManager : MonoBehaviour
 	/// </summary>
 	public int GetToken(bool bPlayerOwned, int Row, int Col)
 	{
-		int temp = -1;
-		
 		if(!bPlayerOwned)
 		{
 			foreach(Token item in EnemyTokens)
@@ -812,7 +810,7 @@ public class TokenManager : MonoBehaviour
 			}	
 		}
 		
-		return temp;	
+		return -1;	
 	}
 
 	// Returns the number of people who can boost a token
@@ -838,7 +836,7 @@ public class TokenManager : MonoBehaviour
 					// Precision type, precision token
 					else if(Type == (int)aoeType.PRECISION && item.BaseCard.bPrecision)
 						nNum++;
-					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
+					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive((int)Ability.enAbility.LIVEN_UP))
 						nNum++;
 					else if(Type == 42)
 						nNum++;
@@ -865,7 +863,7 @@ public class TokenManager : MonoBehaviour
 					        (item.BaseCard.bPrecision || ((item.Shield != null && item.Shield.EquippedCard.bPrecision))))
 						nNum++;
 					// if we're the type we want and don't enable that skill then we don't get a boost
-					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive(7))
+					else if(Type == (int)aoeType.LIVEN_UP && item.BaseCard.bLivenUp && item.IsAbilityActive((int)Ability.enAbility.LIVEN_UP))
 						nNum++;
 					else if(Type == 42)
 						nNum++;

@@ -145,12 +145,12 @@ public partial class Token : MonoBehaviour
             }
             for (int a = 0; a < Abilities.Count; a++)
             {
-                Ability abillity = (Ability)Abilities[a];
+                Ability abi = (Ability)Abilities[a];
                 // A true result from deactivateAbility means the ability is finished and is
                 // dropped from the list. The index is stepped back for the same reason as in the
                 // skill loop.
-                bool up = deactivateAbility(abillity, false);
-                if (up == true)
+                bool bRemove = deactivateAbility(abi, false);
+                if (bRemove == true)
                 {
                     Abilities.RemoveAt(a);
                     a--;
@@ -220,7 +220,7 @@ public partial class Token : MonoBehaviour
 
         // check neighbors for preloading
         int preLoadNum = TokenManager.Instance.FriendFinder(
-            0, Row, Col,
+            (int)TokenManager.aoeType.SPRING_LOAD, Row, Col,
             bPlayerOwned, 0);
 
         if (preLoadNum > 0)
@@ -316,7 +316,7 @@ public partial class Token : MonoBehaviour
 
         // check neighbors for critical buffs
         int critNum = TokenManager.Instance.FriendFinder(
-            1, Row, Col,
+            (int)TokenManager.aoeType.PRECISION, Row, Col,
             bPlayerOwned, 0);
         // Precise is a side effect of reading accuracy and reflects adjacent allies at the time of
         // the call.
@@ -342,7 +342,7 @@ public partial class Token : MonoBehaviour
         {
             // check neighbors for Liven
             int moveBuff = TokenManager.Instance.FriendFinder(
-                2, Row, Col,
+                (int)TokenManager.aoeType.LIVEN_UP, Row, Col,
                 bPlayerOwned, 0);
 
             // must refer to boolean here, b/c for other values these conditions don't need to be called twice
@@ -370,7 +370,7 @@ public partial class Token : MonoBehaviour
 
         // lively move buffs
         int movePlus = TokenManager.Instance.FriendFinder(
-            2, Row, Col,
+            (int)TokenManager.aoeType.LIVEN_UP, Row, Col,
             bPlayerOwned, 0);
         // The max path adds one move per adjacent Liven ally and changes no state, so it can be
         // called freely.
@@ -407,7 +407,7 @@ public partial class Token : MonoBehaviour
         sHPMod += item.HealthBonus;
         sAccuracyMod += item.AccuracyBonus;
 
-        if (nType == 0)
+        if (nType == (int)Equipment.equipType.HELMET)
         {
             // The armor set bonus is checked before the slot is filled, so only the other two
             // armor slots count. One other piece gives +2 armor, and both others also give +2
@@ -431,7 +431,7 @@ public partial class Token : MonoBehaviour
             Headpiece = new Equipment();
             Headpiece = item;
         }
-        else if (nType == 1)
+        else if (nType == (int)Equipment.equipType.CHEST)
         {
             if (Headpiece != null && Boots != null)
             {
@@ -446,7 +446,7 @@ public partial class Token : MonoBehaviour
             Chestpiece = new Equipment();
             Chestpiece = item;
         }
-        else if (nType == 2)
+        else if (nType == (int)Equipment.equipType.FEET)
         {
             if (Chestpiece != null && Headpiece != null)
             {
@@ -466,7 +466,7 @@ public partial class Token : MonoBehaviour
             Boots = new Equipment();
             Boots = item;
         }
-        else if (nType == 3)
+        else if (nType == (int)Equipment.equipType.SHIELD)
         {
             Ups.particleSystem.Play();
             sArmorMod += item.EquippedCard.sArmorBonus;
@@ -482,13 +482,13 @@ public partial class Token : MonoBehaviour
             {
                 // A dual-wielding token drops its second weapon when a shield goes on. Passing
                 // false sends that weapon to the discard pile.
-                removeEquipment(Weapon2, 5, false);
+                removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
             }
 
             Shield = new Equipment();
             Shield = item;
         }
-        else if (nType == 4)
+        else if (nType == (int)Equipment.equipType.WEAPON1)
         {
             Ups.particleSystem.Play();
             sAttackMod += item.EquippedCard.sAttackBonus;
@@ -576,7 +576,7 @@ public partial class Token : MonoBehaviour
             Weapon1 = new Equipment();
             Weapon1 = item;
         }
-        else if (nType == 5)
+        else if (nType == (int)Equipment.equipType.WEAPON2)
         {
             Ups.particleSystem.Play();
             sAttackMod += item.EquippedCard.sAttackBonus;
@@ -671,7 +671,7 @@ public partial class Token : MonoBehaviour
         }
         countAbilities();
 
-        if (nType == 0)
+        if (nType == (int)Equipment.equipType.HELMET)
         {
             // The set bonus is removed while the other slots are still filled, mirroring the check
             // made when the piece was equipped.
@@ -690,7 +690,7 @@ public partial class Token : MonoBehaviour
             }
             Headpiece = null;
         }
-        else if (nType == 1)
+        else if (nType == (int)Equipment.equipType.CHEST)
         {
             if (Headpiece != null && Boots != null)
             {
@@ -703,7 +703,7 @@ public partial class Token : MonoBehaviour
             sArmorMod -= item.EquippedCard.sArmorBonus;
             Chestpiece = null;
         }
-        else if (nType == 2)
+        else if (nType == (int)Equipment.equipType.FEET)
         {
             if (Headpiece != null && Chestpiece != null)
             {
@@ -721,7 +721,7 @@ public partial class Token : MonoBehaviour
             }
             Boots = null;
         }
-        else if (nType == 3)
+        else if (nType == (int)Equipment.equipType.SHIELD)
         {
             sArmorMod -= item.EquippedCard.sArmorBonus;
 
@@ -795,7 +795,7 @@ public partial class Token : MonoBehaviour
             }
             Shield = null;
         }
-        else if (nType == 4)
+        else if (nType == (int)Equipment.equipType.WEAPON1)
         {
             sAttackMod -= item.EquippedCard.sAttackBonus;
             sArmorMod -= item.EquippedCard.sArmorBonus;
@@ -878,7 +878,7 @@ public partial class Token : MonoBehaviour
             // The slot is cleared last because the checks above still read Weapon1 and Shield.
             Weapon1 = null;
         }
-        else if (nType == 5)
+        else if (nType == (int)Equipment.equipType.WEAPON2)
         {
             sAttackMod -= item.EquippedCard.sAttackBonus;
             sArmorMod -= item.EquippedCard.sArmorBonus;

@@ -33,7 +33,7 @@ public partial class Token : MonoBehaviour
 		if(!currToken.bAttackAnyDir)
 		{
 			// else, the enemy can be engaged only on clear adjacent (not diagonal) spaces or and empty space next to another unit with LOS
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
 			{
 				// check for free adjacent square
 				nRow = currTarget.Row + 1;
@@ -50,7 +50,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col;
@@ -62,7 +62,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col - 1;
@@ -74,7 +74,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col + 1;
@@ -90,7 +90,7 @@ public partial class Token : MonoBehaviour
 		else	// For Tank/Turret, diag attacks allowed with any unobstructed clear space
 		{
 			// square diag
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir) )
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir) )
 			{
 				// check for free adjacent square
 				nRow = currTarget.Row + 1;
@@ -105,7 +105,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col - 1;
@@ -117,7 +117,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row + 1;
 				nCol = currTarget.Col - 1;
@@ -129,7 +129,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col + 1;
@@ -142,7 +142,7 @@ public partial class Token : MonoBehaviour
 				}
 			}
 			// other 4 adj spaces
-			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < 7) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
+			if( (currTarget.Row + 1 >= 0 && currTarget.Row + 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row + 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row + 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir) )
 			{
 				// check for free adjacent square
 				nRow = currTarget.Row + 1;
@@ -155,7 +155,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < 7) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Row - 1 >= 0 && currTarget.Row - 1 < GridManager.ROWS) && GridManager.Instance.canMove(currTarget.Row - 1, currTarget.Col) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row - 1, currTarget.Col, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row - 1;
 				nCol = currTarget.Col;
@@ -167,7 +167,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col - 1 >= 0 && currTarget.Col - 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col - 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col - 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col - 1;
@@ -179,7 +179,7 @@ public partial class Token : MonoBehaviour
 					nBestCol = nCol;
 				}
 			}
-			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < 9) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
+			if( (currTarget.Col + 1 >= 0 && currTarget.Col + 1 < GridManager.COLS) && GridManager.Instance.canMove(currTarget.Row, currTarget.Col + 1) && GridManager.Instance.canAttack(currTarget.Row, currTarget.Col, currTarget.Row, currTarget.Col + 1, currToken.sRange, currToken.bAttackAnyDir))
 			{
 				nRow = currTarget.Row;
 				nCol = currTarget.Col + 1;
@@ -347,7 +347,7 @@ public partial class Token : MonoBehaviour
 					// Remove PREVIOUSLY EQUIPPED HeadPiece!
 					if(Headpiece != null)
 					{
-						removeEquipment(Headpiece, 0, false);
+						removeEquipment(Headpiece, (int)Equipment.equipType.HELMET, false);
 					}
 					
 					// Set bonus: +2 armour if one other armour piece is worn, and an extra +2
@@ -385,7 +385,7 @@ public partial class Token : MonoBehaviour
 					// Remove PREVIOUSLY EQUIPPED Chestpiece!
 					if(Chestpiece != null)
 					{
-						removeEquipment(Chestpiece, 1, false);
+						removeEquipment(Chestpiece, (int)Equipment.equipType.CHEST, false);
 					}
 					
 					if(Headpiece != null && Boots != null)
@@ -413,7 +413,7 @@ public partial class Token : MonoBehaviour
 					// Remove PREVIOUSLY EQUIPPED Boots!
 					if(Boots != null)
 					{
-						removeEquipment(Boots, 2, false);
+						removeEquipment(Boots, (int)Equipment.equipType.FEET, false);
 					}
 					
 					if(Chestpiece != null && Headpiece != null)
@@ -455,12 +455,12 @@ public partial class Token : MonoBehaviour
 					{
 						if(Shield != null)
 						{
-							removeEquipment(Shield, 3, false);
+							removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
 						}
 						else
 						{
 							// Remove Weapon in DW slot
-							removeEquipment(Weapon2, 5, false);
+							removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
 						}
 					}
 					
@@ -605,14 +605,14 @@ public partial class Token : MonoBehaviour
 				if(Weapon1 != null && DualWield == false)
 				{
 					// Remove PREVIOUSLY EQUIPPED Weapon!
-					removeEquipment(Weapon1, 4, false);
+					removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
 				}
 				else if(Weapon1 != null && DualWield == true && Weapon2 == null)	// add to slot 3
 				{
 					// Remove shield
 					if(Shield != null)
 					{
-						removeEquipment(Shield, 3, false);
+						removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
 					}
 					
 			// Weapon2 slot is empty, and unit has multiple weapon slots. We use all the same calcs.
@@ -860,9 +860,9 @@ public partial class Token : MonoBehaviour
 					// The token is identified by its index in PlayerTokens, so both clients must
 					// keep that list in the same order. IndexOf returns -1 if the token is not in
 					// the list.
-					int nSquareNo = TokenManager.Instance.PlayerTokens.IndexOf(this);
-					string sOutStr = "TC;E;E;" + nSquareNo + ";" + itemCard.sCardNumber + ";" + itemCard.sMutationNumber + "/";
-					ClientManager.Instance.PendingMessage += sOutStr;
+					int nTokenIndex = TokenManager.Instance.PlayerTokens.IndexOf(this);
+					string szSend = "TC;E;E;" + nTokenIndex + ";" + itemCard.sCardNumber + ";" + itemCard.sMutationNumber + "/";
+					ClientManager.Instance.PendingMessage += szSend;
 				}
 				
 				Ups.particleSystem.Play();

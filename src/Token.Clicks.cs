@@ -8,14 +8,14 @@ public partial class Token : MonoBehaviour
     {
         if (InputManager.Instance.LevelName.Equals("Tutorial"))
         {
-            int tN = InputManager.Instance.TutorialNum;
+            int nStep = InputManager.Instance.TutorialNum;
             // In the tutorial only these steps accept clicks on tokens; every other step ignores
             // them.
-            if (tN != 4 && tN != 7 && tN != 9 && tN != 12 && tN != 15 && tN != 17 && tN != 21 && tN != 23 && tN != 24 && tN != 28 && tN != 30 && tN != 31 && tN != 33 && tN != 35)
+            if (nStep != 4 && nStep != 7 && nStep != 9 && nStep != 12 && nStep != 15 && nStep != 17 && nStep != 21 && nStep != 23 && nStep != 24 && nStep != 28 && nStep != 30 && nStep != 31 && nStep != 33 && nStep != 35)
             { return; }
             // Some steps further allow only one named token, so the player has to click the piece
             // the current prompt points at.
-            if (((tN == 12 || tN == 33) && !this.name.Equals("Sir Patric")) || ((tN == 15 || tN == 23 || tN == 31) && !this.name.Equals("Sir Gawain")) || (tN == 21 && !this.name.Equals("Sow") && !this.name.Equals("Gwyllgi")) || ((tN == 24 || tN == 30 || tN == 35) && !this.name.Equals("Gwyllgi")) || (tN == 28 && !this.name.Equals("Sow"))) { return; }
+            if (((nStep == 12 || nStep == 33) && !this.name.Equals("Sir Patric")) || ((nStep == 15 || nStep == 23 || nStep == 31) && !this.name.Equals("Sir Gawain")) || (nStep == 21 && !this.name.Equals("Sow") && !this.name.Equals("Gwyllgi")) || ((nStep == 24 || nStep == 30 || nStep == 35) && !this.name.Equals("Gwyllgi")) || (nStep == 28 && !this.name.Equals("Sow"))) { return; }
         }
         //Play UI Click Sound
         GameObject goCursor = null;
@@ -27,7 +27,7 @@ public partial class Token : MonoBehaviour
         else if (InputManager.Instance.TutorialNum == 30) { InputManager.Instance.TutArrow.transform.position = new Vector3(17.2f, 20.4f, -20.1f); InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity; InputManager.Instance.TutArrow.transform.Rotate(0, 0, 0); }
         else if (InputManager.Instance.TutorialNum == 33) { InputManager.Instance.TutArrow.transform.position = new Vector3(17.2f, 8.4f, -20.1f); InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity; InputManager.Instance.TutArrow.transform.Rotate(0, 0, 90); }
         AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Click2") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10);
-        if (!(bool)TokenManager.Instance.goCurrToken)
+        if (!TokenManager.Instance.goCurrToken)
         {
             if (InputManager.Instance.LevelName.Equals("Tutorial"))
             {
@@ -40,7 +40,7 @@ public partial class Token : MonoBehaviour
             else
             {
                 goCursor = GameObject.Find("SelectCursor");
-                if ((bool)goCursor) Destroy(goCursor);
+                if (goCursor) Destroy(goCursor);
                 selectTarget(false);
             }
         }
@@ -83,11 +83,11 @@ public partial class Token : MonoBehaviour
         {
             // Grid value 6 marks a square the current token can target as an enemy; 7 marks an
             // ally square used for healing and passing.
-            if (GridManager.Instance.getGridSquare(Row, Col) == 6)
+            if (GridManager.Instance.getGridSquare(Row, Col) == (int)GridManager.gridType.T_ATTACK)
             {
                 if(TokenManager.Instance.AbilityActive)
                 {
-                    if(TokenManager.Instance.GetCurrToken().IsAbilityActive(2))
+                    if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.KISS))
                     {
                         // A click on a targetable square only counts while that square's highlight
                         // animation is playing, so clicks on squares that are not currently
@@ -111,11 +111,11 @@ public partial class Token : MonoBehaviour
                         // Kiss lasts one turn on this token by way of TurnSides type 1, which
                         // itself fixes the ability length at two turns.
                         TurnSides(1, 1);
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(2, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.KISS, false);
                         TokenManager.Instance.AbilityStarted(false, false);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(8))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.FRONT_FLIP))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -136,11 +136,11 @@ public partial class Token : MonoBehaviour
                         // PVPHit is passed as the hit result; the message above is always sent
                         // with "H", so the remote side sees this move as a hit.
                         TokenManager.Instance.GetCurrToken().attackToken(this, TokenManager.Instance.PVPHit, true);
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(8, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.FRONT_FLIP, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(4))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.PIERCE))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -163,11 +163,11 @@ public partial class Token : MonoBehaviour
                         // which is why this message is built in two steps rather than sent up
                         // front like the Kiss and Front Flip messages.
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(4, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.PIERCE, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(9))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.SWEEP_ATTACK))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -185,11 +185,11 @@ public partial class Token : MonoBehaviour
                         TokenManager.Instance.GetCurrToken().AttackedOrDefended(true);
                         bHit = TokenManager.Instance.GetCurrToken().attackToken(this, TokenManager.Instance.PVPHit, true);
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(9, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.SWEEP_ATTACK, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(10))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.GIANT_BOMB))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -207,11 +207,11 @@ public partial class Token : MonoBehaviour
                         TokenManager.Instance.GetCurrToken().AttackedOrDefended(true);
                         bHit = TokenManager.Instance.GetCurrToken().attackToken(this, TokenManager.Instance.PVPHit, true);
                         if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) { if(bHit) cmd += ";H" + "/"; else cmd += ";M" + "/"; ClientManager.Instance.PendingMessage += cmd; }
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(10, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.GIANT_BOMB, false);
                         TokenManager.Instance.deselectToken(true);
                         return;
                     }
-                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive(5))
+                    else if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.COGNITION))
                     {
                         if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                         selectTarget(false);
@@ -227,7 +227,7 @@ public partial class Token : MonoBehaviour
                         TurnSides(1, 0);
                         TokenManager.Instance.GetCurrToken().MovesLeft = 0;
                         TokenManager.Instance.GetCurrToken().AttackedOrDefended(true);
-                        TokenManager.Instance.GetCurrToken().RemoveAbility(5, false);
+                        TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.COGNITION, false);
                         TokenManager.Instance.AbilityStarted(false, false);
                         return;
                     }
@@ -247,24 +247,24 @@ public partial class Token : MonoBehaviour
                     }
                 }
             }
-            else if(GridManager.Instance.getGridSquare(Row, Col) == 7 && TokenManager.Instance.AbilityActive)
+            else if(GridManager.Instance.getGridSquare(Row, Col) == (int)GridManager.gridType.T_HELP && TokenManager.Instance.AbilityActive)
             {
-                if(TokenManager.Instance.GetCurrToken().IsAbilityActive(6))
+                if(TokenManager.Instance.GetCurrToken().IsAbilityActive((int)Ability.enAbility.HEAL))
                 {
                     if(!GridManager.Instance.getSquare(Row,Col).animation.isPlaying) return;
                     // Heals by 0.25 and then purges skills on this allied token before the Heal
                     // ability is spent.
                     healToken(0.25);
                     purgeSkills(false);
-                    TokenManager.Instance.GetCurrToken().RemoveAbility(6, false);
+                    TokenManager.Instance.GetCurrToken().RemoveAbility((int)Ability.enAbility.HEAL, false);
                     TokenManager.Instance.AbilityStarted(false, false);
                     if(InputManager.Instance.bPVP && GridManager.Instance.bPlayer1IsCurrent) 
                     {
-                        int target = TokenManager.Instance.PlayerTokens.IndexOf(TokenManager.Instance.GetCurrToken());
-                        int source = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                        int nHealer = TokenManager.Instance.PlayerTokens.IndexOf(TokenManager.Instance.GetCurrToken());
+                        int nHealed = TokenManager.Instance.PlayerTokens.IndexOf(this);
                         // The first index is the healer and the second the healed token, both
                         // taken from PlayerTokens, in the "TA" layout.
-                        string cmd = "TA" + ";" + target  + ";" + source  + ";*Heal*;H" + "/";
+                        string cmd = "TA" + ";" + nHealer  + ";" + nHealed  + ";*Heal*;H" + "/";
                         ClientManager.Instance.PendingMessage += cmd;
                     }
                 }
@@ -283,89 +283,89 @@ public partial class Token : MonoBehaviour
                     // opens the receiving token's item list below.
                     if (ttSend.Sending == true && ttSend.SendingType != -1)
                     {
-                        if (ttSend.SendingType == 0)
+                        if (ttSend.SendingType == (int)Equipment.equipType.HELMET)
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
                                 // "PS;receiver;sender;slot/" sends the receiving token's index
                                 // first.
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Helm" + "/");
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Helm" + "/");
                             }
                             // Any item already in the receiving slot is taken off first so the
                             // passed item does not stack on top of it.
-                            if(Headpiece != null) removeEquipment(Headpiece, 0, false);
+                            if(Headpiece != null) removeEquipment(Headpiece, (int)Equipment.equipType.HELMET, false);
                             passEquipment(ttSend.Headpiece, ttSend.SendingType);
                             // The sender loses the item only after the receiver has been given it,
                             // so the reference passed on is still set.
                             ttSend.removeEquipment(ttSend.Headpiece, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 1)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.CHEST)
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Chest" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Chest" + "/");
                             }
-                            if(Chestpiece != null) removeEquipment(Chestpiece, 1, false);
+                            if(Chestpiece != null) removeEquipment(Chestpiece, (int)Equipment.equipType.CHEST, false);
                             passEquipment(ttSend.Chestpiece, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Chestpiece, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 2)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.FEET)
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Feet" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Feet" + "/");
                             }
-                            if(Boots != null) removeEquipment(Boots, 2, false);
+                            if(Boots != null) removeEquipment(Boots, (int)Equipment.equipType.FEET, false);
                             passEquipment(ttSend.Boots, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Boots, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 3)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.SHIELD)
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Shield" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Shield" + "/");
                             }
-                            if(Shield != null) removeEquipment(Shield, 3, false);
+                            if(Shield != null) removeEquipment(Shield, (int)Equipment.equipType.SHIELD, false);
                             passEquipment(ttSend.Shield, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Shield, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 4)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.WEAPON1)
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Weapon1" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Weapon1" + "/");
                             }
-                            if(Weapon1 != null) removeEquipment(Weapon1, 4, false);
+                            if(Weapon1 != null) removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
                             passEquipment(ttSend.Weapon1, ttSend.SendingType);
                             ttSend.removeEquipment(ttSend.Weapon1, ttSend.SendingType, true);
                         }
-                        else if (ttSend.SendingType == 5)
+                        else if (ttSend.SendingType == (int)Equipment.equipType.WEAPON2)
                         {
                             if(bPVPSend)
                             {
-                                int index = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
-                                int index2 = TokenManager.Instance.PlayerTokens.IndexOf(this);
-                                ClientManager.Instance.PendingMessage += ("PS;" + index2 + ";" + index + ";Weapon2" + "/");
+                                int nSender = TokenManager.Instance.PlayerTokens.IndexOf(ttSend);
+                                int nReceiver = TokenManager.Instance.PlayerTokens.IndexOf(this);
+                                ClientManager.Instance.PendingMessage += ("PS;" + nReceiver + ";" + nSender + ";Weapon2" + "/");
                             }
                             // The second weapon goes into Weapon2 only when the receiver dual
                             // wields; otherwise it replaces the receiver's Weapon1 in slot 4.
                             if (Weapon2 != null || Weapon1 != null)
                             {
-                                if (DualWield) removeEquipment(Weapon2, 5, false);
-                                else removeEquipment(Weapon1, 4, false);
+                                if (DualWield) removeEquipment(Weapon2, (int)Equipment.equipType.WEAPON2, false);
+                                else removeEquipment(Weapon1, (int)Equipment.equipType.WEAPON1, false);
                             }
                             if (DualWield) passEquipment(ttSend.Weapon2, ttSend.SendingType);
-                            else passEquipment(ttSend.Weapon2, 4);
+                            else passEquipment(ttSend.Weapon2, (int)Equipment.equipType.WEAPON1);
                             // The sender always loses the item from its own slot 5, whichever slot
                             // the receiver used.
                             ttSend.removeEquipment(ttSend.Weapon2, ttSend.SendingType, true);
@@ -415,7 +415,7 @@ public partial class Token : MonoBehaviour
                 Turncloak = true;
                 Ability ability = new Ability();
                 ability.nTurns = Turns;
-                ability.nType = (short)Ability.enAbility.COGNITION;
+                ability.nType = (int)Ability.enAbility.COGNITION;
                 ability.bActivated = true;
                 Abilities.Add(ability);
                 CognitionSwirl.particleSystem.Play();
@@ -447,7 +447,7 @@ public partial class Token : MonoBehaviour
                 Kissed = true;
                 Ability ability = new Ability();
                 ability.nTurns = 2;
-                ability.nType = (short)Ability.enAbility.KISS;
+                ability.nType = (int)Ability.enAbility.KISS;
                 ability.bActivated = true;
                 Abilities.Add(ability);
                 // A kissed token is marked as having attacked or defended, so it cannot act while
@@ -488,7 +488,7 @@ public partial class Token : MonoBehaviour
     private void objectDoubleClicked()
     {
         // A double click acts only when both a current token and a target are set.
-        if ((bool)TokenManager.Instance.goCurrToken && (bool)TokenManager.Instance.goTargetToken)
+        if (TokenManager.Instance.goCurrToken && TokenManager.Instance.goTargetToken)
         {
             Token tCurr = TokenManager.Instance.GetCurrToken();
             if (bPlayerOwned != tCurr.bPlayerOwned)
