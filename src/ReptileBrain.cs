@@ -76,13 +76,13 @@ public class ReptileBrain : MonoBehaviour {
 		{
 			bool bFound = false;
 			// Takes the first player-owned token whose card is a commander.
-			foreach(Token tokEnemy in TokenManager.Instance.PlayerTokens)
+			foreach(Token tokPlayer in TokenManager.Instance.PlayerTokens)
 			{
-				if (tokEnemy.bPlayerOwned == true)
+				if (tokPlayer.bPlayerOwned == true)
 				{
-					if (tokEnemy.BaseCard.bCommander == true)
+					if (tokPlayer.BaseCard.bCommander == true)
 					{
-						ReptileBrain.tokCommander = tokEnemy;
+						ReptileBrain.tokCommander = tokPlayer;
 						bFound = true;
 						break;
 					}
@@ -344,15 +344,15 @@ public class ReptileBrain : MonoBehaviour {
 								{
 									int nFreeze = -1;
 									bool bValid = false;
-									Token tokTemp = null;
+									Token tokAlly = null;
 
 									for (nFreeze = 0; nFreeze < TokenManager.Instance.EnemyTokens.Count; nFreeze ++)
 									{
-										tokTemp = (Token)TokenManager.Instance.EnemyTokens[nFreeze];
+										tokAlly = (Token)TokenManager.Instance.EnemyTokens[nFreeze];
 										if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
-											tokTemp.Row, tokTemp.Col, -1) == true &&
-											(tokTemp.sCurrHP < tokTemp.getMaxHP() || tokTemp.Turncloak == true ||
-											tokTemp.Kissed == true || tokTemp.Slicked == true || tokTemp.Cooking == true))
+											tokAlly.Row, tokAlly.Col, -1) == true &&
+											(tokAlly.sCurrHP < tokAlly.getMaxHP() || tokAlly.Turncloak == true ||
+											tokAlly.Kissed == true || tokAlly.Slicked == true || tokAlly.Cooking == true))
 										{
 											nFreeze ++;
 											bValid = true;
@@ -368,11 +368,11 @@ public class ReptileBrain : MonoBehaviour {
 											tokFreeze = (Token)TokenManager.Instance.EnemyTokens[n];
 											if (TokenManager.Instance.AdjacentCheck(tokEnemy.Row, tokEnemy.Col, tokEnemy.bAttackAnyDir,
 													tokFreeze.Row, tokFreeze.Col, -1) == true &&
-													(tokFreeze.sCurrHP < tokTemp.sCurrHP || tokTemp.gameObject == tokEnemy.gameObject ||
+													(tokFreeze.sCurrHP < tokAlly.sCurrHP || tokAlly.gameObject == tokEnemy.gameObject ||
 													tokFreeze.Turncloak == true || tokFreeze.Kissed == true || (tokFreeze.Slicked == true &&
-													(tokTemp.Turncloak == false || tokTemp.Kissed == false))))
+													(tokAlly.Turncloak == false || tokAlly.Kissed == false))))
 											{
-												tokTemp = tokFreeze;
+												tokAlly = tokFreeze;
 												bValid = true;
 											}
 										}
@@ -380,7 +380,7 @@ public class ReptileBrain : MonoBehaviour {
 
 									if (bValid == true)
 									{	
-										tokTemp.healToken(0.25f);
+										tokAlly.healToken(0.25f);
 										tokEnemy.MovesLeft -= 2;
 										GridManager.Instance.refreshSquares();
 									}
@@ -1101,10 +1101,10 @@ public class ReptileBrain : MonoBehaviour {
 									tokEnemy.MovesMade = 3;
 								}
 
-								// Fortify is only selected while ability slot 0 is inactive and a
+								// Fortify is only selected while it is not already active and a
 								// move remains to pay for it.
 								if (tokEnemy.MovesLeft > 1 && tokEnemy.BaseCard.bFortify == true &&
-									tokEnemy.IsAbilityActive(0) == false)
+									tokEnemy.IsAbilityActive((int)Ability.enAbility.FORTIFY) == false)
 								{
 									tokEnemy.selectAbility("*Fortify*");
 								}
@@ -1191,7 +1191,7 @@ public class ReptileBrain : MonoBehaviour {
 						}
 
 						if (tokEnemy.MovesLeft > 1 && tokEnemy.BaseCard.bFortify == true &&
-							tokEnemy.IsAbilityActive(0) == false)
+							tokEnemy.IsAbilityActive((int)Ability.enAbility.FORTIFY) == false)
 						{
 							tokEnemy.selectAbility("*Fortify*");
 						}
@@ -1759,7 +1759,7 @@ public class ReptileBrain : MonoBehaviour {
 						}
 
 						if (tokEnemy.MovesLeft > 1 && tokEnemy.BaseCard.bFortify == true &&
-							tokEnemy.IsAbilityActive(0) == false)
+							tokEnemy.IsAbilityActive((int)Ability.enAbility.FORTIFY) == false)
 						{
 							tokEnemy.selectAbility("*Fortify*");
 						}
