@@ -225,10 +225,10 @@ public class DeckManager : MonoBehaviour
 	public bool DestroyInfoCards()
 	{
 		bool bFound = false ; 
-		// In the tutorial, only when TutorialNum equals DECK (20) does closing an info card move
+		// In the tutorial, only when TutorialNum equals 20 does closing an info card move
 		// the tutorial on by one line.
 		if(InputManager.Instance.LevelName.Equals("Tutorial") && 
-		   InputManager.Instance.TutorialNum == DeckManager.DECK && GameObject.Find ("InfoCard Base"))
+		   InputManager.Instance.TutorialNum == 20 && GameObject.Find ("InfoCard Base"))
 		{
 			GridManager.Instance.goTutorial.transform.position = new Vector3(GridManager.Instance.goTutorial.transform.position.x,
 			                                                                  0f,GridManager.Instance.goTutorial.transform.position.z) ; 
@@ -358,7 +358,7 @@ public class DeckManager : MonoBehaviour
 		if(nPlayer == 1)
 		{
 			CardCreator.Card newCard = null ; 
-			int RandI = 0 ; 
+			int nCardIndex = 0 ; 
 
 			if(!bLoadState)
 			{
@@ -367,14 +367,14 @@ public class DeckManager : MonoBehaviour
 					if(currCard.sCardNumber == Num && currCard.sMutationNumber == Mut)
 					{
 						newCard = new CardCreator.Card(currCard) ; 
-						RandI = arrCards1.IndexOf(currCard) ; 
+						nCardIndex = arrCards1.IndexOf(currCard) ; 
 						break ; 
 					}
 				}
 
-				// RandI stays 0 when no card matches Num/Mut, so without a match the first card of
+				// nCardIndex stays 0 when no card matches Num/Mut, so without a match the first card of
 				// the deck is removed while newCard stays null.
-				arrCards1.RemoveAt(RandI) ; 
+				arrCards1.RemoveAt(nCardIndex) ; 
 
 				// The index array is rebuilt after the removal so it matches the shortened deck;
 				// drawCard reads arrCards1[indices1[nCurrCard1]], so the removal has to come
@@ -405,8 +405,7 @@ public class DeckManager : MonoBehaviour
 
 			pHand1.addCard(newCard) ; 
 
-			GameObject topCard = null;
-			topCard = ((GameObject)Instantiate(Resources.Load("Prefabs/TopCard")));
+			GameObject topCard = (GameObject)Instantiate(Resources.Load("Prefabs/TopCard"));
 			// CardIndex and the DrawCardN clip both use the count from before the increment at the
 			// end, so the first card drawn gets index 0 and plays DrawCard1.
 			topCard.GetComponent<TopCard>().CardIndex = pHand1.DrawnCards;
@@ -443,14 +442,14 @@ public class DeckManager : MonoBehaviour
 		if(nPlayer == 2)
 		{
 			CardCreator.Card newCard = null ; 
-			int RandI = 0 ; 
+			int nCardIndex = 0 ; 
 
 			foreach(CardCreator.Card currCard in arrCards2)
 			{
 				if(currCard.sCardNumber == Num && currCard.sMutationNumber == Mut)
 				{
 					newCard = new CardCreator.Card(currCard) ; 
-					RandI = arrCards2.IndexOf(currCard) ; 
+					nCardIndex = arrCards2.IndexOf(currCard) ; 
 					break ; 
 				}
 			}	
@@ -461,7 +460,7 @@ public class DeckManager : MonoBehaviour
 			TEnemyCommName.text = InputManager.Instance.LevelName ; 
 			TEnemyCommName.Commit() ; 
 
-			arrCards2.RemoveAt(RandI) ; 
+			arrCards2.RemoveAt(nCardIndex) ; 
 			
 			indices2 = new int[arrCards2.Count] ; 
 
@@ -532,8 +531,7 @@ public class DeckManager : MonoBehaviour
 
 			pHand1.addCard(newCard) ; 
 
-			GameObject topCard = null;
-			topCard = ((GameObject)Instantiate(Resources.Load("Prefabs/TopCard")));
+			GameObject topCard = (GameObject)Instantiate(Resources.Load("Prefabs/TopCard"));
 			topCard.GetComponent<TopCard>().CardIndex = pHand1.DrawnCards ;
 
 			//Play Sounds
@@ -1095,60 +1093,60 @@ public class DeckManager : MonoBehaviour
 				{
 					if(rec.Headpiece != null)
 					{
-						rec.removeEquipment(rec.Headpiece,0,false) ; 
+						rec.removeEquipment(rec.Headpiece,(int)Equipment.equipType.HELMET,false) ; 
 					}
 
-					rec.passEquipment(sen.Headpiece,0) ; 
-					sen.removeEquipment(sen.Headpiece,0,true) ; 
+					rec.passEquipment(sen.Headpiece,(int)Equipment.equipType.HELMET) ; 
+					sen.removeEquipment(sen.Headpiece,(int)Equipment.equipType.HELMET,true) ; 
 				}
 				else if(msgPieces[3].Equals("Chest"))
 				{
 					if(rec.Chestpiece != null)
 					{
-						rec.removeEquipment(rec.Chestpiece,1,false) ; 
+						rec.removeEquipment(rec.Chestpiece,(int)Equipment.equipType.CHEST,false) ; 
 					}
-					rec.passEquipment(sen.Chestpiece,1) ; 
-					sen.removeEquipment(sen.Chestpiece,1,true) ; 
+					rec.passEquipment(sen.Chestpiece,(int)Equipment.equipType.CHEST) ; 
+					sen.removeEquipment(sen.Chestpiece,(int)Equipment.equipType.CHEST,true) ; 
 				}
 				else if(msgPieces[3].Equals("Feet"))
 				{
 					if(rec.Boots != null)
 					{
-						rec.removeEquipment(rec.Boots,2,false) ; 
+						rec.removeEquipment(rec.Boots,(int)Equipment.equipType.FEET,false) ; 
 					}
 
-					rec.passEquipment(sen.Boots,2) ; 
-					sen.removeEquipment(sen.Boots,2,true) ; 
+					rec.passEquipment(sen.Boots,(int)Equipment.equipType.FEET) ; 
+					sen.removeEquipment(sen.Boots,(int)Equipment.equipType.FEET,true) ; 
 				}
 				else if(msgPieces[3].Equals("Shield"))
 				{
 					if(rec.Shield != null)
 					{
-						rec.removeEquipment(rec.Shield,3,false) ; 
+						rec.removeEquipment(rec.Shield,(int)Equipment.equipType.SHIELD,false) ; 
 					}
 
-					rec.passEquipment(sen.Shield,3) ; 
-					sen.removeEquipment(sen.Shield,3,true) ; 
+					rec.passEquipment(sen.Shield,(int)Equipment.equipType.SHIELD) ; 
+					sen.removeEquipment(sen.Shield,(int)Equipment.equipType.SHIELD,true) ; 
 				}
 				else if(msgPieces[3].Equals("Weapon1"))
 				{
 					if(rec.Weapon1 != null)
 					{
-						rec.removeEquipment(rec.Weapon1,4,false) ; 
+						rec.removeEquipment(rec.Weapon1,(int)Equipment.equipType.WEAPON1,false) ; 
 					}
 
-					rec.passEquipment(sen.Weapon1,4) ; 
-					sen.removeEquipment(sen.Weapon1,4,true) ; 
+					rec.passEquipment(sen.Weapon1,(int)Equipment.equipType.WEAPON1) ; 
+					sen.removeEquipment(sen.Weapon1,(int)Equipment.equipType.WEAPON1,true) ; 
 				}
 				else if(msgPieces[3].Equals("Weapon2"))
 				{
 					if(rec.Weapon2 != null)
 					{
-						rec.removeEquipment(rec.Weapon2,5,false) ; 
+						rec.removeEquipment(rec.Weapon2,(int)Equipment.equipType.WEAPON2,false) ; 
 					}
 
-					rec.passEquipment(sen.Weapon2,5) ; 
-					sen.removeEquipment(sen.Weapon2,5,true) ; 
+					rec.passEquipment(sen.Weapon2,(int)Equipment.equipType.WEAPON2) ; 
+					sen.removeEquipment(sen.Weapon2,(int)Equipment.equipType.WEAPON2,true) ; 
 				}
 			}
 			else if(msgPieces[0].Equals("M") && msgPieces.Length >= 4) // movement 
