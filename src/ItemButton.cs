@@ -32,14 +32,14 @@ public class ItemButton : MonoBehaviour {
 			}
 			
 			// At steps 14 and 18, tapping the weapon slot moves the tutorial on to the next line.
-			if(num == 14 && Type == 4 ||
-			   num == 18 && Type == 4){
+			if(num == 14 && Type == (int)Equipment.equipType.WEAPON1 ||
+			   num == 18 && Type == (int)Equipment.equipType.WEAPON1){
 				InputManager.Instance.NextLine();
 			}
 			
 			// This reads TutorialNum again instead of num, because NextLine may have changed it.
 			if(InputManager.Instance.TutorialNum == 34){
-				if(Type == 4){
+				if(Type == (int)Equipment.equipType.WEAPON1){
 					InputManager.Instance.TutArrow.transform.position = new Vector3(28.7F,16.9F,-20.1F);
 					InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity;
 					InputManager.Instance.TutArrow.transform.Rotate (0,0,270);
@@ -65,7 +65,7 @@ public class ItemButton : MonoBehaviour {
 			// the unit's position in PlayerTokens.
 			if(currTok.Hacked){
 				bool bDisplay = false;
-				if(Type == 0){
+				if(Type == (int)Equipment.equipType.HELMET){
 					// The level sent is checkHack() - 1, read after the hack. For example,
 					// checkHack() returning 3 sends 2.
 					bDisplay = currTok.Headpiece.HackItem(-1);
@@ -76,7 +76,7 @@ public class ItemButton : MonoBehaviour {
 						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Helm" + ";" + 
 							(currTok.Headpiece.checkHack() - 1) + "/";
 					}
-				}else if(Type == 1){
+				}else if(Type == (int)Equipment.equipType.CHEST){
 					bDisplay = currTok.Chestpiece.HackItem(-1);
 					if(bCurrPlayer1){
 						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
@@ -85,7 +85,7 @@ public class ItemButton : MonoBehaviour {
 						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Chest" + ";" + 
 							(currTok.Chestpiece.checkHack() - 1) + "/";
 					}
-				}else if(Type == 2){
+				}else if(Type == (int)Equipment.equipType.FEET){
 					bDisplay = currTok.Boots.HackItem(-1);
 					if(bCurrPlayer1){
 						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
@@ -94,7 +94,7 @@ public class ItemButton : MonoBehaviour {
 						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Feet" + ";" + 
 							(currTok.Boots.checkHack() - 1) + "/";
 					}
-				}else if(Type == 3){
+				}else if(Type == (int)Equipment.equipType.SHIELD){
 					bDisplay = currTok.Shield.HackItem(-1);
 					if(bCurrPlayer1){
 						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
@@ -103,7 +103,7 @@ public class ItemButton : MonoBehaviour {
 						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Shield" + ";" + 
 							(currTok.Shield.checkHack() - 1) + "/";
 					}
-				}else if(Type == 4){
+				}else if(Type == (int)Equipment.equipType.WEAPON1){
 					bDisplay = currTok.Weapon1.HackItem(-1);
 					if(bCurrPlayer1){
 						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
@@ -112,7 +112,7 @@ public class ItemButton : MonoBehaviour {
 						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Weapon1" + ";" + 
 							(currTok.Weapon1.checkHack() - 1) + "/";
 					}
-				}else if(Type == 5){
+				}else if(Type == (int)Equipment.equipType.WEAPON2){
 					bDisplay = currTok.Weapon2.HackItem(-1);
 					if(bCurrPlayer1){
 						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
@@ -142,7 +142,7 @@ public class ItemButton : MonoBehaviour {
 			   	// "PS;srcIndex;destIndex;slotName/".
 			   	Token passeeToken = TokenManager.Instance.goAbilityToken.GetComponent<Token>();
 				
-				if(Type == 0){
+				if(Type == (int)Equipment.equipType.HELMET){
 					if(bCurrPlayer1){
 						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
@@ -153,13 +153,13 @@ public class ItemButton : MonoBehaviour {
 					// The current item in the slot is removed first, so the incoming item does not
 					// stack on it.
 					if(currTok.Headpiece != null){
-						currTok.removeEquipment(currTok.Headpiece,0,false);
+						currTok.removeEquipment(currTok.Headpiece,(int)Equipment.equipType.HELMET,false);
 					}
 					// Order matters here. The item is copied onto this unit before the passer
 					// drops it, while passeeToken still holds it.
 					currTok.passEquipment(passeeToken.Headpiece,Type);
 					passeeToken.removeEquipment(passeeToken.Headpiece,Type,true);
-				}else if(Type == 1){
+				}else if(Type == (int)Equipment.equipType.CHEST){
 					if(bCurrPlayer1){
 						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
@@ -168,11 +168,11 @@ public class ItemButton : MonoBehaviour {
 							";" + "Chest" + "/";
 					}
 					if(currTok.Chestpiece != null){
-						currTok.removeEquipment(currTok.Chestpiece,1,false);
+						currTok.removeEquipment(currTok.Chestpiece,(int)Equipment.equipType.CHEST,false);
 					}
 					currTok.passEquipment(passeeToken.Chestpiece,Type);
 					passeeToken.removeEquipment(passeeToken.Chestpiece,Type,true);
-				}else if(Type == 2){
+				}else if(Type == (int)Equipment.equipType.FEET){
 					if(bCurrPlayer1){
 						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
@@ -181,11 +181,11 @@ public class ItemButton : MonoBehaviour {
 							";" + "Feet" + "/";
 					}
 					if(currTok.Boots != null){
-						currTok.removeEquipment(currTok.Boots,2,false);
+						currTok.removeEquipment(currTok.Boots,(int)Equipment.equipType.FEET,false);
 					}
 					currTok.passEquipment(passeeToken.Boots,Type);
 					passeeToken.removeEquipment(passeeToken.Boots,Type,true);
-				}else if(Type == 3){
+				}else if(Type == (int)Equipment.equipType.SHIELD){
 					if(bCurrPlayer1){
 						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
@@ -194,11 +194,11 @@ public class ItemButton : MonoBehaviour {
 							";" + "Shield" + "/";
 					}
 					if(currTok.Shield != null){
-						currTok.removeEquipment(currTok.Shield,3,false);
+						currTok.removeEquipment(currTok.Shield,(int)Equipment.equipType.SHIELD,false);
 					}
 					currTok.passEquipment(passeeToken.Shield,Type);
 					passeeToken.removeEquipment(passeeToken.Shield,Type,true);
-				}else if(Type == 4){
+				}else if(Type == (int)Equipment.equipType.WEAPON1){
 					if(bCurrPlayer1){
 						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
@@ -207,11 +207,11 @@ public class ItemButton : MonoBehaviour {
 							";" + "Weapon1" + "/";
 					}
 					if(currTok.Weapon1 != null){
-						currTok.removeEquipment(currTok.Weapon1,4,false);
+						currTok.removeEquipment(currTok.Weapon1,(int)Equipment.equipType.WEAPON1,false);
 					}
 					currTok.passEquipment(passeeToken.Weapon1,Type);
 					passeeToken.removeEquipment(passeeToken.Weapon1,Type,true);
-				}else if(Type == 5){
+				}else if(Type == (int)Equipment.equipType.WEAPON2){
 					if(bCurrPlayer1){
 						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
@@ -224,12 +224,12 @@ public class ItemButton : MonoBehaviour {
 					if(currTok.Weapon2 != null || currTok.Shield != null || currTok.Weapon1 != null){
 						if(currTok.DualWield){
 							if(currTok.Weapon2 != null){
-								currTok.removeEquipment(currTok.Weapon2,5,false);
+								currTok.removeEquipment(currTok.Weapon2,(int)Equipment.equipType.WEAPON2,false);
 							}else if(currTok.Shield != null){
-								currTok.removeEquipment(currTok.Shield,3,false);
+								currTok.removeEquipment(currTok.Shield,(int)Equipment.equipType.SHIELD,false);
 							}
 						}else{
-							currTok.removeEquipment(currTok.Weapon1,4,false);
+							currTok.removeEquipment(currTok.Weapon1,(int)Equipment.equipType.WEAPON1,false);
 						}
 					}
 					if(currTok.DualWield){
@@ -237,7 +237,7 @@ public class ItemButton : MonoBehaviour {
 					}else{
 						// A unit without DualWield takes a passed off-hand weapon as its first
 						// weapon, slot 4.
-						currTok.passEquipment(passeeToken.Weapon2,4);
+						currTok.passEquipment(passeeToken.Weapon2,(int)Equipment.equipType.WEAPON1);
 					}
 					passeeToken.removeEquipment(passeeToken.Weapon2,Type,true);
 				}
@@ -271,35 +271,35 @@ public class ItemButton : MonoBehaviour {
 						tTemp.Row,tTemp.Col,-1)){
 						bool bEquip = false;
 						
-						if(Type == 0){
+						if(Type == (int)Equipment.equipType.HELMET){
 							// Advanced armor can only go to advanced units. Adept weapons can only
 							// go to adept units.
 							if(!currTok.Headpiece.EquippedCard.bAdvancedArmor ||
 								(currTok.Headpiece.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
-						}else if(Type == 1){
+						}else if(Type == (int)Equipment.equipType.CHEST){
 							if(!currTok.Chestpiece.EquippedCard.bAdvancedArmor ||
 								(currTok.Chestpiece.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
-						}else if(Type == 2){
+						}else if(Type == (int)Equipment.equipType.FEET){
 							if(!currTok.Boots.EquippedCard.bAdvancedArmor ||
 								(currTok.Boots.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
-						}else if(Type == 3){
+						}else if(Type == (int)Equipment.equipType.SHIELD){
 							if(!currTok.Shield.EquippedCard.bAdvancedArmor ||
 								(currTok.Shield.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
-						}else if(Type == 4){
+						}else if(Type == (int)Equipment.equipType.WEAPON1){
 							if(!currTok.Weapon1.EquippedCard.bAdeptWeapon ||
 								(currTok.Weapon1.EquippedCard.bAdeptWeapon && tTemp.BaseCard.bAdept) ||
 								(currTok.Weapon1.EquippedCard.bFlyingWeapon && tTemp.bCanFly)){
 								bEquip = true;
 							}
-						}else if(Type == 5){
+						}else if(Type == (int)Equipment.equipType.WEAPON2){
 							if(!currTok.Weapon2.EquippedCard.bAdeptWeapon ||
 								(currTok.Weapon2.EquippedCard.bAdeptWeapon && tTemp.BaseCard.bAdept)){
 								bEquip = true;
@@ -317,15 +317,15 @@ public class ItemButton : MonoBehaviour {
 				TokenManager.Instance.StopIconAnimations();
 				
 				//make sure icon is highlighted
-				if(Type == 0){
+				if(Type == (int)Equipment.equipType.HELMET){
 					TokenManager.Instance.Head.GetComponent<tk2dAnimationAdapter>().color = Color.cyan;
-				}else if(Type == 1){
+				}else if(Type == (int)Equipment.equipType.CHEST){
 					TokenManager.Instance.Chest.GetComponent<tk2dAnimationAdapter>().color = Color.cyan;
-				}else if(Type == 2){
+				}else if(Type == (int)Equipment.equipType.FEET){
 					TokenManager.Instance.Feet.GetComponent<tk2dAnimationAdapter>().color = Color.cyan;
-				}else if(Type == 4){
+				}else if(Type == (int)Equipment.equipType.WEAPON1){
 					TokenManager.Instance.Weapon1.GetComponent<tk2dAnimationAdapter>().color = Color.cyan;
-				}else if(Type == 5 || Type == 3){
+				}else if(Type == (int)Equipment.equipType.WEAPON2 || Type == (int)Equipment.equipType.SHIELD){
 					TokenManager.Instance.Weapon2.GetComponent<tk2dAnimationAdapter>().color = Color.cyan;
 				}
 				GridManager.Instance.goGuidePlate.GetComponent<TxtUpdate>().updateText("Select a unit to pass the selected item.");
