@@ -24,20 +24,20 @@ public class ItemButton : MonoBehaviour {
 		// In the tutorial, slot taps only count on steps 14, 18 and 34. At any other step the tap
 		// is ignored.
 		if(InputManager.Instance.LevelName.Equals("Tutorial")){
-			int num = InputManager.Instance.TutorialNum;
-			if(num != 14 &&
-			   num != 18 && 
-			   num != 34){
+			int nTutorialNum = InputManager.Instance.TutorialNum;
+			if(nTutorialNum != 14 &&
+			   nTutorialNum != 18 && 
+			   nTutorialNum != 34){
 				return;
 			}
 			
 			// At steps 14 and 18, tapping the weapon slot moves the tutorial on to the next line.
-			if(num == 14 && Type == (int)Equipment.equipType.WEAPON1 ||
-			   num == 18 && Type == (int)Equipment.equipType.WEAPON1){
+			if(nTutorialNum == 14 && Type == (int)Equipment.equipType.WEAPON1 ||
+			   nTutorialNum == 18 && Type == (int)Equipment.equipType.WEAPON1){
 				InputManager.Instance.NextLine();
 			}
 			
-			// This reads TutorialNum again instead of num, because NextLine may have changed it.
+			// This reads TutorialNum again, not the copy above, because NextLine may have changed it.
 			if(InputManager.Instance.TutorialNum == 34){
 				if(Type == (int)Equipment.equipType.WEAPON1){
 					InputManager.Instance.TutArrow.transform.position = new Vector3(28.7F,16.9F,-20.1F);
@@ -70,55 +70,49 @@ public class ItemButton : MonoBehaviour {
 					// checkHack() returning 3 sends 2.
 					bDisplay = currTok.Headpiece.HackItem(-1);
 					if(bCurrPlayer1){
-						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iEquipIndex = iIndex;
+						int iCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						
-						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Helm" + ";" + 
+						ClientManager.Instance.PendingMessage += "HK;" + iCharIndex + ";" + "Helm" + ";" + 
 							(currTok.Headpiece.checkHack() - 1) + "/";
 					}
 				}else if(Type == (int)Equipment.equipType.CHEST){
 					bDisplay = currTok.Chestpiece.HackItem(-1);
 					if(bCurrPlayer1){
-						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iEquipIndex = iIndex;
+						int iCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						
-						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Chest" + ";" + 
+						ClientManager.Instance.PendingMessage += "HK;" + iCharIndex + ";" + "Chest" + ";" + 
 							(currTok.Chestpiece.checkHack() - 1) + "/";
 					}
 				}else if(Type == (int)Equipment.equipType.FEET){
 					bDisplay = currTok.Boots.HackItem(-1);
 					if(bCurrPlayer1){
-						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iEquipIndex = iIndex;
+						int iCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						
-						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Feet" + ";" + 
+						ClientManager.Instance.PendingMessage += "HK;" + iCharIndex + ";" + "Feet" + ";" + 
 							(currTok.Boots.checkHack() - 1) + "/";
 					}
 				}else if(Type == (int)Equipment.equipType.SHIELD){
 					bDisplay = currTok.Shield.HackItem(-1);
 					if(bCurrPlayer1){
-						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iEquipIndex = iIndex;
+						int iCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						
-						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Shield" + ";" + 
+						ClientManager.Instance.PendingMessage += "HK;" + iCharIndex + ";" + "Shield" + ";" + 
 							(currTok.Shield.checkHack() - 1) + "/";
 					}
 				}else if(Type == (int)Equipment.equipType.WEAPON1){
 					bDisplay = currTok.Weapon1.HackItem(-1);
 					if(bCurrPlayer1){
-						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iEquipIndex = iIndex;
+						int iCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						
-						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Weapon1" + ";" + 
+						ClientManager.Instance.PendingMessage += "HK;" + iCharIndex + ";" + "Weapon1" + ";" + 
 							(currTok.Weapon1.checkHack() - 1) + "/";
 					}
 				}else if(Type == (int)Equipment.equipType.WEAPON2){
 					bDisplay = currTok.Weapon2.HackItem(-1);
 					if(bCurrPlayer1){
-						int iIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iEquipIndex = iIndex;
+						int iCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
 						
-						ClientManager.Instance.PendingMessage += "HK;" + iEquipIndex + ";" + "Weapon2" + ";" + 
+						ClientManager.Instance.PendingMessage += "HK;" + iCharIndex + ";" + "Weapon2" + ";" + 
 							(currTok.Weapon2.checkHack() - 1) + "/";
 					}
 				}
@@ -139,15 +133,15 @@ public class ItemButton : MonoBehaviour {
 			//beginning of passing section
 			if(currTok.BaseCard.bPass && currTok.Receiving && TokenManager.Instance.goAbilityToken != null){
 			   	// Receiving step: goAbilityToken is the ally the item comes from. Each message is
-			   	// "PS;srcIndex;destIndex;slotName/".
-			   	Token passeeToken = TokenManager.Instance.goAbilityToken.GetComponent<Token>();
+			   	// "PS;receiverIndex;senderIndex;slotName/".
+			   	Token tokPasser = TokenManager.Instance.goAbilityToken.GetComponent<Token>();
 				
 				if(Type == (int)Equipment.equipType.HELMET){
 					if(bCurrPlayer1){
-						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
+						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iSrcCharIndex + ";" + iDestCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
 							";" + "Helm" + "/";
 					}
 					// The current item in the slot is removed first, so the incoming item does not
@@ -156,67 +150,67 @@ public class ItemButton : MonoBehaviour {
 						currTok.removeEquipment(currTok.Headpiece,(int)Equipment.equipType.HELMET,false);
 					}
 					// Order matters here. The item is copied onto this unit before the passer
-					// drops it, while passeeToken still holds it.
-					currTok.passEquipment(passeeToken.Headpiece,Type);
-					passeeToken.removeEquipment(passeeToken.Headpiece,Type,true);
+					// drops it, while tokPasser still holds it.
+					currTok.passEquipment(tokPasser.Headpiece,Type);
+					tokPasser.removeEquipment(tokPasser.Headpiece,Type,true);
 				}else if(Type == (int)Equipment.equipType.CHEST){
 					if(bCurrPlayer1){
-						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
+						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iSrcCharIndex + ";" + iDestCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
 							";" + "Chest" + "/";
 					}
 					if(currTok.Chestpiece != null){
 						currTok.removeEquipment(currTok.Chestpiece,(int)Equipment.equipType.CHEST,false);
 					}
-					currTok.passEquipment(passeeToken.Chestpiece,Type);
-					passeeToken.removeEquipment(passeeToken.Chestpiece,Type,true);
+					currTok.passEquipment(tokPasser.Chestpiece,Type);
+					tokPasser.removeEquipment(tokPasser.Chestpiece,Type,true);
 				}else if(Type == (int)Equipment.equipType.FEET){
 					if(bCurrPlayer1){
-						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
+						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iSrcCharIndex + ";" + iDestCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
 							";" + "Feet" + "/";
 					}
 					if(currTok.Boots != null){
 						currTok.removeEquipment(currTok.Boots,(int)Equipment.equipType.FEET,false);
 					}
-					currTok.passEquipment(passeeToken.Boots,Type);
-					passeeToken.removeEquipment(passeeToken.Boots,Type,true);
+					currTok.passEquipment(tokPasser.Boots,Type);
+					tokPasser.removeEquipment(tokPasser.Boots,Type,true);
 				}else if(Type == (int)Equipment.equipType.SHIELD){
 					if(bCurrPlayer1){
-						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
+						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iSrcCharIndex + ";" + iDestCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
 							";" + "Shield" + "/";
 					}
 					if(currTok.Shield != null){
 						currTok.removeEquipment(currTok.Shield,(int)Equipment.equipType.SHIELD,false);
 					}
-					currTok.passEquipment(passeeToken.Shield,Type);
-					passeeToken.removeEquipment(passeeToken.Shield,Type,true);
+					currTok.passEquipment(tokPasser.Shield,Type);
+					tokPasser.removeEquipment(tokPasser.Shield,Type,true);
 				}else if(Type == (int)Equipment.equipType.WEAPON1){
 					if(bCurrPlayer1){
-						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
+						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iSrcCharIndex + ";" + iDestCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
 							";" + "Weapon1" + "/";
 					}
 					if(currTok.Weapon1 != null){
 						currTok.removeEquipment(currTok.Weapon1,(int)Equipment.equipType.WEAPON1,false);
 					}
-					currTok.passEquipment(passeeToken.Weapon1,Type);
-					passeeToken.removeEquipment(passeeToken.Weapon1,Type,true);
+					currTok.passEquipment(tokPasser.Weapon1,Type);
+					tokPasser.removeEquipment(tokPasser.Weapon1,Type,true);
 				}else if(Type == (int)Equipment.equipType.WEAPON2){
 					if(bCurrPlayer1){
-						int iSrcCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iDestCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(passeeToken);
+						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iSrcCharIndex + ";" + iDestCharIndex + 
+						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex + 
 							";" + "Weapon2" + "/";
 					}
 					// An off-hand weapon can land in slot 5 or, if this unit can't dual wield, in
@@ -233,13 +227,13 @@ public class ItemButton : MonoBehaviour {
 						}
 					}
 					if(currTok.DualWield){
-						currTok.passEquipment(passeeToken.Weapon2,Type);
+						currTok.passEquipment(tokPasser.Weapon2,Type);
 					}else{
 						// A unit without DualWield takes a passed off-hand weapon as its first
 						// weapon, slot 4.
-						currTok.passEquipment(passeeToken.Weapon2,(int)Equipment.equipType.WEAPON1);
+						currTok.passEquipment(tokPasser.Weapon2,(int)Equipment.equipType.WEAPON1);
 					}
-					passeeToken.removeEquipment(passeeToken.Weapon2,Type,true);
+					tokPasser.removeEquipment(tokPasser.Weapon2,Type,true);
 				}
 				TokenManager.Instance.AbilityStarted(false,false);
 				GridManager.Instance.goGuidePlate.animation.Play("GuidePlateOut");
@@ -262,52 +256,52 @@ public class ItemButton : MonoBehaviour {
 				
 				//displays the unit to pass the item into
 				for(int k=0; k<TokenManager.Instance.PlayerTokens.Count; k++){
-					Token tTemp = (Token)TokenManager.Instance.PlayerTokens[k];
+					Token tokAlly = (Token)TokenManager.Instance.PlayerTokens[k];
 					// Beasts and units on their first turn never receive passed items.
-					if(tTemp.BaseCard.bBeast || tTemp.bFirstTurn){
+					if(tokAlly.BaseCard.bBeast || tokAlly.bFirstTurn){
 						continue;
 					}
 					if(TokenManager.Instance.AdjacentCheck(currTok.Row,currTok.Col,currTok.bAttackAnyDir,
-						tTemp.Row,tTemp.Col,-1)){
+						tokAlly.Row,tokAlly.Col,-1)){
 						bool bEquip = false;
 						
 						if(Type == (int)Equipment.equipType.HELMET){
 							// Advanced armor can only go to advanced units. Adept weapons can only
 							// go to adept units.
 							if(!currTok.Headpiece.EquippedCard.bAdvancedArmor ||
-								(currTok.Headpiece.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
+								(currTok.Headpiece.EquippedCard.bAdvancedArmor && tokAlly.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
 						}else if(Type == (int)Equipment.equipType.CHEST){
 							if(!currTok.Chestpiece.EquippedCard.bAdvancedArmor ||
-								(currTok.Chestpiece.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
+								(currTok.Chestpiece.EquippedCard.bAdvancedArmor && tokAlly.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
 						}else if(Type == (int)Equipment.equipType.FEET){
 							if(!currTok.Boots.EquippedCard.bAdvancedArmor ||
-								(currTok.Boots.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
+								(currTok.Boots.EquippedCard.bAdvancedArmor && tokAlly.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
 						}else if(Type == (int)Equipment.equipType.SHIELD){
 							if(!currTok.Shield.EquippedCard.bAdvancedArmor ||
-								(currTok.Shield.EquippedCard.bAdvancedArmor && tTemp.BaseCard.bAdvanced)){
+								(currTok.Shield.EquippedCard.bAdvancedArmor && tokAlly.BaseCard.bAdvanced)){
 								bEquip = true;
 							}
 						}else if(Type == (int)Equipment.equipType.WEAPON1){
 							if(!currTok.Weapon1.EquippedCard.bAdeptWeapon ||
-								(currTok.Weapon1.EquippedCard.bAdeptWeapon && tTemp.BaseCard.bAdept) ||
-								(currTok.Weapon1.EquippedCard.bFlyingWeapon && tTemp.bCanFly)){
+								(currTok.Weapon1.EquippedCard.bAdeptWeapon && tokAlly.BaseCard.bAdept) ||
+								(currTok.Weapon1.EquippedCard.bFlyingWeapon && tokAlly.bCanFly)){
 								bEquip = true;
 							}
 						}else if(Type == (int)Equipment.equipType.WEAPON2){
 							if(!currTok.Weapon2.EquippedCard.bAdeptWeapon ||
-								(currTok.Weapon2.EquippedCard.bAdeptWeapon && tTemp.BaseCard.bAdept)){
+								(currTok.Weapon2.EquippedCard.bAdeptWeapon && tokAlly.BaseCard.bAdept)){
 								bEquip = true;
 							}
 						}
 						
 						if(bEquip){
-							GridManager.Instance.FlashAllySquare(tTemp.Row,tTemp.Col,false);
+							GridManager.Instance.FlashAllySquare(tokAlly.Row,tokAlly.Col,false);
 						}
 					}
 				}
