@@ -23,11 +23,11 @@ public class AbilityWindow : MonoBehaviour
 		// Bomb Assault is listed whatever AbilityCount is, and always first when present.
 		if (myToken.GB)
 		{
-			GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-			temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-			temp.transform.parent = this.gameObject.transform;
-			temp.GetComponent<AbilitySlot>().updateText("*Bomb Assault*");
-			temp.GetComponent<AbilitySlot>().Window = this;
+			GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+			goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+			goSlot.transform.parent = this.gameObject.transform;
+			goSlot.GetComponent<AbilitySlot>().updateText("*Bomb Assault*");
+			goSlot.GetComponent<AbilitySlot>().Window = this;
 			i++;
 		}
 		// All other abilities appear only when AbilityCount is above zero; the order of the checks
@@ -36,102 +36,102 @@ public class AbilityWindow : MonoBehaviour
 		{
 			if(myToken.Pierce)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Pierce*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Pierce*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if(myToken.Pressure)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Pressure*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Pressure*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if(myToken.FrontFlip)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Front Flip*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Front Flip*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if(myToken.Fortify)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Fortify*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Fortify*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			// These flags come from the token's BaseCard rather than the token itself.
 			if (myToken.BaseCard.bHack)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Hack*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Hack*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if (myToken.BaseCard.bPass)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Pass*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Pass*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if (myToken.BaseCard.bLivenUp)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Liven Up*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Liven Up*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if (myToken.SweepAttack)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Sweep Attack*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Sweep Attack*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if (myToken.Heal)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Heal*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Heal*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if (myToken.BaseCard.bCognition)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Cognition*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Cognition*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 			if (myToken.BaseCard.bKiss)
 			{
-				GameObject temp = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
-				temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y - (4*i), temp.transform.position.z);
-				temp.transform.parent = this.gameObject.transform;
-				temp.GetComponent<AbilitySlot>().updateText("*Kiss*");
-				temp.GetComponent<AbilitySlot>().Window = this;
+				GameObject goSlot = (GameObject) Instantiate (Resources.Load("Prefabs/AbilitySlot"));
+				goSlot.transform.position = new Vector3(goSlot.transform.position.x, goSlot.transform.position.y - (4*i), goSlot.transform.position.z);
+				goSlot.transform.parent = this.gameObject.transform;
+				goSlot.GetComponent<AbilitySlot>().updateText("*Kiss*");
+				goSlot.GetComponent<AbilitySlot>().Window = this;
 				i++;
 			}
 		}
