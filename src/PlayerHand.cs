@@ -121,8 +121,8 @@ public class PlayerHand : MonoBehaviour
                 if (TokenManager.Instance.pPlaceableToken.GetComponent<Token>().Unique)
                 {
                     bool bFoundIt = false;
-                    foreach (Token temp in TokenManager.Instance.PlayerTokens)
-                        if (temp.name.Equals(card1.csName))
+                    foreach (Token tok in TokenManager.Instance.PlayerTokens)
+                        if (tok.name.Equals(card1.csName))
                         {
                             bFoundIt = true;
                             break;
@@ -151,8 +151,8 @@ public class PlayerHand : MonoBehaviour
                         || (card1.sSkillAccuracyBonus > 0) || card1.bRemoveNegativeStatusEffect
                         || card1.bRemoveSkillCardStatusEffect || (card1.dChanceToPickUpCards > 0.0)))
                     {
-                        foreach (Token temp in TokenManager.Instance.PlayerTokens)
-                            GridManager.Instance.FlashAllySquare(temp.Row, temp.Col, false);
+                        foreach (Token tok in TokenManager.Instance.PlayerTokens)
+                            GridManager.Instance.FlashAllySquare(tok.Row, tok.Col, false);
                     }
                     // Flash Enemies
                     if (((card1.bTranslateSlideUnitOffPlayerPath) || (card1.sMovementDown > 0)
@@ -160,8 +160,8 @@ public class PlayerHand : MonoBehaviour
                         || (card1.sReduceAttack > 0) || card1.bCognition || (card1.csName.Equals("C-Clamp"))
                         || (card1.dChanceToPickUpCards > 0.0)))
                     {
-                        foreach (Token temp in TokenManager.Instance.EnemyTokens)
-                            GridManager.Instance.FlashEnemySquare(temp.Row, temp.Col);
+                        foreach (Token tok in TokenManager.Instance.EnemyTokens)
+                            GridManager.Instance.FlashEnemySquare(tok.Row, tok.Col);
                     }
                 }
             }
@@ -208,11 +208,11 @@ public class PlayerHand : MonoBehaviour
                 card = GameObject.Find("Card" + i);
                 if (card)
                 {
-                    HandCard temp = card.GetComponentInChildren<HandCard>();
+                    HandCard handCard = card.GetComponentInChildren<HandCard>();
 
-                    temp.Index = nCardSlot;
+                    handCard.Index = nCardSlot;
 
-                    temp.Init((CardCreator.Card)arrHand[nCardSlot], false);
+                    handCard.Init((CardCreator.Card)arrHand[nCardSlot], false);
 
                     // Cards are spaced 6 units apart from x = 1, so slot 2 sits at x = 13.
                     card.transform.position = new Vector3(1f + (nCardSlot * 6f), card.transform.position.y, card.transform.position.z);
