@@ -212,7 +212,7 @@ public class HandCard : MonoBehaviour
             else if (card.csRarity.Equals("UnCommon"))
             {
                 // Bronze shade, 171/98/33 out of 255.
-                RarityCog.color = new Color((float)(171f / 255), (float)(98f / 255), (float)(33f / 255));
+                RarityCog.color = new Color(171f / 255, 98f / 255, 33f / 255);
             }
             else if (card.csRarity.Equals("Rare"))
             {
@@ -575,7 +575,7 @@ public class HandCard : MonoBehaviour
         }
         else if (card.csRarity.Equals("UnCommon"))
         {
-            RarityCogLevel.color = new Color((float)(171f / 255), (float)(98f / 255), (float)(33f / 255));
+            RarityCogLevel.color = new Color(171f / 255, 98f / 255, 33f / 255);
         }
         else if (card.csRarity.Equals("Rare"))
         {
@@ -601,27 +601,27 @@ public class HandCard : MonoBehaviour
         {
             // While a card is already selected, tutorial card clicks are ignored.
             if (DeckManager.Instance.SelectedHandCard1 != null) return;
-            int num = InputManager.Instance.TutorialNum;
-            if (num != 2 && num != 6 && num != 8 && num != 11 && num != 27 && num != 33)
+            int nTutorialNum = InputManager.Instance.TutorialNum;
+            if (nTutorialNum != 2 && nTutorialNum != 6 && nTutorialNum != 8 && nTutorialNum != 11 && nTutorialNum != 27 && nTutorialNum != 33)
                 return; //if it's not a card-selection tutorial step, return
             // && binds tighter than ||, so each pair reads as "step N and the wrong Index"; steps
             // 6, 8 and 33 rely on the arrow move instead of NextLine here.
-            if (num == 2 && Index != 0 || num == 6 && Index != 1 || num == 8 && Index != 0 ||
-                num == 11 && Index != 0 || num == 27 && Index != 2)
+            if (nTutorialNum == 2 && Index != 0 || nTutorialNum == 6 && Index != 1 || nTutorialNum == 8 && Index != 0 ||
+                nTutorialNum == 11 && Index != 0 || nTutorialNum == 27 && Index != 2)
                 return; //if they don't click on the right card the do nothing
-            if (num == 6 || num == 8)
+            if (nTutorialNum == 6 || nTutorialNum == 8)
             {
                 InputManager.Instance.TutArrow.transform.position = new Vector3(18.32f, 23.7f, -20.1f);
                 InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity;
                 InputManager.Instance.TutArrow.transform.Rotate(0f, 0f, 180f);
             }
-            else if (num == 33)
+            else if (nTutorialNum == 33)
             {
                 InputManager.Instance.TutArrow.transform.position = new Vector3(21.7f, 16.9f, -20.1f);
                 InputManager.Instance.TutArrow.transform.rotation = Quaternion.identity;
                 InputManager.Instance.TutArrow.transform.Rotate(0f, 0f, 270f);
             }
-            if (num != 6 && num != 8 && num != 33)
+            if (nTutorialNum != 6 && nTutorialNum != 8 && nTutorialNum != 33)
                 InputManager.Instance.NextLine(); //if they do, then move me along
         }
 
