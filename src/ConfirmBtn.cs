@@ -335,32 +335,32 @@ public class ConfirmBtn : MonoBehaviour
         // button it points at.
         if (InputManager.Instance.LevelName.Equals("Tutorial"))
         {
-            int i = InputManager.Instance.TutorialNum;
+            int nTutorialNum = InputManager.Instance.TutorialNum;
 
-            if (i != 13 && i != 10 && i != 16 && i != 22 && i != 25
-                && i != 26 && i != 30 && i != 32 && i != 34 && i != 36)
+            if (nTutorialNum != 13 && nTutorialNum != 10 && nTutorialNum != 16 && nTutorialNum != 22 && nTutorialNum != 25
+                && nTutorialNum != 26 && nTutorialNum != 30 && nTutorialNum != 32 && nTutorialNum != 34 && nTutorialNum != 36)
             {
                 return;
             }
 
-            if (((i == 10) || (i == 26)) && nType != (int)confirmTypes.ENDTURN)
+            if (((nTutorialNum == 10) || (nTutorialNum == 26)) && nType != (int)confirmTypes.ENDTURN)
             {
                 return;
             }
 
-            if (((i == 13) || (i == 16) || (i == 34)) && nType != (int)confirmTypes.ABILITY)
+            if (((nTutorialNum == 13) || (nTutorialNum == 16) || (nTutorialNum == 34)) && nType != (int)confirmTypes.ABILITY)
             {
                 return;
             }
 
-            if (((i == 22) || (i == 25) || (i == 30) || (i == 36)) && nType != (int)confirmTypes.ATTACK)
+            if (((nTutorialNum == 22) || (nTutorialNum == 25) || (nTutorialNum == 30) || (nTutorialNum == 36)) && nType != (int)confirmTypes.ATTACK)
             {
                 return;
             }
 
             // Step 26 clears the pressed flag once (nCnt stays 1 after that), so the end turn
             // guard further down lets the first press through.
-            if (i == 26 && nCnt == 0)
+            if (nTutorialNum == 26 && nCnt == 0)
             {
                 bDepressed = false;
                 nCnt = 1;
@@ -430,11 +430,11 @@ public class ConfirmBtn : MonoBehaviour
                             
                             if (InputManager.Instance.bPVP == true && GridManager.Instance.bPlayer1IsCurrent == true)
                             {
-                                int nCound = TokenManager.Instance.PlayerTokens.IndexOf(tCurr);
+                                int nTokenIndex = TokenManager.Instance.PlayerTokens.IndexOf(tCurr);
                                 // The PVP message for defend is "D;" plus the token's index in
                                 // PlayerTokens and a trailing "/", appended to the pending
                                 // message.
-                                string csMessage = ("D" + ";" + nCound + "/");
+                                string csMessage = ("D" + ";" + nTokenIndex + "/");
 
                                 ClientManager.Instance.PendingMessage += csMessage;
                             }
