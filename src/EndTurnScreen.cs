@@ -87,14 +87,14 @@ public class EndTurnScreen : MonoBehaviour
 			if ((!PlayerManager.Instance.HardDifficulty && !PlayerManager.Instance.LevelDefeated[InputManager.Instance.LevelNum]) || (PlayerManager.Instance.HardDifficulty && !PlayerManager.Instance.LevelDefeatedHard[InputManager.Instance.LevelNum]))
 			{
 				CardCreator.Card oRCard = LibraryManager.Instance.RetrieveCard(PlayerManager.Instance.GetCurrentLevel(PlayerManager.Instance.HardDifficulty, InputManager.Instance.LevelName).RewardID, 0);
-				LibraryCard retrieveLibCard = LibraryManager.Instance.RetrieveLibCard((int)oRCard.sCardNumber, 0);
-				if (retrieveLibCard == null)
+				LibraryCard lCard = LibraryManager.Instance.RetrieveLibCard((int)oRCard.sCardNumber, 0);
+				if (lCard == null)
 				{
 					PlayerManager.Instance.arLib.Add(new LibraryCard(oRCard, 1));
 				}
 				else
 				{
-					retrieveLibCard.Copies++;
+					lCard.Copies++;
 				}
 				GameObject cardScreen = null;
 				if (oRCard.csType.Equals("Character"))
@@ -222,19 +222,15 @@ public class EndTurnScreen : MonoBehaviour
 			}
 			if (dM < 10.0)
 			{
-				tk2dTextMesh timeText = CompletionTime;
-				timeText.text = timeText.text + "0" + dM + ":";
+				CompletionTime.text += "0" + dM + ":";
 			}
 			else
 			{
-				tk2dTextMesh timeText = CompletionTime;
-				timeText.text = timeText.text + dM + ":";
+				CompletionTime.text += dM + ":";
 			}
 			if (dS < 10.0)
 			{
-				tk2dTextMesh timeText = CompletionTime;
-				string text = timeText.text;
-				timeText.text = text + "0" + dS;
+				CompletionTime.text += "0" + dS;
 			}
 			else
 			{
