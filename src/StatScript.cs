@@ -628,7 +628,7 @@ public class StatScript : MonoBehaviour
 
 			// Ability index 1 shows the Fervor icon and index 0 shows Fortify. The order here puts
 			// Fervor before Fortify.
-			if (token.IsAbilityActive(1)) {
+			if (token.IsAbilityActive((int)Ability.enAbility.FERVOR)) {
 				if(ICN1.gameObject.activeSelf){
 					if(ICN2.gameObject.activeSelf){
 						if(ICN3.gameObject.activeSelf){
@@ -658,7 +658,7 @@ public class StatScript : MonoBehaviour
 				}
 			}
 
-			if (token.IsAbilityActive(0)) {
+			if (token.IsAbilityActive((int)Ability.enAbility.FORTIFY)) {
 				if(ICN1.gameObject.activeSelf){
 					if(ICN2.gameObject.activeSelf){
 						if(ICN3.gameObject.activeSelf){
