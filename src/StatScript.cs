@@ -626,7 +626,7 @@ public class StatScript : MonoBehaviour
 				}
 			}
 
-			// Ability index 1 shows the Fervor icon and index 0 shows Fortify. The order here puts
+			// Active Fervor and Fortify abilities each show their icon. The order here puts
 			// Fervor before Fortify.
 			if (token.IsAbilityActive((int)Ability.enAbility.FERVOR)) {
 				if(ICN1.gameObject.activeSelf){
