@@ -87,14 +87,14 @@ public class EndTurnScreen : MonoBehaviour
 			if ((!PlayerManager.Instance.HardDifficulty && !PlayerManager.Instance.LevelDefeated[InputManager.Instance.LevelNum]) || (PlayerManager.Instance.HardDifficulty && !PlayerManager.Instance.LevelDefeatedHard[InputManager.Instance.LevelNum]))
 			{
 				CardCreator.Card oRCard = LibraryManager.Instance.RetrieveCard(PlayerManager.Instance.GetCurrentLevel(PlayerManager.Instance.HardDifficulty, InputManager.Instance.LevelName).RewardID, 0);
-				LibraryCard lCard = LibraryManager.Instance.RetrieveLibCard((int)oRCard.sCardNumber, 0);
-				if (lCard == null)
+				LibraryCard libCard = LibraryManager.Instance.RetrieveLibCard((int)oRCard.sCardNumber, 0);
+				if (libCard == null)
 				{
 					PlayerManager.Instance.arLib.Add(new LibraryCard(oRCard, 1));
 				}
 				else
 				{
-					lCard.Copies++;
+					libCard.Copies++;
 				}
 				GameObject cardScreen = null;
 				if (oRCard.csType.Equals("Character"))

@@ -138,10 +138,10 @@ public class ItemButton : MonoBehaviour {
 				
 				if(Type == (int)Equipment.equipType.HELMET){
 					if(bCurrPlayer1){
-						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
+						int iReceiverIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenderIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iReceiverIndex + ";" + iSenderIndex +
 							";" + "Helm" + "/";
 					}
 					// The current item in the slot is removed first, so the incoming item does not
@@ -155,10 +155,10 @@ public class ItemButton : MonoBehaviour {
 					tokPasser.removeEquipment(tokPasser.Headpiece,Type,true);
 				}else if(Type == (int)Equipment.equipType.CHEST){
 					if(bCurrPlayer1){
-						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
+						int iReceiverIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenderIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iReceiverIndex + ";" + iSenderIndex +
 							";" + "Chest" + "/";
 					}
 					if(currTok.Chestpiece != null){
@@ -168,10 +168,10 @@ public class ItemButton : MonoBehaviour {
 					tokPasser.removeEquipment(tokPasser.Chestpiece,Type,true);
 				}else if(Type == (int)Equipment.equipType.FEET){
 					if(bCurrPlayer1){
-						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
+						int iReceiverIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenderIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iReceiverIndex + ";" + iSenderIndex +
 							";" + "Feet" + "/";
 					}
 					if(currTok.Boots != null){
@@ -181,10 +181,10 @@ public class ItemButton : MonoBehaviour {
 					tokPasser.removeEquipment(tokPasser.Boots,Type,true);
 				}else if(Type == (int)Equipment.equipType.SHIELD){
 					if(bCurrPlayer1){
-						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
+						int iReceiverIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenderIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iReceiverIndex + ";" + iSenderIndex +
 							";" + "Shield" + "/";
 					}
 					if(currTok.Shield != null){
@@ -194,10 +194,10 @@ public class ItemButton : MonoBehaviour {
 					tokPasser.removeEquipment(tokPasser.Shield,Type,true);
 				}else if(Type == (int)Equipment.equipType.WEAPON1){
 					if(bCurrPlayer1){
-						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
+						int iReceiverIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenderIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex +
+						ClientManager.Instance.PendingMessage += "PS;" + iReceiverIndex + ";" + iSenderIndex +
 							";" + "Weapon1" + "/";
 					}
 					if(currTok.Weapon1 != null){
@@ -207,10 +207,10 @@ public class ItemButton : MonoBehaviour {
 					tokPasser.removeEquipment(tokPasser.Weapon1,Type,true);
 				}else if(Type == (int)Equipment.equipType.WEAPON2){
 					if(bCurrPlayer1){
-						int iRecCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
-						int iSenCharIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
+						int iReceiverIndex = TokenManager.Instance.PlayerTokens.IndexOf(currTok);
+						int iSenderIndex = TokenManager.Instance.PlayerTokens.IndexOf(tokPasser);
 						
-						ClientManager.Instance.PendingMessage += "PS;" + iRecCharIndex + ";" + iSenCharIndex + 
+						ClientManager.Instance.PendingMessage += "PS;" + iReceiverIndex + ";" + iSenderIndex + 
 							";" + "Weapon2" + "/";
 					}
 					// An off-hand weapon can land in slot 5 or, if this unit can't dual wield, in
