@@ -248,13 +248,13 @@ public class StartButton : MonoBehaviour
             GameObject fakeBG = GameObject.Find("WoodBGFake");
             // Unity objects convert to false when missing or destroyed, so this check also covers
             // a Find that found nothing.
-            if ((bool)fakeBG) 
+            if (fakeBG) 
             {
                 Destroy(fakeBG);
             }
 
             GameObject CommSelect = GameObject.Find("Comm Select(Clone)");
-            if ((bool)CommSelect)
+            if (CommSelect)
             {
                 CommSelect.GetComponent<DeckCommWindow>().StatSheet.transform.parent.animation.Play("StatSlideOut");
             }
