@@ -154,7 +154,7 @@ public class LibraryManager : MonoBehaviour {
 					{
 						// Each pair of list positions yy forms one (card number, mutation) key.
 						// Both lists must always be appended together, or the indices drift apart.
-						if( (short) uniqueIDs[yy] == (short) card.sCardNumber && (short) uniqueMuts[yy] == (short) card.sMutationNumber ) 
+						if( (short) uniqueIDs[yy] == card.sCardNumber && (short) uniqueMuts[yy] == card.sMutationNumber ) 
 						{
 							bContinue = true;
 							break;
@@ -168,8 +168,8 @@ public class LibraryManager : MonoBehaviour {
 					// off, no branch runs and the list stays empty.
 					if( ShowChars && ShowEquip && ShowSkill ) 
 					{	
-						uniqueIDs.Add( (short) card.sCardNumber );
-						uniqueMuts.Add( (short) card.sMutationNumber );
+						uniqueIDs.Add( card.sCardNumber );
+						uniqueMuts.Add( card.sMutationNumber );
 						// The scroll length grows by one row height (2.55) for each card already
 						// placed. For the third card (iCounter 2) it is 8.481673 + 5.1, about
 						// 13.58.
@@ -188,8 +188,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Character") ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -203,8 +203,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Equipment") ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -218,8 +218,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Skill") ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -233,8 +233,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Character") || card.csType.Equals("Skill" ) ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -248,8 +248,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Equipment") || card.csType.Equals("Skill" ) ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -263,8 +263,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Character") || card.csType.Equals("Equipment" ) ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -1184,7 +1184,7 @@ public class LibraryManager : MonoBehaviour {
 			bool bContinue = false;
 			for( int yy = 0; yy < uniqueIDs.Count; yy++ )
 			{
-				if( (short) uniqueIDs[yy] == (short) card.sCardNumber && (short) uniqueMuts[yy] == (short) card.sMutationNumber ) 
+				if( (short) uniqueIDs[yy] == card.sCardNumber && (short) uniqueMuts[yy] == card.sMutationNumber ) 
 				{
 					bContinue = true;
 					break;
@@ -1197,8 +1197,8 @@ public class LibraryManager : MonoBehaviour {
 			// mutation pair appears once, even when the deck holds several copies.
 			if( card.csType.Equals("Character") && !card.bFlying )
 			{
-				uniqueIDs.Add( (short) card.sCardNumber );
-				uniqueMuts.Add( (short) card.sMutationNumber );
+				uniqueIDs.Add( card.sCardNumber );
+				uniqueMuts.Add( card.sMutationNumber );
 				GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCardComm"));
 				inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), true );
 				// The slot holds a zero-based card index derived from the card number, unlike the
