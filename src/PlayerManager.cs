@@ -303,12 +303,12 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
 				// Each deck list gets one reference to the base card per stored copy. For example,
 				// D1Copies = 3 adds the same card three times to deck 1.
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -363,10 +363,10 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -418,10 +418,10 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -477,10 +477,10 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
