@@ -543,13 +543,12 @@ public class PlayerManager : MonoBehaviour
 		TextAsset txtAsset = Resources.Load( szFilePath ) as TextAsset;
 		Stream s = new MemoryStream(	txtAsset.bytes );
 		BinaryReader br = new BinaryReader( s );
-		string temp;
+		string szEntry;
 		//Read extra characters
-		temp = br.ReadString();
-		temp = br.ReadString();
+		szEntry = br.ReadString();
+		szEntry = br.ReadString();
 		    
-		short libSize = 0;
-		libSize = br.ReadInt16();
+		short libSize = br.ReadInt16();
 		    
 		for ( int i = 0; i < libSize; i++ )
 		{
@@ -564,8 +563,8 @@ public class PlayerManager : MonoBehaviour
 			// third part marks the commander. If several entries are marked, the last one wins.
 			for ( int j = 0; j < 20; j++ )
 			{
-				temp = br.ReadString();
-				string[] szCard = temp.Split('-');
+				szEntry = br.ReadString();
+				string[] szCard = szEntry.Split('-');
 				deck.MainIndices[j] = Convert.ToInt32( szCard[0] );
 				deck.MutIndices[j] = Convert.ToInt32( szCard[1] );
 				if ( szCard[2].Contains( "$" ) )
