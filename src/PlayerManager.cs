@@ -747,7 +747,6 @@ public class PlayerManager : MonoBehaviour
 
 		foreach ( short s in Lib )
 		{
-			int Index = 0;
 			foreach ( LibraryCard c in List )
 			{
 				if ( c.ID == s && !IDorder.Contains( c ) )
@@ -755,7 +754,6 @@ public class PlayerManager : MonoBehaviour
 					IDorder.Add( c );
 					break;
 				}
-				Index++;
 			}
 		}
 
