@@ -119,38 +119,38 @@ public class BackBtn : MonoBehaviour {
 							}
 							if(!bFound)
 							{
-								GameState temp = new GameState();
-								temp.Name = InputManager.Instance.CurrMatch.Name;
-								temp.PTokens = (ArrayList) TokenManager.Instance.PlayerTokens.Clone();
-								temp.ETokens = (ArrayList) TokenManager.Instance.EnemyTokens.Clone();
+								GameState newGame = new GameState();
+								newGame.Name = InputManager.Instance.CurrMatch.Name;
+								newGame.PTokens = (ArrayList) TokenManager.Instance.PlayerTokens.Clone();
+								newGame.ETokens = (ArrayList) TokenManager.Instance.EnemyTokens.Clone();
 								
 								int handcount = DeckManager.Instance.getHand(1).getHandTotal();
 								
 								for(int i=0; i<handcount; i++)
 								{
-									temp.Hand.Add(DeckManager.Instance.getHand(1).getCard(i));
+									newGame.Hand.Add(DeckManager.Instance.getHand(1).getCard(i));
 								}
 								
-								temp.Deck = (ArrayList) DeckManager.Instance.arrCards1.Clone();
+								newGame.Deck = (ArrayList) DeckManager.Instance.arrCards1.Clone();
 								
 								// Indices is sized from the deck count, but the loop below always
 								// copies 19 entries.
-								temp.Indices = new int[DeckManager.Instance.arrCards1.Count];
+								newGame.Indices = new int[DeckManager.Instance.arrCards1.Count];
 								
 								for(int j=0; j<19; j++)
 								{
-									temp.Indices[j] = DeckManager.Instance.indices1[j];
+									newGame.Indices[j] = DeckManager.Instance.indices1[j];
 								}
 								
-								temp.Totalcards = DeckManager.Instance.ReturnCardNum();
-								temp.Discard1 = (ArrayList) DeckManager.Instance.arrDiscard1.Clone();
-								temp.Discard2 = (ArrayList) DeckManager.Instance.arrDiscard2.Clone();
-								temp.Type = InputManager.Instance.GameType;
-								temp.Grid = InputManager.Instance.GridType;
-								temp.Turn = GridManager.Instance.TurnNum;
-								temp.TimeStarted = PlayerManager.Instance.StartTime;
+								newGame.Totalcards = DeckManager.Instance.ReturnCardNum();
+								newGame.Discard1 = (ArrayList) DeckManager.Instance.arrDiscard1.Clone();
+								newGame.Discard2 = (ArrayList) DeckManager.Instance.arrDiscard2.Clone();
+								newGame.Type = InputManager.Instance.GameType;
+								newGame.Grid = InputManager.Instance.GridType;
+								newGame.Turn = GridManager.Instance.TurnNum;
+								newGame.TimeStarted = PlayerManager.Instance.StartTime;
 								
-								PlayerManager.Instance.arGames.Add(temp);
+								PlayerManager.Instance.arGames.Add(newGame);
 							}
 						}
 					}
@@ -189,36 +189,36 @@ public class BackBtn : MonoBehaviour {
 						}
 						if(!bFound)
 						{
-							GameState temp = new GameState();
-							temp.Name = InputManager.Instance.CurrMatch.Name;
-							temp.PTokens = (ArrayList) TokenManager.Instance.PlayerTokens.Clone();
-							temp.ETokens = (ArrayList) TokenManager.Instance.EnemyTokens.Clone();
+							GameState newGame = new GameState();
+							newGame.Name = InputManager.Instance.CurrMatch.Name;
+							newGame.PTokens = (ArrayList) TokenManager.Instance.PlayerTokens.Clone();
+							newGame.ETokens = (ArrayList) TokenManager.Instance.EnemyTokens.Clone();
 							
 							int handcount = DeckManager.Instance.getHand(1).getHandTotal();
 							
 							for(int i=0; i<handcount; i++)
 							{
-								temp.Hand.Add(DeckManager.Instance.getHand(1).getCard(i));
+								newGame.Hand.Add(DeckManager.Instance.getHand(1).getCard(i));
 							}
 							
-							temp.Deck = (ArrayList) DeckManager.Instance.arrCards1.Clone();
+							newGame.Deck = (ArrayList) DeckManager.Instance.arrCards1.Clone();
 							
-							temp.Indices = new int[DeckManager.Instance.arrCards1.Count];
+							newGame.Indices = new int[DeckManager.Instance.arrCards1.Count];
 							
 							for(int j=0; j<19; j++)
 							{
-								temp.Indices[j] = DeckManager.Instance.indices1[j];
+								newGame.Indices[j] = DeckManager.Instance.indices1[j];
 							}
 							
-							temp.Totalcards = DeckManager.Instance.ReturnCardNum();
-							temp.Discard1 = (ArrayList) DeckManager.Instance.arrDiscard1.Clone();
-							temp.Discard2 = (ArrayList) DeckManager.Instance.arrDiscard2.Clone();
-							temp.Type = InputManager.Instance.GameType;
-							temp.Grid = InputManager.Instance.GridType;
-							temp.Turn = GridManager.Instance.TurnNum;
-							temp.TimeStarted = PlayerManager.Instance.StartTime;
+							newGame.Totalcards = DeckManager.Instance.ReturnCardNum();
+							newGame.Discard1 = (ArrayList) DeckManager.Instance.arrDiscard1.Clone();
+							newGame.Discard2 = (ArrayList) DeckManager.Instance.arrDiscard2.Clone();
+							newGame.Type = InputManager.Instance.GameType;
+							newGame.Grid = InputManager.Instance.GridType;
+							newGame.Turn = GridManager.Instance.TurnNum;
+							newGame.TimeStarted = PlayerManager.Instance.StartTime;
 							
-							PlayerManager.Instance.arGames.Add(temp);
+							PlayerManager.Instance.arGames.Add(newGame);
 						}
 					}
 				}
