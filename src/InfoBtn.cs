@@ -121,13 +121,13 @@ public class InfoBtn : MonoBehaviour {
             go.GetComponent<HandCard>().Init(card, false);
             go.name = "InfoCard Base";
 
-            GameObject go2 = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
-            go2.layer = 8;
+            GameObject goFade = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
+            goFade.layer = 8;
             // CardType -1 makes a click on the fade destroy its parent, which is the enlarged
             // card, closing the view.
-            go2.GetComponent<InfoCard>().CardType = -1;
+            goFade.GetComponent<InfoCard>().CardType = -1;
             // Parenting the fade to the card means destroying the card removes the fade too.
-            go2.transform.parent = go.transform;
+            goFade.transform.parent = go.transform;
         }
     }
 
@@ -157,7 +157,7 @@ public class InfoBtn : MonoBehaviour {
         
         if(card != null)
         {
-            GameObject go2 = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
+            GameObject goFade = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
 
 
            
@@ -181,7 +181,7 @@ public class InfoBtn : MonoBehaviour {
         }
         else if (TokenManager.Instance.goCurrToken || TokenManager.Instance.goTargetToken)
         {
-            GameObject go2 = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
+            GameObject goFade = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
             Token token = null;
             // The target token takes precedence over the current token.
             if (TokenManager.Instance.goTargetToken)
@@ -439,21 +439,20 @@ public class InfoBtn : MonoBehaviour {
 	static void createItemCard(GameObject baseCard, CardCreator.Card EquippedCard, int nCntr, int Type)
 	{
 		 
-		 GameObject tempEquipCard= null;
-		 tempEquipCard= Instantiate(Resources.Load("Prefabs/DE_CardE")) as GameObject;
+		 GameObject goEquipCard= Instantiate(Resources.Load("Prefabs/DE_CardE")) as GameObject;
 									// Each later card sits 2 higher and 1 further along z than the
 									// one before; nCntr 2 gives y = 19.7 and z = base + 2.
-									tempEquipCard.transform.position = new Vector3(40f,15.7f+(2.0f*nCntr),baseCard.transform.position.z + (1.0f*nCntr));
-									tempEquipCard.transform.localScale = new Vector3(1.05f,1.05f,1.0f);	
-									tempEquipCard.GetComponent<HandCard>().Init(EquippedCard, false);
-									tempEquipCard.name = "InfoCard";
+									goEquipCard.transform.position = new Vector3(40f,15.7f+(2.0f*nCntr),baseCard.transform.position.z + (1.0f*nCntr));
+									goEquipCard.transform.localScale = new Vector3(1.05f,1.05f,1.0f);	
+									goEquipCard.GetComponent<HandCard>().Init(EquippedCard, false);
+									goEquipCard.name = "InfoCard";
 									// With DestroyCard false, a click on this card moves its slot
 									// to the front instead of closing the view.
-									tempEquipCard.GetComponent<InfoCard>().DestroyCard = false;
-									tempEquipCard.GetComponent<InfoCard>().CardType = Type;
+									goEquipCard.GetComponent<InfoCard>().DestroyCard = false;
+									goEquipCard.GetComponent<InfoCard>().CardType = Type;
 									// Takes the HandCard component off after Init so the card is
 									// only for display.
-									Destroy(tempEquipCard.GetComponentInChildren<HandCard>());
+									Destroy(goEquipCard.GetComponentInChildren<HandCard>());
 		
 	}
 	
