@@ -157,7 +157,7 @@ public class InfoBtn : MonoBehaviour {
         
         if(card != null)
         {
-            GameObject goFade = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
+            Instantiate(Resources.Load("Prefabs/Card Info Fade"));
 
 
            
@@ -181,7 +181,7 @@ public class InfoBtn : MonoBehaviour {
         }
         else if (TokenManager.Instance.goCurrToken || TokenManager.Instance.goTargetToken)
         {
-            GameObject goFade = Instantiate(Resources.Load("Prefabs/Card Info Fade")) as GameObject;
+            Instantiate(Resources.Load("Prefabs/Card Info Fade"));
             Token token = null;
             // The target token takes precedence over the current token.
             if (TokenManager.Instance.goTargetToken)
