@@ -64,13 +64,10 @@ public class CardLevelBtn : MonoBehaviour
     {
         if (Card != null)
         {
-            LibraryCard libCard;
-
             foreach (LibraryCard card in PlayerManager.Instance.arLib)
             {
                 if (card.BaseCard.Equals(Card))
                 {
-                    libCard = card;
                     card.Copies++;
 
                     // The selected deck is saved because each re-add below works on whatever deck
@@ -79,22 +76,22 @@ public class CardLevelBtn : MonoBehaviour
                     if (bDeck1)
                     {
                         PlayerManager.Instance.CurrentDeckNum = 1;
-                        libCard.AddORRemoveCurrDeck(true);
+                        card.AddORRemoveCurrDeck(true);
                     }
                     if (bDeck2)
                     {
                         PlayerManager.Instance.CurrentDeckNum = 2;
-                        libCard.AddORRemoveCurrDeck(true);
+                        card.AddORRemoveCurrDeck(true);
                     }
                     if (bDeck3)
                     {
                         PlayerManager.Instance.CurrentDeckNum = 3;
-                        libCard.AddORRemoveCurrDeck(true);
+                        card.AddORRemoveCurrDeck(true);
                     }
                     if (bDeck4)
                     {
                         PlayerManager.Instance.CurrentDeckNum = 4;
-                        libCard.AddORRemoveCurrDeck(true);
+                        card.AddORRemoveCurrDeck(true);
                     }
                     PlayerManager.Instance.CurrentDeckNum = currDeckBackup;
 
@@ -178,14 +175,10 @@ public class CardLevelBtn : MonoBehaviour
             // goCard == null keeps this from running every frame once the card is shown.
             if (Window.transform.position.x == -50 && Card != null && goCard == null)
             {
-                LibraryCard libCard;
-
                 foreach (LibraryCard card in PlayerManager.Instance.arLib)
                 {
                     if (card.BaseCard.Equals(Card))
                     {
-                        libCard = card;
-
                         //Temporarily holds the deck numbers so we remember if the user is leveling already deck added cards
                         if (!bLeveled)
                         {
@@ -196,22 +189,22 @@ public class CardLevelBtn : MonoBehaviour
 
                             int count = 1;
                             PlayerManager.Instance.CurrentDeckNum = 1;
-                            count = libCard.AddORRemoveCurrDeck(false);
+                            count = card.AddORRemoveCurrDeck(false);
                             if (count == 0)
                                 bDeck1 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = 2;
-                            count = libCard.AddORRemoveCurrDeck(false);
+                            count = card.AddORRemoveCurrDeck(false);
                             if (count == 0)
                                 bDeck2 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = 3;
-                            count = libCard.AddORRemoveCurrDeck(false);
+                            count = card.AddORRemoveCurrDeck(false);
                             if (count == 0)
                                 bDeck3 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = 4;
-                            count = libCard.AddORRemoveCurrDeck(false);
+                            count = card.AddORRemoveCurrDeck(false);
                             if (count == 0)
                                 bDeck4 = true;
 
