@@ -187,25 +187,25 @@ public class CardLevelBtn : MonoBehaviour
                             // 4.
                             int currDeck = PlayerManager.Instance.CurrentDeckNum;
 
-                            int count = 1;
+                            int nResult = 1;
                             PlayerManager.Instance.CurrentDeckNum = 1;
-                            count = card.AddORRemoveCurrDeck(false);
-                            if (count == 0)
+                            nResult = card.AddORRemoveCurrDeck(false);
+                            if (nResult == 0)
                                 bDeck1 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = 2;
-                            count = card.AddORRemoveCurrDeck(false);
-                            if (count == 0)
+                            nResult = card.AddORRemoveCurrDeck(false);
+                            if (nResult == 0)
                                 bDeck2 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = 3;
-                            count = card.AddORRemoveCurrDeck(false);
-                            if (count == 0)
+                            nResult = card.AddORRemoveCurrDeck(false);
+                            if (nResult == 0)
                                 bDeck3 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = 4;
-                            count = card.AddORRemoveCurrDeck(false);
-                            if (count == 0)
+                            nResult = card.AddORRemoveCurrDeck(false);
+                            if (nResult == 0)
                                 bDeck4 = true;
 
                             PlayerManager.Instance.CurrentDeckNum = currDeck;
