@@ -143,15 +143,15 @@ public class LibraryCard : IComparer {
 		}
 		return 0;
 	}
-	public void SetDCopies(int num){
+	public void SetDCopies(int nCopies){
 		if(PlayerManager.Instance.CurrentDeckNum == 1){
-			D1Copies = num;
+			D1Copies = nCopies;
 		}else if(PlayerManager.Instance.CurrentDeckNum == 2){
-			D2Copies = num;
+			D2Copies = nCopies;
 		}else if(PlayerManager.Instance.CurrentDeckNum == 3){
-			D3Copies = num;
+			D3Copies = nCopies;
 		}else if(PlayerManager.Instance.CurrentDeckNum == 4){
-			D4Copies = num;
+			D4Copies = nCopies;
 		}
 	}
 }
