@@ -123,9 +123,9 @@ public class CardSlotButton : MonoBehaviour
 		NumInLib.Commit();
 	}
 	
-	public void updateSlot(int num)
+	public void updateSlot(int nSlot)
 	{
-		Slot = num;
+		Slot = nSlot;
 		
 		// Both buttons carry this card's ID and mutation; updateText must run first or they get
 		// zero.
@@ -155,9 +155,7 @@ public class CardSlotButton : MonoBehaviour
 
 		AudioSource.PlayClipAtPoint(Resources.Load("Audio/Sound Effects/Click3") as AudioClip, Vector3.one, PlayerManager.Instance.SFXVolume / 10f);
 
-		GameObject commObj = null;
-
-		commObj = GameObject.Find("Comm Select(Clone)");
+		GameObject commObj = GameObject.Find("Comm Select(Clone)");
 
 		if(commObj)
 		{
