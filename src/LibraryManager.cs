@@ -581,10 +581,9 @@ public class LibraryManager : MonoBehaviour {
 		Stream mStream = new MemoryStream( txtAsset.bytes );
 		BinaryReader mReader = new BinaryReader( mStream );
 		
-		short tc = 0;
-		tc = mReader.ReadInt16();
+		short sCardCount = mReader.ReadInt16();
 		
-		for (int xx = 0; xx < tc; xx++) 
+		for (int xx = 0; xx < sCardCount; xx++) 
 		{	
 			CardCreator.Card card = new CardCreator.Card();
 			
