@@ -653,16 +653,16 @@ public class LibraryManager : MonoBehaviour {
 				// FlavorText.
 				bool bFirstLineRead = false;
 				string FlavorText = card.csFlavorText;
-				int iRandomP = FlavorText.IndexOf('#');
-				if( iRandomP != -1 )
+				int iTagPos = FlavorText.IndexOf('#');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
-					string checkThis = FlavorText.Substring( iRandomP+1 );
+					string checkThis = FlavorText.Substring( iTagPos+1 );
 					string[] substrings = checkThis.Split(',');
 					// The loop stops one short of the last element, so the list is expected to end
 					// with a trailing comma. For "Rogue,Tank," the split gives "Rogue", "Tank" and
@@ -683,16 +683,16 @@ public class LibraryManager : MonoBehaviour {
 						}
 					}
 				}
-				iRandomP = FlavorText.IndexOf('@');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('@');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
-					string checkThis = FlavorText.Substring( iRandomP+1 );
+					string checkThis = FlavorText.Substring( iTagPos+1 );
 					string[] substrings = checkThis.Split(',');
 					// As with '#', a trailing comma is expected, and the final split element is
 					// never checked.
@@ -708,18 +708,18 @@ public class LibraryManager : MonoBehaviour {
 						}
 					}
 				}
-				iRandomP = FlavorText.IndexOf('~');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('~');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
 					// Everything after '~' becomes the additional text, including any later tags
 					// that follow it.
-					card.csAdditionalText = FlavorText.Substring( iRandomP+1 );	
+					card.csAdditionalText = FlavorText.Substring( iTagPos+1 );	
 				}
 			} 
 			else if ( card.csType.Equals("Equipment") ) 
@@ -744,10 +744,10 @@ public class LibraryManager : MonoBehaviour {
 				string FlavorText = card.csFlavorText;
 				// The '$' marker only flags the card as advanced armor or adept weapon, depending
 				// on the equipment subtype; it carries no data of its own.
-				int iRandomP = FlavorText.IndexOf('$');
-				if( iRandomP != -1 )
+				int iTagPos = FlavorText.IndexOf('$');
+				if( iTagPos != -1 )
 				{
-					card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+					card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 					bFirstLineRead = true;
 
 					if( card.csEquipmentSubType.Equals("Armor") )
@@ -755,16 +755,16 @@ public class LibraryManager : MonoBehaviour {
 					else if( card.csEquipmentSubType.Equals("Weapon") )
 						card.bAdeptWeapon = true;
 				}
-				iRandomP = FlavorText.IndexOf('#');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('#');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
-					string checkThis = FlavorText.Substring( iRandomP+1 );
+					string checkThis = FlavorText.Substring( iTagPos+1 );
 					string[] substrings = checkThis.Split(',');
 					// The '#' section starts with a numeric bonus. Convert.ToInt16 throws if it is
 					// not a number, and substrings[1] must exist, so the section needs at least
@@ -830,25 +830,25 @@ public class LibraryManager : MonoBehaviour {
 				// nothing after it is parsed here.
 				if( card.bInclusion || card.bExclusion )
 				{
-					iRandomP = FlavorText.IndexOf('*');
-					if( iRandomP != -1 )
+					iTagPos = FlavorText.IndexOf('*');
+					if( iTagPos != -1 )
 					{
 						if( !bFirstLineRead )
 						{
-							card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+							card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 							bFirstLineRead = true;
 						}
 					}
 				}
-				iRandomP = FlavorText.IndexOf('~');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('~');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
-					card.csAdditionalText = FlavorText.Substring( iRandomP+1 );	
+					card.csAdditionalText = FlavorText.Substring( iTagPos+1 );	
 				}
 			} 
 			else if ( card.csType.Equals("Skill") ) 
@@ -876,11 +876,11 @@ public class LibraryManager : MonoBehaviour {
 				string FlavorText = card.csFlavorText;
 				// Skill cards recognise only '~'. Any other marker stays in the visible flavor
 				// text.
-				int iRandomP = FlavorText.IndexOf('~');
-				if( iRandomP != -1 )
+				int iTagPos = FlavorText.IndexOf('~');
+				if( iTagPos != -1 )
 				{
-					card.csFlavorText = FlavorText.Substring( 0, iRandomP );
-					card.csAdditionalText = FlavorText.Substring( iRandomP+1 );
+					card.csFlavorText = FlavorText.Substring( 0, iTagPos );
+					card.csAdditionalText = FlavorText.Substring( iTagPos+1 );
 				}
 			}
 			
