@@ -710,22 +710,22 @@ public class BoosterBtn : MonoBehaviour {
 						UncommonCardsInLibrary*0 + RareCardsInLibrary*RareCardMultiplier + FabledCardsInLibrary*FabledMultiplier;
 
 			//Legendary
-			int cnt = 0;
+			int nLegendRoll = 0;
 			if (Type != 2)
 			{
 				// Random.Range with ints excludes the upper bound. This gives 1 to 99, so the 42
 				// check below hits 1 time in 99. Type 2 draws from 40 to 49, which gives 1 in 10.
-				cnt = Random.Range(1, 100);
+				nLegendRoll = Random.Range(1, 100);
 			}
 			else
 			{
-				cnt = Random.Range(40, 50);
+				nLegendRoll = Random.Range(40, 50);
 			}
 			
 			
 			// On a hit, each legendary joins the deck once. With no legendaries in the set this
 			// adds nothing.
-			if (cnt == 42)
+			if (nLegendRoll == 42)
 				nNumCards += LegendaryCardsInLibrary;
 				
 			// A deck size of 0 makes an empty array, and GetBoosterPack would then throw when it
