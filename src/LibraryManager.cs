@@ -154,7 +154,7 @@ public class LibraryManager : MonoBehaviour {
 					{
 						// Each pair of list positions yy forms one (card number, mutation) key.
 						// Both lists must always be appended together, or the indices drift apart.
-						if( (short) uniqueIDs[yy] == (short) card.sCardNumber && (short) uniqueMuts[yy] == (short) card.sMutationNumber ) 
+						if( (short) uniqueIDs[yy] == card.sCardNumber && (short) uniqueMuts[yy] == card.sMutationNumber ) 
 						{
 							bContinue = true;
 							break;
@@ -168,8 +168,8 @@ public class LibraryManager : MonoBehaviour {
 					// off, no branch runs and the list stays empty.
 					if( ShowChars && ShowEquip && ShowSkill ) 
 					{	
-						uniqueIDs.Add( (short) card.sCardNumber );
-						uniqueMuts.Add( (short) card.sMutationNumber );
+						uniqueIDs.Add( card.sCardNumber );
+						uniqueMuts.Add( card.sMutationNumber );
 						// The scroll length grows by one row height (2.55) for each card already
 						// placed. For the third card (iCounter 2) it is 8.481673 + 5.1, about
 						// 13.58.
@@ -188,8 +188,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Character") ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -203,8 +203,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Equipment") ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -218,8 +218,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Skill") ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -233,8 +233,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Character") || card.csType.Equals("Skill" ) ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -248,8 +248,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Equipment") || card.csType.Equals("Skill" ) ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -263,8 +263,8 @@ public class LibraryManager : MonoBehaviour {
 					{
 						if( card.csType.Equals("Character") || card.csType.Equals("Equipment" ) ) 
 						{
-							uniqueIDs.Add( (short) card.sCardNumber );
-							uniqueMuts.Add( (short) card.sMutationNumber );
+							uniqueIDs.Add( card.sCardNumber );
+							uniqueMuts.Add( card.sMutationNumber );
 							ScrollArea.ContentLength = 8.481673f + (iCounter*2.55f);
 							GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCard"));
 							inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), false );
@@ -581,10 +581,9 @@ public class LibraryManager : MonoBehaviour {
 		Stream mStream = new MemoryStream( txtAsset.bytes );
 		BinaryReader mReader = new BinaryReader( mStream );
 		
-		short tc = 0;
-		tc = mReader.ReadInt16();
+		short sCardCount = mReader.ReadInt16();
 		
-		for (int xx = 0; xx < tc; xx++) 
+		for (int xx = 0; xx < sCardCount; xx++) 
 		{	
 			CardCreator.Card card = new CardCreator.Card();
 			
@@ -654,16 +653,16 @@ public class LibraryManager : MonoBehaviour {
 				// FlavorText.
 				bool bFirstLineRead = false;
 				string FlavorText = card.csFlavorText;
-				int iRandomP = FlavorText.IndexOf('#');
-				if( iRandomP != -1 )
+				int iTagPos = FlavorText.IndexOf('#');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
-					string checkThis = FlavorText.Substring( iRandomP+1 );
+					string checkThis = FlavorText.Substring( iTagPos+1 );
 					string[] substrings = checkThis.Split(',');
 					// The loop stops one short of the last element, so the list is expected to end
 					// with a trailing comma. For "Rogue,Tank," the split gives "Rogue", "Tank" and
@@ -684,16 +683,16 @@ public class LibraryManager : MonoBehaviour {
 						}
 					}
 				}
-				iRandomP = FlavorText.IndexOf('@');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('@');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
-					string checkThis = FlavorText.Substring( iRandomP+1 );
+					string checkThis = FlavorText.Substring( iTagPos+1 );
 					string[] substrings = checkThis.Split(',');
 					// As with '#', a trailing comma is expected, and the final split element is
 					// never checked.
@@ -709,18 +708,18 @@ public class LibraryManager : MonoBehaviour {
 						}
 					}
 				}
-				iRandomP = FlavorText.IndexOf('~');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('~');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
 					// Everything after '~' becomes the additional text, including any later tags
 					// that follow it.
-					card.csAdditionalText = FlavorText.Substring( iRandomP+1 );	
+					card.csAdditionalText = FlavorText.Substring( iTagPos+1 );	
 				}
 			} 
 			else if ( card.csType.Equals("Equipment") ) 
@@ -745,10 +744,10 @@ public class LibraryManager : MonoBehaviour {
 				string FlavorText = card.csFlavorText;
 				// The '$' marker only flags the card as advanced armor or adept weapon, depending
 				// on the equipment subtype; it carries no data of its own.
-				int iRandomP = FlavorText.IndexOf('$');
-				if( iRandomP != -1 )
+				int iTagPos = FlavorText.IndexOf('$');
+				if( iTagPos != -1 )
 				{
-					card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+					card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 					bFirstLineRead = true;
 
 					if( card.csEquipmentSubType.Equals("Armor") )
@@ -756,16 +755,16 @@ public class LibraryManager : MonoBehaviour {
 					else if( card.csEquipmentSubType.Equals("Weapon") )
 						card.bAdeptWeapon = true;
 				}
-				iRandomP = FlavorText.IndexOf('#');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('#');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
 
-					string checkThis = FlavorText.Substring( iRandomP+1 );
+					string checkThis = FlavorText.Substring( iTagPos+1 );
 					string[] substrings = checkThis.Split(',');
 					// The '#' section starts with a numeric bonus. Convert.ToInt16 throws if it is
 					// not a number, and substrings[1] must exist, so the section needs at least
@@ -831,25 +830,25 @@ public class LibraryManager : MonoBehaviour {
 				// nothing after it is parsed here.
 				if( card.bInclusion || card.bExclusion )
 				{
-					iRandomP = FlavorText.IndexOf('*');
-					if( iRandomP != -1 )
+					iTagPos = FlavorText.IndexOf('*');
+					if( iTagPos != -1 )
 					{
 						if( !bFirstLineRead )
 						{
-							card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+							card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 							bFirstLineRead = true;
 						}
 					}
 				}
-				iRandomP = FlavorText.IndexOf('~');
-				if( iRandomP != -1 )
+				iTagPos = FlavorText.IndexOf('~');
+				if( iTagPos != -1 )
 				{
 					if( !bFirstLineRead )
 					{
-						card.csFlavorText = FlavorText.Substring( 0, iRandomP );
+						card.csFlavorText = FlavorText.Substring( 0, iTagPos );
 						bFirstLineRead = true;
 					}
-					card.csAdditionalText = FlavorText.Substring( iRandomP+1 );	
+					card.csAdditionalText = FlavorText.Substring( iTagPos+1 );	
 				}
 			} 
 			else if ( card.csType.Equals("Skill") ) 
@@ -877,11 +876,11 @@ public class LibraryManager : MonoBehaviour {
 				string FlavorText = card.csFlavorText;
 				// Skill cards recognise only '~'. Any other marker stays in the visible flavor
 				// text.
-				int iRandomP = FlavorText.IndexOf('~');
-				if( iRandomP != -1 )
+				int iTagPos = FlavorText.IndexOf('~');
+				if( iTagPos != -1 )
 				{
-					card.csFlavorText = FlavorText.Substring( 0, iRandomP );
-					card.csAdditionalText = FlavorText.Substring( iRandomP+1 );
+					card.csFlavorText = FlavorText.Substring( 0, iTagPos );
+					card.csAdditionalText = FlavorText.Substring( iTagPos+1 );
 				}
 			}
 			
@@ -1184,7 +1183,7 @@ public class LibraryManager : MonoBehaviour {
 			bool bContinue = false;
 			for( int yy = 0; yy < uniqueIDs.Count; yy++ )
 			{
-				if( (short) uniqueIDs[yy] == (short) card.sCardNumber && (short) uniqueMuts[yy] == (short) card.sMutationNumber ) 
+				if( (short) uniqueIDs[yy] == card.sCardNumber && (short) uniqueMuts[yy] == card.sMutationNumber ) 
 				{
 					bContinue = true;
 					break;
@@ -1197,8 +1196,8 @@ public class LibraryManager : MonoBehaviour {
 			// mutation pair appears once, even when the deck holds several copies.
 			if( card.csType.Equals("Character") && !card.bFlying )
 			{
-				uniqueIDs.Add( (short) card.sCardNumber );
-				uniqueMuts.Add( (short) card.sMutationNumber );
+				uniqueIDs.Add( card.sCardNumber );
+				uniqueMuts.Add( card.sMutationNumber );
 				GameObject inCard = (GameObject) GameObject.Instantiate(Resources.Load ("Prefabs/ScrollCardComm"));
 				inCard.GetComponent<CardSlotButton>().updateText( RetrieveLibCard( card.sCardNumber, card.sMutationNumber ), true );
 				// The slot holds a zero-based card index derived from the card number, unlike the

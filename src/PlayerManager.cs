@@ -303,12 +303,12 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
 				// Each deck list gets one reference to the base card per stored copy. For example,
 				// D1Copies = 3 adds the same card three times to deck 1.
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -363,10 +363,10 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -418,10 +418,10 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -477,10 +477,10 @@ public class PlayerManager : MonoBehaviour
 			int libSize = br.ReadInt32();
 			for ( int i = 0; i < libSize; i++ )
 			{
-				int _id = br.ReadInt32();
-				int _mut = br.ReadInt32();
-				int _cop = br.ReadInt32();
-				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( _id, _mut ), _cop );
+				int nID = br.ReadInt32();
+				int nMut = br.ReadInt32();
+				int nCopies = br.ReadInt32();
+				LibraryCard l = new LibraryCard( LibraryManager.Instance.RetrieveCard( nID, nMut ), nCopies );
 				l.D1Copies = br.ReadInt32();
 				if ( l.D1Copies > 0 )
 					for ( int x = 0; x < l.D1Copies; x++ )
@@ -543,13 +543,12 @@ public class PlayerManager : MonoBehaviour
 		TextAsset txtAsset = Resources.Load( szFilePath ) as TextAsset;
 		Stream s = new MemoryStream(	txtAsset.bytes );
 		BinaryReader br = new BinaryReader( s );
-		string temp;
+		string szEntry;
 		//Read extra characters
-		temp = br.ReadString();
-		temp = br.ReadString();
+		szEntry = br.ReadString();
+		szEntry = br.ReadString();
 		    
-		short libSize = 0;
-		libSize = br.ReadInt16();
+		short libSize = br.ReadInt16();
 		    
 		for ( int i = 0; i < libSize; i++ )
 		{
@@ -564,8 +563,8 @@ public class PlayerManager : MonoBehaviour
 			// third part marks the commander. If several entries are marked, the last one wins.
 			for ( int j = 0; j < 20; j++ )
 			{
-				temp = br.ReadString();
-				string[] szCard = temp.Split('-');
+				szEntry = br.ReadString();
+				string[] szCard = szEntry.Split('-');
 				deck.MainIndices[j] = Convert.ToInt32( szCard[0] );
 				deck.MutIndices[j] = Convert.ToInt32( szCard[1] );
 				if ( szCard[2].Contains( "$" ) )
@@ -748,7 +747,6 @@ public class PlayerManager : MonoBehaviour
 
 		foreach ( short s in Lib )
 		{
-			int Index = 0;
 			foreach ( LibraryCard c in List )
 			{
 				if ( c.ID == s && !IDorder.Contains( c ) )
@@ -756,7 +754,6 @@ public class PlayerManager : MonoBehaviour
 					IDorder.Add( c );
 					break;
 				}
-				Index++;
 			}
 		}
 
