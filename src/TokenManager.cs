@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics.CodeAnalysis;
-using System.ComponentModel.Design;
 using System;
 
 // This is the outer data of a token that is attached to a decktile
