@@ -79,7 +79,6 @@ public class ClientManager : MonoBehaviour
 				Instantiate(Resources.Load("Prefabs/ConnectingScreenGet"));
 				StartCoroutine(ClientComm.GetAllMessages());
 				bFirst = false;
-				yield return new WaitForSeconds(CheckInterval);
 			}
 			else
 			{

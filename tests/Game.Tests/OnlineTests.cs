@@ -159,13 +159,15 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 	public void LobbyFriendRequestsSentReceivedAcceptedDeclined()
 	{
 		BootOnline();
-		string szMe = Register(), szBob = OtherPlayer(), szCarol = OtherPlayer();
+		string szMe = Register(), szBob = OtherPlayer(), szCarol = OtherPlayer(), szDave = OtherPlayer();
 		Assert.Equal( "1", Other( "D", szBob, "pw", szMe ) );
 		Assert.Equal( "1", Other( "D", szCarol, "pw", szMe ) );
 		EnterLobby();
 		Assert.Equal( new object[] { szBob, szCarol }, ClientManager.Instance.arPendingFriends.ToArray() );
-		// Later polls in the lobby fetch without another connecting screen.
+		// The next poll in the lobby comes one interval (300 s) later and opens no connecting screen.
+		Assert.Equal( "1", Other( "D", szDave, "pw", szMe ) );
 		Do( "wait 301" );
+		Until( () => ClientManager.Instance.arPendingFriends.Contains( szDave ) );
 		Assert.Null( Find( "ConnectingScreenGet(Clone)" ) );
 		Do( "click FriendsTab" );
 		// Accept Bob (first row), decline Carol.
@@ -174,9 +176,9 @@ public class OnlineTests : GameTest, IClassFixture<GameServerProcess>
 		Assert.True( ( (Friend)PlayerManager.Instance.arFriends[ 0 ] ).Accepted );
 		Assert.EndsWith( "\tG\t1", Other( "M", szBob, "pw" ) );
 		ClickRow( 1, "/Subtract" );
-		Assert.Empty( ClientManager.Instance.arPendingFriends );
+		Assert.Equal( new object[] { szDave }, ClientManager.Instance.arPendingFriends.ToArray() );
 		Assert.EndsWith( "\tG\t0", Other( "M", szCarol, "pw" ) );
-		Assert.Single( Find( "ScrollableArea_Library/Content" ).GetComponentsInChildren<FriendListObject>() );
+		Assert.Equal( 2, Find( "ScrollableArea_Library/Content" ).GetComponentsInChildren<FriendListObject>().Length );
 
 		// Send requests: a short name, an unknown name, then Carol, who declines.
 		Do( "click AddFriend", "type Input short", "click AddBtn" );
